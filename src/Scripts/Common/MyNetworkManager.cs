@@ -1,0 +1,8 @@
+using jsonSerializableName;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
+
+public class MyNetworkManager : NetworkManager {
+  
+}
