@@ -1370,7 +1370,7 @@ public class CarController : MonoBehaviour {
             magnet_effect_emission.enabled = magnet_timer > Time.time;
         }
     }
-    public void ShowHint(string _text, HintType type, bool isRefresh, bool isDestroyOld = false) {
+    public void ShowHint(string _text, HintType type, bool isRefresh = false, bool isDestroyOld = false) {
         if (is_gameover && !Main.allow_to_show_hint_on_gameover) return;
         int _type_value = (int)type;
         if (Menu.I != null && Menu.I.hints_instance.Length > _type_value && Menu.I.hints_instance[_type_value] != null) {

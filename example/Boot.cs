@@ -1,0 +1,338 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The scenes as Unity would load them: the boot scene (Menu, its windows and buttons, the map), the `_MainData` prefab,
+// the garage and one scene a level. Blank placeholders stand for meshes, textures and sounds.
+public static class Boot {
+  public const int button_layer = 8;
+  public const int ground_layer = 15;
+
+  // The buttons each window holds: the cases of Menu.ClickButton, by name.
+  static readonly string[][] windows = {
+    new[] { "w_main_menu", "main_play", "main_settings", "main_info", "main_achievements", "main_achievements_big", "main_credits", "main_reset",
+      "game_exit", "main_rating", "main_vk", "main_facebook", "main_twitter", "main_zd1", "login_facebook", "facebook_friends", "facebook_exit",
+      "twitter_init", "twitter_login", "twitter_logout" },
+    new[] { "w_settings", "settings_close", "main_sound", "main_music", "tilt_toggle", "notification_toggle", "vibration_toggle", "graphics_toggle",
+      "fps_toggle", "facebook_toggle", "twitter_toggle", "google_play_toggle", "lang_selector", "restore_purchase", "google_play_achievements",
+      "google_play_rating" },
+    new[] { "w_restore_purchases", "restore_purchases_cancel" },
+    new[] { "w_achiements", "achiev_back" },
+    new[] { "w_about", "about_back", "about_main_logo", "go_to_google_play", "go_to_appstore" },
+    new[] { "w_reset_profile", "reset_ok", "reset_cancel" },
+    new[] { "w_exit", "exit_ok", "exit_cancel" },
+    new[] { "w_map", "map_back", "map_go", "map_go_with_ghost", "panel_hide", "replay_tab_all", "replay_tab_friends", "replay_facebook_login" },
+    new[] { "w_garage", "butt_back", "car_next", "car_prev", "car_buy", "wh", "fuel", "gun", "nit", "arm", "d_empty", "d_0", "d_1", "d_2", "d_3",
+      "butt_paint_or_upgrades", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button", "halloween_pack_button" },
+    new[] { "w_garage_no_money", "no_money_ok", "no_money_cancel" },
+    new[] { "w_item_buy", "item_ok", "item_cancel", "item_ok_rewarded" },
+    new[] { "w_donate", "donate_cancel", "d1", "d2", "d3", "d4", "d5", "d6", "d7", "d8", "d9", "d10", "donate_coins_rewarded" },
+    new[] { "w_take_photo", "photo_back", "take_photo_action" },
+    new[] { "w_gameplay", "butt_accel", "butt_fire", "butt_nitro", "butt_pause", "butt_tilt_left", "butt_tilt_right" },
+    new[] { "w_pause", "pause_cancel", "pause_to_garage" },
+    new[] { "w_complete", "complete_to_garage", "restart_with_fuel", "restart_without_fuel", "coins_rewarded_button", "complete_screenshot_preview",
+      "complete_photo_back", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook", "screenshot_to_twitter" },
+    new[] { "w_intro_1", "intro_1_go" },
+    new[] { "w_intro_2", "intro_2_go" },
+    new[] { "w_help", "help_close", "help_page_next", "help_page_prev", "checkpoint_tutorial_cancel" },
+    new[] { "w_save_fuel", "save_fuel_ok" },
+    new[] { "w_revive", "rewarded_revive", "revive_cancel" },
+    new[] { "w_bad_car", "bad_car_go", "bad_car_cancel" },
+    new[] { "w_fuel_low", "fuel_low_cancel", "rewarded_fuel" },
+    new[] { "w_hp_info", "hp_info_cancel" },
+    new[] { "w_rate_me", "rate_me_now", "rate_me_later", "rate_me_never" },
+    new[] { "w_rating", "rating_back", "rating_filter_world", "rating_filter_local" },
+    new[] { "w_notifications", "notif_ok", "notif_cancel" },
+    new[] { "w_cheats", "cheat_cancel", "cheat_all_lvl", "cheat_unlock_car", "cheat_remove_car", "cheat_1000_coins", "cheat_0_coins",
+      "cheat_increase_fuel", "cheat_decrease_fuel", "cheat_delete_in_app_purchase", "cheat_delete_all_prefs", "cheat_disable_adv",
+      "cheat_chartboost", "cheat_unity_ads", "cheat_rewarded_unity_ads", "cheat_rewarded_chartboost", "cheat_rewarded", "cheat_reset_rewarded",
+      "cheat_unity_iap_promo_1", "cheat_unity_iap_promo_2", "cheat_unity_iap_promo_3", "cheat_unity_iap_promo_4", "cheat_test_notification",
+      "cheat_rate_me" },
+    new[] { "w_saves", "save_local", "save_server" },
+    new[] { "w_saves_confirm", "saves_confirm_ok", "saves_confirm_cancel" },
+    new[] { "w_unlock_full_game", "unlock_ok", "unlock_cancel" },
+    new[] { "w_bonus_1000", "bonus_1000_close" },
+    new[] { "w_adv_zd1", "zd1_adv_play", "zd1_adv_close" },
+    new[] { "w_adv_zd2", "zd2_adv_close" },
+    new[] { "w_starter_pack", "starter_pack_close" },
+    new[] { "w_special_pack_2", "special_pack_2_close" },
+    new[] { "w_halloween_pack", "halloween_pack_close" },
+    new[] { "w_gdpr", "gdpr_agree", "gdpr_terms" },
+    new[] { "w_logos" }, new[] { "w_loader" }, new[] { "w_loader_login" }, new[] { "w_garage_tutorial" }, new[] { "w_multiplayer" },
+    new[] { "w_y8_window" },
+  };
+
+  // Fields of Menu that hold a button under another name.
+  static readonly string[][] aliases = {
+    new[] { "help_next", "help_page_next" }, new[] { "help_prev", "help_page_prev" }, new[] { "restore_purchase_butt", "restore_purchase" },
+    new[] { "buy_button_item_ok", "item_ok" }, new[] { "buy_button_item_ok_rewarded", "item_ok_rewarded" },
+  };
+
+  public struct LevelData {
+    public int id;
+    public string scene;
+    public LvlSetting setting;
+    public string modes;
+    public int length;
+  }
+
+  // The map: the tutorial, eight levels, one of each mode, the extreme levels (car id - 13) and halloween (car id - 21).
+  public static readonly LevelData[] levels = Levels();
+
+  static LevelData[] Levels() {
+    var list = new LevelData[22];
+    for (int id = 0; id < list.Length; id++) {
+      string modes = id == 1 || id == 2 ? "ghost" : id == 9 ? "survive" : id == 10 ? "transport" : id == 11 ? "random"
+        : id >= 13 && id <= 20 ? "extreme" : id == 21 ? "halloween" : string.Empty;
+      list[id] = new LevelData { id = id, scene = "level_" + id + (modes == "halloween" ? "_halloween" : string.Empty),
+        setting = (LvlSetting)(id % 4), modes = modes, length = id == 0 ? 120 : modes == "survive" ? 400 : 150 };
+    }
+    return list;
+  }
+
+  static int cell;
+
+  public static void Start(SN_PLATFORM platform, string prefs_file) {
+    Engine.Reset();
+    Wiring.Reset();
+    cell = 0;
+    PlayerPrefs.UseFile(prefs_file);
+    Application.persistentDataPath = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(prefs_file));
+    if (!PhpServer.is_running) {
+      PhpServer.Start(FreePort());
+    }
+    Environment.SetEnvironmentVariable("GAME_SERVER_URL", PhpServer.url);
+    BridgePHP.sn = platform;
+    SceneManager.RegisterScene("boot", BuildBoot);
+    SceneManager.RegisterScene("garage", BuildGarage);
+    foreach (var l in levels) {
+      var data = l;
+      SceneManager.RegisterScene(l.scene, () => BuildLevel(data));
+    }
+    Resources.Register("_MainData", BuildMainData);
+    SceneManager.LoadScene(0);
+    Player.Wait(4f);
+  }
+
+  public static void Stop() {
+    PhpServer.Stop();
+  }
+
+  static int FreePort() {
+    var l = new TcpListener(IPAddress.Loopback, 0);
+    l.Start();
+    int port = ((IPEndPoint)l.LocalEndpoint).Port;
+    l.Stop();
+    return port;
+  }
+
+  static GameObject Button(string name, Transform parent) {
+    var go = Wiring.Add(name, parent);
+    go.layer = button_layer;
+    int col = cell % 20, row = cell / 20;
+    cell++;
+    go.transform.position = new Vector3(-7.6f + col * 0.8f, 4.2f - row * 0.8f, 0f);
+    go.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.2f);
+    go.AddComponent<MeshRenderer>();
+    return go;
+  }
+
+  static void BuildBoot() {
+    var cam = new GameObject("cam_menu");
+    var camera = cam.AddComponent<Camera>();
+    camera.orthographic = true;
+    camera.orthographicSize = 5f;
+    cam.transform.position = new Vector3(0f, 0f, -10f);
+    Wiring.named["cam_menu"] = cam;
+
+    var root = new GameObject("Menu");
+    var menu = root.AddComponent<Menu>();
+    foreach (var w in windows) {
+      var win = Wiring.Add(w[0], root.transform);
+      win.AddComponent<WindowGUI>();
+      for (int i = 1; i < w.Length; i++) {
+        Button(w[i], win.transform);
+      }
+      win.SetActive(false);
+    }
+    foreach (var a in aliases) {
+      Wiring.named[a[0]] = Wiring.named[a[1]];
+    }
+    foreach (var name in new[] { "butt_accel", "butt_fire", "butt_nitro", "butt_pause", "butt_tilt_left", "butt_tilt_right" }) {
+      Wiring.named[name].AddComponent<global::Button>();
+    }
+    var replay_line = Button("replay_line_gui", Wiring.named["w_map"].transform);
+    replay_line.SetActive(false);
+    for (int i = 0; i < 2; i++) {
+      var tab = Wiring.Add("tab_" + i, Wiring.named["w_rating"].transform);
+      tab.AddComponent<TabItem>().id = i;
+      Button("rating_tab", tab.transform);
+    }
+    menu.levels = new Level[levels.Length];
+    foreach (var l in levels) {
+      var go = Wiring.Add("level_" + l.id, Wiring.named["w_map"].transform);
+      var lvl = go.AddComponent<Level>();
+      lvl.id = l.id;
+      lvl.scene_id = l.scene;
+      lvl.lvl_setting = l.setting;
+      lvl.is_playable_with_ghost = l.modes == "ghost";
+      lvl.is_survive = l.modes == "survive";
+      lvl.is_halloween = l.modes == "halloween";
+      lvl.is_transport = l.modes == "transport";
+      lvl.is_random_lvl = l.modes == "random";
+      lvl.is_extreme = l.modes == "extreme";
+      lvl.need_level_id = l.id >= 1 && l.id <= 8 ? l.id - 1 : -1;
+      bool is_main = l.id >= 1 && l.id <= 8;
+      lvl.tasks = is_main ? new[] { new Level.Task { type = TaskType.ZombiesKill, count = 2 },
+        new Level.Task { type = TaskType.BirdsKill, count = 1 }, new Level.Task { type = TaskType.Flips, count = 1 } }
+        : lvl.is_halloween ? new[] { new Level.Task { type = TaskType.PumpkinsKill, count = 3 } } : new Level.Task[0];
+      lvl.stars = new Renderer[is_main ? 3 : 0];
+      for (int i = 0; i < lvl.stars.Length; i++) {
+        lvl.stars[i] = Wiring.Add("star_" + i, go.transform).AddComponent<MeshRenderer>();
+      }
+      lvl.point_ren = Button("lvl_1", go.transform).GetComponent<Renderer>();
+      menu.levels[l.id] = lvl;
+    }
+    menu.levels_JOYSTICK = menu.levels;
+    menu.shop_items = ShopItems(new[] { "wh", "fuel", "gun", "nit", "arm" }, false);
+    menu.decals_items = ShopItems(new[] { "d_0", "d_1", "d_2", "d_3" }, true);
+    menu.donate_items = new DonateItem[10];
+    for (int i = 0; i < 10; i++) {
+      var d = Wiring.named["d" + (i + 1)].AddComponent<DonateItem>();
+      d.id = "donate_pack_" + (i + 1);
+      menu.donate_items[i] = d;
+    }
+    menu.donate_items_ios = menu.donate_items;
+    menu.donate_items_android_additional = new DonateItem[0];
+    menu.armor_games_gameobjects = menu.addicting_games_gameobjects = menu.y8_gameobjects = menu.miniclip_gameobjects = new GameObject[0];
+    menu.raycastLayers = 1 << button_layer;
+    Wiring.named["w_map"].GetComponent<WindowGUI>().back_window = Wiring.named["w_main_menu"].GetComponent<WindowGUI>();
+    Wiring.named["w_garage"].GetComponent<WindowGUI>().back_window = Wiring.named["w_map"].GetComponent<WindowGUI>();
+    Wiring.Fill(root);
+    Wiring.Fill(cam);
+
+    new GameObject("NetworkManager").AddComponent<MyNetworkManager>();
+  }
+
+  static ShopItem[] ShopItems(string[] names, bool is_decal) {
+    var items = new ShopItem[names.Length];
+    for (int i = 0; i < names.Length; i++) {
+      var go = Wiring.named[names[i]];
+      var item = go.AddComponent<ShopItem>();
+      item.buy_button = go;
+      item.is_decal = is_decal;
+      item.decal_id = is_decal ? i : -1;
+      items[i] = item;
+    }
+    return items;
+  }
+
+  static GameObject BuildMainData() {
+    Wiring.named.Clear();
+    var root = new GameObject("_MainData");
+    var main = root.AddComponent<Main>();
+    main.cars = new Car[10];
+    for (int i = 0; i < main.cars.Length; i++) {
+      main.cars[i] = new Car { name = "Car " + (i + 1), price = i == 0 || i == 9 ? 0 : 1000 * i, prefab = CarPrefab(i) };
+    }
+    foreach (var t in new[] { typeof(Fuel), typeof(SoundScript), typeof(Translate), typeof(BridgePHP), typeof(Purchaser), typeof(Screenshoter),
+      typeof(ReplayController), typeof(RatingController), typeof(SplineController) }) {
+      Wiring.Add(t.Name, root.transform).AddComponent(t);
+    }
+    main.wheels_dust = Effect<ParticleSystem>("wheels_dust");
+    main.projector = Effect<Projector>("projector");
+    main.magnet_effect = Effect<ParticleSystem>("magnet_effect");
+    main.bullet_trail = Effect<objDestructorTrail>("bullet_trail");
+    main.blood_small = Effect<SpriteSheetAnimation>("blood_small");
+    main.blood_big = Effect<SpriteSheetAnimation>("blood_big");
+    main.bullet_impact_ground = Effect<WFX_AutoDestructShuriken>("bullet_impact_ground");
+    main.expl_very_small_fast = Effect<WFX_AutoDestructShuriken>("expl_very_small_fast");
+    main.expl_very_big_fast = Effect<WFX_AutoDestructShuriken>("expl_very_big_fast");
+    main.expl_plus_small = Effect<WFX_AutoDestructShuriken>("expl_plus_small");
+    main.expl_plus_big = Effect<WFX_AutoDestructShuriken>("expl_plus_big");
+    main.expl_big = Effect<ParticleSystem>("expl_big");
+    main.pumpkin_crush = Effect<ParticleSystem>("pumpkin_crush");
+    main.wood_box_smoke = Effect<ParticleSystem>("wood_box_smoke");
+    main.zombie_parts_array = new[] { Effect<ZombieParts>("zombie_run_parts"), Effect<ZombieParts>("zombie_crawl_parts"),
+      Effect<ZombieParts>("zombie_tank_parts") };
+    main.hp_damage_prefab = Effect<objDestructorHints>("hp_damage_prefab").GetComponent<objDestructorHints>();
+    Wiring.Fill(root);
+    return root;
+  }
+
+  // A prefab of its own, beside `_MainData`.
+  static GameObject Effect<T>(string name) where T : Component {
+    var go = new GameObject(name);
+    go.AddComponent<MeshRenderer>();
+    go.AddComponent<T>();
+    Wiring.Fill(go);
+    return go;
+  }
+
+  static GameObject CarPrefab(int id) {
+    var go = new GameObject("car_" + id);
+    go.transform.position = new Vector3(0f, 1f, 0f);
+    go.AddComponent<Rigidbody>().mass = 1000f;
+    go.AddComponent<AudioSource>();
+    go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
+    var car = go.AddComponent<CarController>();
+    car.min_fuel = 600f;
+    car.max_fuel = 1500f;
+    car.wheelRadius = 0.4f;
+    var wheels = new[] { new Vector3(0.9f, -0.4f, 1.4f), new Vector3(-0.9f, -0.4f, 1.4f), new Vector3(0.9f, -0.4f, -1.4f), new Vector3(-0.9f, -0.4f, -1.4f) };
+    car.wheel_low = Wheels(go, "low", wheels);
+    car.wheel_middle = Wheels(go, "middle", wheels);
+    car.wheel_top = Wheels(go, "top", wheels);
+    car.nitro_effects_new = new[] { Wiring.Add("nitro_effect", go.transform).AddComponent<ParticleSystem>() };
+    car.lamps_objects = new GameObject[0];
+    car.colliders_normal = car.colliders_transport = new GameObject[0];
+    Wiring.Fill(go);
+    return go;
+  }
+
+  static GameObject[] Wheels(GameObject car, string kind, Vector3[] pos) {
+    var wheels = new GameObject[pos.Length];
+    for (int i = 0; i < pos.Length; i++) {
+      wheels[i] = new GameObject("wheel_" + kind + "_" + i);
+      wheels[i].transform.SetParent(car.transform, false);
+      wheels[i].transform.localPosition = pos[i];
+    }
+    return wheels;
+  }
+
+  static void Ground(int length) {
+    var ground = new GameObject("ground");
+    ground.layer = ground_layer;
+    ground.transform.position = new Vector3(0f, -0.5f, length / 2f);
+    ground.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, length + 60f);
+  }
+
+  static void BuildGarage() {
+    Wiring.named.Clear();
+    var cam = new GameObject("garage_camera");
+    cam.tag = "MainCamera";
+    cam.AddComponent<Camera>();
+    cam.AddComponent<CameraGarage>();
+    cam.transform.position = new Vector3(6f, 2f, -6f);
+    Wiring.Fill(cam);
+    Ground(20);
+  }
+
+  static void BuildLevel(LevelData l) {
+    Wiring.named.Clear();
+    var cam = new GameObject("level_camera");
+    cam.tag = "MainCamera";
+    cam.AddComponent<Camera>();
+    cam.transform.position = new Vector3(10f, 3f, 0f);
+    Ground(l.length);
+    var finish = new GameObject("finish");
+    finish.transform.position = new Vector3(0f, 1f, l.length);
+    finish.AddComponent<BoxCollider>().isTrigger = true;
+    finish.AddComponent<Finish>();
+    Wiring.Fill(cam);
+    Wiring.Fill(finish);
+  }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Checkpoint : MonoBehaviour {
+  public GameObject lamp;
+}

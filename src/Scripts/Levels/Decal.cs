@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Decal : MonoBehaviour {
+  public Material materialnew;
+
+  void Awake() {
+    GetComponent<Renderer>().material = materialnew;
+  }
+}

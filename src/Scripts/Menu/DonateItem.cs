@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DonateItem : MonoBehaviour {
+  public string id;
+
+  // A bought one-time pack: no longer clickable, greyed out.
+  public void DisableItem() {
+    GetComponent<Collider>().enabled = false;
+    Renderer ren = GetComponent<Renderer>();
+    if (ren != null) {
+      ren.material.color = Color.grey;
+    }
+  }
+}

@@ -1,0 +1,89 @@
+// Stand-in of the Unity engine: what a coroutine can yield (Coroutine, WaitForSeconds, CustomYieldInstruction...).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+  public class YieldInstruction { }
+
+  public sealed class Coroutine : YieldInstruction {
+    internal enum Wait { None, Frame, Seconds, Custom, Coroutine, EndOfFrame, FixedUpdate }
+
+    internal readonly MonoBehaviour owner;
+    internal readonly IEnumerator routine;
+    internal readonly string method_name;
+    internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+    internal bool done;
+    internal Wait wait;
+    internal object wait_object;
+    internal float wait_until;
+    internal int wait_frame;
+
+    internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method_name) {
+      this.owner = owner;
+      this.routine = routine;
+      this.method_name = method_name;
+      stack.Push(routine);
+    }
+  }
+
+  public sealed class WaitForSeconds : YieldInstruction {
+    internal float m_Seconds;
+    public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+  }
+
+  public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+  public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+  public abstract class CustomYieldInstruction : IEnumerator {
+    public abstract bool keepWaiting { get; }
+    public object Current { get { return null; } }
+    public bool MoveNext() { return keepWaiting; }
+    public virtual void Reset() { }
+  }
+
+  public class WaitForSecondsRealtime : CustomYieldInstruction {
+    float wait_until = -1f;
+
+    public float waitTime { get; set; }
+
+    public WaitForSecondsRealtime(float time) { waitTime = time; }
+
+    public override bool keepWaiting {
+      get {
+        if (wait_until < 0f) wait_until = Time.realtimeSinceStartup + waitTime;
+        bool waiting = Time.realtimeSinceStartup < wait_until;
+        if (!waiting) wait_until = -1f;
+        return waiting;
+      }
+    }
+
+    public override void Reset() { wait_until = -1f; }
+  }
+
+  public sealed class WaitUntil : CustomYieldInstruction {
+    readonly Func<bool> predicate;
+    public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+    public override bool keepWaiting { get { return !predicate(); } }
+  }
+
+  public sealed class WaitWhile : CustomYieldInstruction {
+    readonly Func<bool> predicate;
+    public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+    public override bool keepWaiting { get { return predicate(); } }
+  }
+
+  public class AsyncOperation : YieldInstruction {
+    public bool isDone { get; internal set; } = true;
+    public float progress { get { return isDone ? 1f : 0f; } }
+    public int priority { get; set; }
+    public bool allowSceneActivation { get; set; } = true;
+    public event Action<AsyncOperation> completed;
+
+    internal void Complete() {
+      isDone = true;
+      completed?.Invoke(this);
+    }
+  }
+}

@@ -1,0 +1,333 @@
+// Stand-in of the Unity engine: Physics (ray casts, and the fixed step: bodies, wheels, trigger and collision messages).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+  public struct RaycastHit {
+    Collider m_collider;
+    public Vector3 point { get; set; }
+    public Vector3 normal { get; set; }
+    public float distance { get; set; }
+    public Vector3 barycentricCoordinate { get; set; }
+    public int triangleIndex { get { return -1; } }
+    public Vector2 textureCoord { get { return Vector2.zero; } }
+
+    internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance) : this() {
+      m_collider = collider;
+      this.point = point;
+      this.normal = normal;
+      this.distance = distance;
+    }
+
+    public Collider collider { get { return m_collider; } }
+    public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
+    public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
+  }
+
+  public struct ContactPoint {
+    public Vector3 point { get; internal set; }
+    public Vector3 normal { get; internal set; }
+    public Collider thisCollider { get; internal set; }
+    public Collider otherCollider { get; internal set; }
+    public float separation { get; internal set; }
+  }
+
+  public class Collision {
+    public Collider collider { get; internal set; }
+    public Rigidbody rigidbody { get; internal set; }
+    public ContactPoint[] contacts { get; internal set; }
+    public Vector3 relativeVelocity { get; internal set; }
+    public Vector3 impulse { get; internal set; }
+    public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+    public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
+    public int contactCount { get { return contacts.Length; } }
+    public ContactPoint GetContact(int index) { return contacts[index]; }
+  }
+
+  public static class Physics {
+    public const int IgnoreRaycastLayer = 4;
+    public const int DefaultRaycastLayers = -5;
+    public const int AllLayers = -1;
+    const int GroundLayer = 15;
+
+    public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+    public static bool queriesHitTriggers { get; set; } = true;
+
+    // Colliders taking part in the current step (live, no wheels), and the touching pairs of the last step.
+    internal static readonly List<Collider> live = new List<Collider>();
+    static HashSet<(Collider, Collider)> trigger_pairs = new HashSet<(Collider, Collider)>();
+    static HashSet<(Collider, Collider)> collision_pairs = new HashSet<(Collider, Collider)>();
+
+    internal static void ResetAll() {
+      gravity = new Vector3(0f, -9.81f, 0f);
+      queriesHitTriggers = true;
+      trigger_pairs.Clear();
+      collision_pairs.Clear();
+      live.Clear();
+      Collider.all.Clear();
+      Rigidbody.all.Clear();
+      WheelCollider.wheels.Clear();
+    }
+
+    #region Ray casts
+    public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
+    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, DefaultRaycastLayers); }
+    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask); }
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+    public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
+    public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
+    public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
+    public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
+      RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+      hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+      return hits.Length > 0;
+    }
+
+    public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
+    public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
+    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude); }
+    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask); }
+
+    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers); }
+    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
+    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
+    public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+    // Every enabled collider of an active scene object in the mask that the ray enters within maxDistance, nearest first.
+    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) {
+      var hits = new List<RaycastHit>();
+      if (ray.direction == Vector3.zero) return hits.ToArray();
+      foreach (Collider c in LiveColliders()) {
+        if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+        float d;
+        Vector3 n;
+        if (c.Intersect(ray, out d, out n) && d <= maxDistance) hits.Add(new RaycastHit(c, ray.GetPoint(d), n, d));
+      }
+      hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+      return hits.ToArray();
+    }
+    #endregion
+
+    static List<Collider> LiveColliders() {
+      Collider.all.RemoveAll(c => c.IsDestroyed());
+      var list = new List<Collider>();
+      foreach (Collider c in Collider.all) {
+        if (!(c is WheelCollider) && c.IsLive()) list.Add(c);
+      }
+      return list;
+    }
+
+    static bool IsLiveBody(Rigidbody body) { return body && !body.isAsset && body.gameObject.activeInHierarchy; }
+
+    // One fixed step of dt seconds.
+    public static void Simulate(float dt) {
+      if (dt <= 0f) return;
+      Rigidbody.all.RemoveAll(b => b.IsDestroyed());
+      WheelCollider.wheels.RemoveAll(w => w.IsDestroyed());
+      live.Clear();
+      live.AddRange(LiveColliders());
+      var bodies = new List<Rigidbody>();
+      foreach (Rigidbody b in Rigidbody.all) if (IsLiveBody(b)) bodies.Add(b);
+      var wheels_of = new Dictionary<Rigidbody, List<WheelCollider>>();
+      foreach (WheelCollider w in WheelCollider.wheels) {
+        if (!w.IsLive()) { w.grounded = false; continue; }
+        Rigidbody body = w.attachedRigidbody;
+        if (body == null || !IsLiveBody(body)) continue;
+        if (!wheels_of.TryGetValue(body, out List<WheelCollider> list)) wheels_of[body] = list = new List<WheelCollider>();
+        list.Add(w);
+      }
+
+      foreach (Rigidbody b in bodies) b.Integrate(dt, gravity);
+      foreach (KeyValuePair<Rigidbody, List<WheelCollider>> pair in wheels_of) Drive(pair.Key, pair.Value, dt);
+      foreach (Rigidbody b in bodies) b.Move(dt);
+      foreach (Rigidbody b in bodies) {
+        List<WheelCollider> list;
+        bool on_wheels = wheels_of.TryGetValue(b, out list) && Support(b, list, dt);
+        if (!on_wheels && !b.isKinematic) RestOnGround(b, dt);
+        if (list != null) foreach (WheelCollider w in list) w.Spin(b, dt);
+      }
+      Contacts(bodies);
+    }
+
+    // Wheel forces for the step: motor along the wheel's forward axis, brakes, grip against sliding sideways.
+    static void Drive(Rigidbody body, List<WheelCollider> wheels, float dt) {
+      int count = 0;
+      foreach (WheelCollider w in wheels) {
+        w.Probe(body);
+        if (w.grounded) count++;
+      }
+      if (count == 0 || body.isKinematic || body.IsSleeping()) return;
+      float weight = body.mass * gravity.magnitude / count;
+      Vector3 v = body.velocity;
+      float side_grip = 0f;
+      foreach (WheelCollider w in wheels) {
+        if (!w.grounded) continue;
+        w.sprungMass = body.mass / count;
+        Vector3 fwd = w.hit.forwardDir;
+        WheelFrictionCurve ff = w.forwardFriction;
+        float grip = weight * ff.extremumValue * ff.stiffness;
+        float drive = Mathf.Clamp(w.motorTorque / w.radius * ff.stiffness, -grip, grip);
+        v += fwd * (drive / body.mass * dt);
+        float along = Vector3.Dot(v, fwd);
+        float brake = Mathf.Min(w.brakeTorque / w.radius, grip) / body.mass * dt;
+        if (brake > 0f) v -= fwd * (Math.Sign(along) * Math.Min(Math.Abs(along), brake));
+        w.hit.forwardSlip = 0f;
+        w.hit.sidewaysSlip = Vector3.Dot(v, w.hit.sidewaysDir);
+        side_grip += w.sidewaysFriction.stiffness;
+      }
+      WheelCollider first = null;
+      Vector3 pressed = Vector3.zero;
+      foreach (WheelCollider w in wheels) {
+        if (!w.grounded) continue;
+        if (first == null) first = w;
+        if (w.ground_distance <= w.RestDistance(weight) + 0.01f) pressed += w.hit.normal;
+      }
+      Vector3 side = first.hit.sidewaysDir;
+      v -= side * (Vector3.Dot(v, side) * Mathf.Clamp01(side_grip / count * 10f * dt));
+      pressed.Normalize();
+      float into = Vector3.Dot(v, pressed);
+      if (into < 0f) v -= pressed * into;
+      body.velocity = v;
+    }
+
+    // After the move: lines the body up with the ground under two or more wheels and lifts it so no wheel sinks below its rest height.
+    static bool Support(Rigidbody body, List<WheelCollider> wheels, float dt) {
+      int count = 0;
+      Vector3 normal = Vector3.zero;
+      foreach (WheelCollider w in wheels) {
+        w.Probe(body);
+        if (w.grounded) { count++; normal += w.hit.normal; }
+      }
+      if (count == 0 || body.isKinematic || body.IsSleeping()) return count > 0;
+      normal.Normalize();
+      Transform t = body.transform;
+      if (count >= 2) {
+        Vector3 pivot = body.worldCenterOfMass;
+        Quaternion turn = Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(t.up, normal), Mathf.Clamp01(15f * dt));
+        t.rotation = turn * t.rotation;
+        t.position = pivot + turn * (t.position - pivot);
+        Vector3 w = body.angularVelocity;
+        body.angularVelocity = normal * Vector3.Dot(w, normal);
+        foreach (WheelCollider wc in wheels) wc.Probe(body);
+      }
+      float weight = body.mass * gravity.magnitude / count;
+      float lift = 0f;
+      foreach (WheelCollider w in wheels) {
+        if (!w.grounded) continue;
+        w.hit.force = weight;
+        lift = Math.Max(lift, w.RestDistance(weight) - w.ground_distance);
+      }
+      if (lift > 0f) {
+        t.position += t.up * lift;
+        foreach (WheelCollider w in wheels) if (w.grounded) w.ground_distance += lift;
+        Vector3 v = body.velocity;
+        float into = Vector3.Dot(v, normal);
+        if (into < 0f) body.velocity = v - normal * into;
+      }
+      return true;
+    }
+
+    // A body without wheels on the ground stops at the ground's surface instead of falling through it.
+    static void RestOnGround(Rigidbody body, float dt) {
+      foreach (Collider c in body.OwnColliders()) {
+        if (c.isTrigger || !c.IsLive()) continue;
+        Bounds b = c.bounds;
+        foreach (Collider g in live) {
+          if (g.gameObject.layer != GroundLayer || g.isTrigger || g.attachedRigidbody == body || !g.bounds.Intersects(b)) continue;
+          float top = g.bounds.max.y + 0.1f;
+          Ray down = new Ray(new Vector3(b.center.x, Math.Max(b.center.y, top), b.center.z), Vector3.down);
+          float d;
+          Vector3 n;
+          if (!g.Intersect(down, out d, out n)) continue;
+          float surface = down.origin.y - d;
+          if (b.center.y < surface || b.min.y >= surface) continue;
+          body.transform.position += Vector3.up * (surface - b.min.y);
+          b.center += Vector3.up * (surface - b.min.y);
+          Vector3 v = body.velocity;
+          if (v.y < 0f) v.y = 0f;
+          float keep = Mathf.Clamp01(1f - 5f * dt);
+          body.velocity = new Vector3(v.x * keep, v.y, v.z * keep);
+          body.angularVelocity *= keep;
+        }
+      }
+    }
+
+    #region Trigger and collision messages
+    static (Collider, Collider) Key(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
+
+    static void Contacts(List<Rigidbody> bodies) {
+      var bounds = new Dictionary<Collider, Bounds>();
+      foreach (Collider c in live) bounds[c] = c.bounds;
+      var triggers = new HashSet<(Collider, Collider)>();
+      var collisions = new HashSet<(Collider, Collider)>();
+      foreach (Rigidbody body in bodies) {
+        if (!body.detectCollisions) continue;
+        foreach (Collider c in body.OwnColliders()) {
+          Bounds cb;
+          if (!bounds.TryGetValue(c, out cb)) continue;
+          foreach (Collider o in live) {
+            if (o == c || !cb.Intersects(bounds[o])) continue;
+            Rigidbody ob = o.attachedRigidbody;
+            if (ob == body || (ob != null && !ob.detectCollisions)) continue;
+            if (c.isTrigger || o.isTrigger) triggers.Add(Key(c, o));
+            else if (o.gameObject.layer != GroundLayer && c.gameObject.layer != GroundLayer) collisions.Add(Key(c, o));
+          }
+        }
+      }
+      HashSet<(Collider, Collider)> old_triggers = trigger_pairs, old_collisions = collision_pairs;
+      trigger_pairs = triggers;
+      collision_pairs = collisions;
+      foreach ((Collider, Collider) p in triggers) TriggerMessage(p, old_triggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+      foreach ((Collider, Collider) p in old_triggers) if (!triggers.Contains(p)) TriggerMessage(p, "OnTriggerExit");
+      foreach ((Collider, Collider) p in collisions) CollisionMessage(p, old_collisions.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter");
+      foreach ((Collider, Collider) p in old_collisions) if (!collisions.Contains(p)) CollisionMessage(p, "OnCollisionExit");
+    }
+
+    static bool Alive(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
+
+    // To the collider's object and, when elsewhere, its body's object.
+    static void Send(Collider to, string method, object arg) {
+      Engine.Dispatch(to.gameObject, method, arg);
+      Rigidbody body = to.attachedRigidbody;
+      if (body != null && body.gameObject != to.gameObject) Engine.Dispatch(body.gameObject, method, arg);
+    }
+
+    static void TriggerMessage((Collider, Collider) p, string method) {
+      if (!Alive(p.Item1) || !Alive(p.Item2)) return;
+      Send(p.Item1, method, p.Item2);
+      if (Alive(p.Item1) && Alive(p.Item2)) Send(p.Item2, method, p.Item1);
+    }
+
+    static void CollisionMessage((Collider, Collider) p, string method) {
+      if (!Alive(p.Item1) || !Alive(p.Item2)) return;
+      Collision to_first = MakeCollision(p.Item1, p.Item2), to_second = MakeCollision(p.Item2, p.Item1);
+      Send(p.Item1, method, to_first);
+      if (Alive(p.Item1) && Alive(p.Item2)) Send(p.Item2, method, to_second);
+    }
+
+    // What `self` is told about touching `other`: the middle of the overlap, the normal out of the other along the shallowest axis.
+    static Collision MakeCollision(Collider self, Collider other) {
+      Bounds a = self.bounds, b = other.bounds;
+      Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);
+      Vector3 overlap = hi - lo, normal = Vector3.zero;
+      int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
+      normal[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
+      Rigidbody self_body = self.attachedRigidbody, other_body = other.attachedRigidbody;
+      Vector3 v_self = self_body != null ? self_body.velocity : Vector3.zero;
+      Vector3 v_other = other_body != null ? other_body.velocity : Vector3.zero;
+      var contact = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other, separation = -overlap[axis] };
+      return new Collision {
+        collider = other,
+        rigidbody = other_body,
+        contacts = new[] { contact },
+        relativeVelocity = v_other - v_self,
+        impulse = normal * Math.Abs(Vector3.Dot(v_other - v_self, normal)) * (self_body != null ? self_body.mass : 1f)
+      };
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,224 @@
+// Stand-in of the Unity engine: Rigidbody, a body Physics.Simulate moves (forces, gravity, drag; no contact solver).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+  public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+  public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+  public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+  [Flags]
+  public enum RigidbodyConstraints {
+    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+    FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+  }
+
+  public class Rigidbody : Component {
+    internal static readonly List<Rigidbody> all = new List<Rigidbody>();
+
+    float mass_value = 1f;
+    bool center_set;
+    Vector3 center_of_mass;
+    bool inertia_set;
+    Vector3 inertia;
+    bool sleeping;
+    // Since the last step: velocity changes from forces (per second and at once), angular the same, and Move* targets.
+    internal Vector3 force_accel, force_change, torque_accel, torque_change;
+    internal bool has_move_position, has_move_rotation;
+    internal Vector3 move_position;
+    internal Quaternion move_rotation;
+
+    public Rigidbody() { all.Add(this); }
+
+    public Vector3 velocity { get; set; }
+    public Vector3 angularVelocity { get; set; }
+    public float mass { get { return mass_value; } set { mass_value = Math.Max(1E-07f, value); } }
+    public float drag { get; set; }
+    public float angularDrag { get; set; } = 0.05f;
+    public bool useGravity { get; set; } = true;
+    public bool isKinematic { get; set; }
+    public bool freezeRotation {
+      get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
+      set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
+    }
+    public RigidbodyInterpolation interpolation { get; set; }
+    public RigidbodyConstraints constraints { get; set; }
+    public CollisionDetectionMode collisionDetectionMode { get; set; }
+    public bool detectCollisions { get; set; } = true;
+    public float maxAngularVelocity { get; set; } = 7f;
+    public float maxDepenetrationVelocity { get; set; } = 1E+32f;
+    public float sleepThreshold { get; set; } = 0.005f;
+    public int solverIterations { get; set; } = 6;
+
+    // Local center of mass: the middle of the body's colliders unless set.
+    public Vector3 centerOfMass {
+      get {
+        if (center_set) return center_of_mass;
+        Collider[] cols = OwnColliders();
+        if (cols.Length == 0) return Vector3.zero;
+        Vector3 sum = Vector3.zero;
+        foreach (Collider c in cols) sum += transform.InverseTransformPoint(c.bounds.center);
+        return sum / cols.Length;
+      }
+      set { center_of_mass = value; center_set = true; }
+    }
+    public void ResetCenterOfMass() { center_set = false; }
+    public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+
+    // Diagonal inertia of a solid box the size of the colliders.
+    public Vector3 inertiaTensor {
+      get {
+        if (inertia_set) return inertia;
+        Vector3 s = Vector3.one;
+        Collider[] cols = OwnColliders();
+        if (cols.Length > 0) {
+          Bounds b = cols[0].bounds;
+          foreach (Collider c in cols) b.Encapsulate(c.bounds);
+          s = b.size;
+        }
+        float m = mass_value / 12f;
+        return new Vector3(m * (s.y * s.y + s.z * s.z), m * (s.x * s.x + s.z * s.z), m * (s.x * s.x + s.y * s.y));
+      }
+      set { inertia = value; inertia_set = true; }
+    }
+    public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
+    public void ResetInertiaTensor() { inertia_set = false; }
+
+    public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+    public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+    public void MovePosition(Vector3 position) { move_position = position; has_move_position = true; }
+    public void MoveRotation(Quaternion rot) { move_rotation = rot; has_move_rotation = true; }
+
+    public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+    public void WakeUp() { sleeping = false; }
+    public bool IsSleeping() { return sleeping; }
+
+    public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+    public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+    public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
+    public void AddForce(Vector3 force, ForceMode mode) {
+      sleeping = false;
+      switch (mode) {
+        case ForceMode.Force: force_accel += force / mass_value; break;
+        case ForceMode.Acceleration: force_accel += force; break;
+        case ForceMode.Impulse: force_change += force / mass_value; break;
+        case ForceMode.VelocityChange: force_change += force; break;
+      }
+    }
+    public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
+    public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+
+    public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+    public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
+    public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
+    public void AddTorque(Vector3 torque, ForceMode mode) {
+      sleeping = false;
+      switch (mode) {
+        case ForceMode.Force: torque_accel += InverseInertia(torque); break;
+        case ForceMode.Acceleration: torque_accel += torque; break;
+        case ForceMode.Impulse: torque_change += InverseInertia(torque); break;
+        case ForceMode.VelocityChange: torque_change += torque; break;
+      }
+    }
+    public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
+    public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
+
+    public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
+    public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) {
+      AddForce(force, mode);
+      AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
+    }
+
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) {
+      AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
+    }
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) {
+      AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
+    }
+    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) {
+      Vector3 center = worldCenterOfMass;
+      Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
+      float distance = Vector3.Distance(explosionPosition, center);
+      if (explosionRadius > 0f && distance > explosionRadius) return;
+      float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+      Vector3 dir = (center - from).normalized;
+      if (dir == Vector3.zero) dir = Vector3.up;
+      AddForce(dir * explosionForce * falloff, mode);
+    }
+
+    public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
+    public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
+    public Vector3 ClosestPointOnBounds(Vector3 position) {
+      Collider[] cols = OwnColliders();
+      if (cols.Length == 0) return transform.position;
+      Bounds b = cols[0].bounds;
+      foreach (Collider c in cols) b.Encapsulate(c.bounds);
+      return b.ClosestPoint(position);
+    }
+
+    // World torque to angular acceleration through the body-space diagonal inertia.
+    Vector3 InverseInertia(Vector3 torque) {
+      Quaternion q = transform.rotation * inertiaTensorRotation;
+      Vector3 local = Quaternion.Inverse(q) * torque, i = inertiaTensor;
+      local = new Vector3(local.x / Math.Max(i.x, 1E-07f), local.y / Math.Max(i.y, 1E-07f), local.z / Math.Max(i.z, 1E-07f));
+      return q * local;
+    }
+
+    // Enabled colliders on this body's object and its children that have no body of their own.
+    internal Collider[] OwnColliders() {
+      var list = new List<Collider>();
+      foreach (Collider c in GetComponentsInChildren<Collider>()) {
+        if (c.enabled && !(c is WheelCollider) && c.attachedRigidbody == this) list.Add(c);
+      }
+      return list.ToArray();
+    }
+
+    // One fixed step: forces into velocities, drag, limits, then the move (rotation about the center of mass).
+    internal void Integrate(float dt, Vector3 gravity) {
+      Transform t = transform;
+      if (isKinematic) {
+        if (has_move_position) t.position = move_position;
+        if (has_move_rotation) t.rotation = move_rotation;
+        ClearAccumulated();
+        return;
+      }
+      if (has_move_position) t.position = move_position;
+      if (has_move_rotation) t.rotation = move_rotation;
+      Vector3 v = velocity, w = angularVelocity;
+      if (sleeping) { ClearAccumulated(); return; }
+      if (useGravity) v += gravity * dt;
+      v += force_accel * dt + force_change;
+      w += torque_accel * dt + torque_change;
+      v *= Mathf.Clamp01(1f - drag * dt);
+      w *= Mathf.Clamp01(1f - angularDrag * dt);
+      if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
+      RigidbodyConstraints k = constraints;
+      if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+      if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+      if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+      if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+      if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+      if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+      velocity = v;
+      angularVelocity = w;
+      ClearAccumulated();
+    }
+
+    internal void Move(float dt) {
+      if (isKinematic || sleeping) return;
+      Transform t = transform;
+      Vector3 com_local = centerOfMass;
+      Vector3 com = t.TransformPoint(com_local) + velocity * dt;
+      Quaternion rot = t.rotation;
+      float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
+      if (angle > 0f) rot = Quaternion.Normalize(Quaternion.AngleAxis(angle, angularVelocity) * rot);
+      t.rotation = rot;
+      t.position += com - t.TransformPoint(com_local);
+    }
+
+    void ClearAccumulated() {
+      force_accel = force_change = torque_accel = torque_change = Vector3.zero;
+      has_move_position = has_move_rotation = false;
+    }
+  }
+}

@@ -1,0 +1,187 @@
+// Stand-in of the Unity engine: scenes, registered by the host as build functions and loaded at the end of a frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement {
+  public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+  public struct Scene {
+    readonly string scene_name;
+    readonly int build_index;
+    readonly int scene_handle;
+
+    internal Scene(string name, int buildIndex, int handle) {
+      scene_name = name;
+      build_index = buildIndex;
+      scene_handle = handle;
+    }
+
+    internal static readonly Scene DontDestroyOnLoadScene = new Scene("DontDestroyOnLoad", -1, -1);
+
+    public string name { get { return scene_name; } }
+    public int buildIndex { get { return scene_handle == 0 ? -1 : build_index; } }
+    public int handle { get { return scene_handle; } }
+    public string path { get { return scene_name == null ? string.Empty : "Assets/Scenes/" + scene_name + ".unity"; } }
+    public bool isLoaded { get { return scene_handle != 0 && (scene_handle == -1 || SceneManager.IsLoaded(scene_handle)); } }
+    public int rootCount { get { return GetRootGameObjects().Length; } }
+
+    public bool IsValid() { return scene_handle != 0; }
+
+    public GameObject[] GetRootGameObjects() {
+      var list = new List<GameObject>();
+      foreach (GameObject go in Engine.SceneObjects()) {
+        if (go.transform.parent == null && go.scene.handle == scene_handle) list.Add(go);
+      }
+      return list.ToArray();
+    }
+
+    public override bool Equals(object other) { return other is Scene s && s.scene_handle == scene_handle; }
+    public override int GetHashCode() { return scene_handle; }
+    public static bool operator ==(Scene a, Scene b) { return a.scene_handle == b.scene_handle; }
+    public static bool operator !=(Scene a, Scene b) { return a.scene_handle != b.scene_handle; }
+  }
+
+  public static class SceneManager {
+    sealed class PendingLoad {
+      public int index;
+      public LoadSceneMode mode;
+      public AsyncOperation operation;
+    }
+
+    static readonly List<string> names = new List<string>();
+    static readonly List<Action> builds = new List<Action>();
+    static readonly List<Scene> loaded = new List<Scene>();
+    static readonly List<PendingLoad> pending = new List<PendingLoad>();
+    static Scene active;
+    static Scene building;
+    static int next_handle = 1;
+
+    public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+    public static event UnityAction<Scene> sceneUnloaded;
+    public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+    // Host: adds a scene; its build index is the order of registration.
+    public static void RegisterScene(string name, Action build) {
+      names.Add(name);
+      builds.Add(build);
+    }
+
+    public static int sceneCountInBuildSettings { get { return names.Count; } }
+    public static int sceneCount { get { return loaded.Count; } }
+
+    public static Scene GetActiveScene() { return active; }
+
+    public static bool SetActiveScene(Scene scene) {
+      if (!scene.isLoaded) return false;
+      Scene old = active;
+      active = scene;
+      activeSceneChanged?.Invoke(old, scene);
+      return true;
+    }
+
+    public static Scene GetSceneAt(int index) { return loaded[index]; }
+
+    public static Scene GetSceneByName(string name) {
+      foreach (Scene s in loaded) {
+        if (s.name == name) return s;
+      }
+      return default(Scene);
+    }
+
+    public static Scene GetSceneByBuildIndex(int buildIndex) {
+      foreach (Scene s in loaded) {
+        if (s.buildIndex == buildIndex) return s;
+      }
+      return default(Scene);
+    }
+
+    public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+    public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
+    public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(IndexOf(sceneName), mode); }
+    public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(sceneBuildIndex, mode); }
+
+    public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+    public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
+    public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(IndexOf(sceneName), mode); }
+    public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(sceneBuildIndex, mode); }
+
+    static int IndexOf(string sceneName) {
+      int index = names.IndexOf(sceneName);
+      if (index < 0) {
+        // Unity also accepts a scene path; compare the bare name.
+        string bare = System.IO.Path.GetFileNameWithoutExtension(sceneName ?? string.Empty);
+        index = names.IndexOf(bare);
+      }
+      return index;
+    }
+
+    static AsyncOperation Queue(int index, LoadSceneMode mode) {
+      if (index < 0 || index >= names.Count) {
+        Debug.LogError("Scene couldn't be loaded because it has not been added to the build settings (index " + index + ").");
+        return null;
+      }
+      var op = new AsyncOperation { isDone = false };
+      pending.Add(new PendingLoad { index = index, mode = mode, operation = op });
+      return op;
+    }
+
+    // The scene an object created now belongs to.
+    internal static Scene SceneForNewObjects() { return building.IsValid() ? building : active; }
+
+    internal static bool IsLoaded(int handle) {
+      foreach (Scene s in loaded) {
+        if (s.handle == handle) return true;
+      }
+      return false;
+    }
+
+    // End of frame: unload what goes, build the new scene, wake it, tell the listeners.
+    internal static void RunPendingLoad() {
+      var loads = new List<PendingLoad>(pending);
+      pending.Clear();
+      foreach (PendingLoad load in loads) {
+        var scene = new Scene(names[load.index], load.index, next_handle++);
+        if (load.mode == LoadSceneMode.Single) {
+          foreach (GameObject go in new List<GameObject>(Engine.SceneObjects())) {
+            if (go && go.transform.parent == null && !go.dont_destroy_on_load) Engine.DestroyNow(go);
+          }
+          var unloaded = new List<Scene>(loaded);
+          loaded.Clear();
+          foreach (Scene s in unloaded) sceneUnloaded?.Invoke(s);
+        }
+        loaded.Add(scene);
+        Scene old = active;
+        if (load.mode == LoadSceneMode.Single || !active.IsValid()) {
+          active = scene;
+          Time.LevelLoaded();
+        }
+        building = scene;
+        Engine.BuildDeferred(builds[load.index]);
+        building = default(Scene);
+        if (active != old) activeSceneChanged?.Invoke(old, active);
+        load.operation.Complete();
+        if (sceneLoaded == null) continue;
+        foreach (Delegate handler in sceneLoaded.GetInvocationList()) {
+          try {
+            ((UnityAction<Scene, LoadSceneMode>)handler)(scene, load.mode);
+          } catch (Exception e) {
+            Engine.Report(e);
+          }
+        }
+      }
+    }
+
+    internal static void ResetAll() {
+      names.Clear();
+      builds.Clear();
+      loaded.Clear();
+      pending.Clear();
+      active = default(Scene);
+      building = default(Scene);
+      sceneLoaded = null;
+      sceneUnloaded = null;
+      activeSceneChanged = null;
+    }
+  }
+}
