@@ -95,7 +95,34 @@ public static class Boot {
 
   static int cell;
 
+  // The statics of the game and the SDKs as a new process has them, so that each start is a new launch.
+  static List<(System.Reflection.FieldInfo, object)> statics;
+
+  static void FreshStatics() {
+    var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+    if (statics == null) {
+      statics = new List<(System.Reflection.FieldInfo, object)>();
+      foreach (var asm in new[] { typeof(Menu).Assembly, typeof(ChartboostSDK.Chartboost).Assembly }) {
+        foreach (var t in asm.GetTypes()) {
+          if (t.IsGenericTypeDefinition) {
+            continue;
+          }
+          foreach (var f in t.GetFields(flags)) {
+            if (!f.IsLiteral && !f.IsInitOnly && (!f.Name.Contains("<") || f.Name.EndsWith("k__BackingField"))) {
+              statics.Add((f, f.GetValue(null)));
+            }
+          }
+        }
+      }
+      return;
+    }
+    foreach (var (f, v) in statics) {
+      f.SetValue(null, v is System.Collections.ICollection c && !(v is Array) ? Activator.CreateInstance(v.GetType(), c) : v is Array a ? a.Clone() : v);
+    }
+  }
+
   public static void Start(SN_PLATFORM platform, string prefs_file) {
+    FreshStatics();
     Engine.Reset();
     Wiring.Reset();
     cell = 0;

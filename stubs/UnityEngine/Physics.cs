@@ -53,17 +53,17 @@ namespace UnityEngine {
     public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
     public static bool queriesHitTriggers { get; set; } = true;
 
-    // Colliders taking part in the current step (live, no wheels), and the touching pairs of the last step.
-    internal static readonly List<Collider> live = new List<Collider>();
-    static HashSet<(Collider, Collider)> trigger_pairs = new HashSet<(Collider, Collider)>();
-    static HashSet<(Collider, Collider)> collision_pairs = new HashSet<(Collider, Collider)>();
+    // Ground colliders (layer 15, not triggers) of the current step, and the touching pairs of the last step by instance ids.
+    internal static readonly List<Collider> ground = new List<Collider>();
+    static Dictionary<long, (Collider, Collider)> trigger_pairs = new Dictionary<long, (Collider, Collider)>();
+    static Dictionary<long, (Collider, Collider)> collision_pairs = new Dictionary<long, (Collider, Collider)>();
 
     internal static void ResetAll() {
       gravity = new Vector3(0f, -9.81f, 0f);
       queriesHitTriggers = true;
       trigger_pairs.Clear();
       collision_pairs.Clear();
-      live.Clear();
+      ground.Clear();
       Collider.all.Clear();
       Rigidbody.all.Clear();
       WheelCollider.wheels.Clear();
@@ -126,13 +126,25 @@ namespace UnityEngine {
     // One fixed step of dt seconds.
     public static void Simulate(float dt) {
       if (dt <= 0f) return;
+      var sw = System.Diagnostics.Stopwatch.StartNew();
       Rigidbody.all.RemoveAll(b => b.IsDestroyed());
       WheelCollider.wheels.RemoveAll(w => w.IsDestroyed());
-      live.Clear();
-      live.AddRange(LiveColliders());
+      List<Collider> live = LiveColliders();
+      prof[5] += sw.Elapsed.TotalMilliseconds; sw.Restart();
+      var body_of = new Rigidbody[live.Count];
+      var colliders_of = new Dictionary<Rigidbody, List<int>>(ReferenceEqualityComparer.Instance);
+      ground.Clear();
+      for (int i = 0; i < live.Count; i++) {
+        Collider c = live[i];
+        if (c.gameObject.layer == GroundLayer && !c.isTrigger) ground.Add(c);
+        Rigidbody b = body_of[i] = c.attachedRigidbody;
+        if (b == null) continue;
+        if (!colliders_of.TryGetValue(b, out List<int> own)) colliders_of[b] = own = new List<int>();
+        own.Add(i);
+      }
       var bodies = new List<Rigidbody>();
       foreach (Rigidbody b in Rigidbody.all) if (IsLiveBody(b)) bodies.Add(b);
-      var wheels_of = new Dictionary<Rigidbody, List<WheelCollider>>();
+      var wheels_of = new Dictionary<Rigidbody, List<WheelCollider>>(ReferenceEqualityComparer.Instance);
       foreach (WheelCollider w in WheelCollider.wheels) {
         if (!w.IsLive()) { w.grounded = false; continue; }
         Rigidbody body = w.attachedRigidbody;
@@ -141,17 +153,23 @@ namespace UnityEngine {
         list.Add(w);
       }
 
+      prof[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) b.Integrate(dt, gravity);
       foreach (KeyValuePair<Rigidbody, List<WheelCollider>> pair in wheels_of) Drive(pair.Key, pair.Value, dt);
+      prof[1] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) b.Move(dt);
+      prof[2] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) {
         List<WheelCollider> list;
         bool on_wheels = wheels_of.TryGetValue(b, out list) && Support(b, list, dt);
-        if (!on_wheels && !b.isKinematic) RestOnGround(b, dt);
+        if (!on_wheels && !b.isKinematic && colliders_of.TryGetValue(b, out List<int> own)) RestOnGround(b, own, live, dt);
         if (list != null) foreach (WheelCollider w in list) w.Spin(b, dt);
       }
-      Contacts(bodies);
+      prof[3] += sw.Elapsed.TotalMilliseconds; sw.Restart();
+      Contacts(bodies, live, body_of, colliders_of);
+      prof[4] += sw.Elapsed.TotalMilliseconds;
     }
+    public static double[] prof = new double[6];
 
     // Wheel forces for the step: motor along the wheel's forward axis, brakes, grip against sliding sideways.
     static void Drive(Rigidbody body, List<WheelCollider> wheels, float dt) {
@@ -232,14 +250,15 @@ namespace UnityEngine {
     }
 
     // A body without wheels on the ground stops at the ground's surface instead of falling through it.
-    static void RestOnGround(Rigidbody body, float dt) {
-      foreach (Collider c in body.OwnColliders()) {
-        if (c.isTrigger || !c.IsLive()) continue;
+    static void RestOnGround(Rigidbody body, List<int> own, List<Collider> live, float dt) {
+      foreach (int i in own) {
+        Collider c = live[i];
+        if (c.isTrigger) continue;
         Bounds b = c.bounds;
-        foreach (Collider g in live) {
-          if (g.gameObject.layer != GroundLayer || g.isTrigger || g.attachedRigidbody == body || !g.bounds.Intersects(b)) continue;
-          float top = g.bounds.max.y + 0.1f;
-          Ray down = new Ray(new Vector3(b.center.x, Math.Max(b.center.y, top), b.center.z), Vector3.down);
+        foreach (Collider g in ground) {
+          Bounds gb = g.bounds;
+          if (!gb.Intersects(b)) continue;
+          Ray down = new Ray(new Vector3(b.center.x, Math.Max(b.center.y, gb.max.y + 0.1f), b.center.z), Vector3.down);
           float d;
           Vector3 n;
           if (!g.Intersect(down, out d, out n)) continue;
@@ -257,35 +276,47 @@ namespace UnityEngine {
     }
 
     #region Trigger and collision messages
-    static (Collider, Collider) Key(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
+    static long Key(Collider a, Collider b) {
+      long x = a.GetInstanceID(), y = b.GetInstanceID();
+      return x < y ? x << 32 | (uint)y : y << 32 | (uint)x;
+    }
 
-    static void Contacts(List<Rigidbody> bodies) {
-      var bounds = new Dictionary<Collider, Bounds>();
-      foreach (Collider c in live) bounds[c] = c.bounds;
-      var triggers = new HashSet<(Collider, Collider)>();
-      var collisions = new HashSet<(Collider, Collider)>();
+    static void Contacts(List<Rigidbody> bodies, List<Collider> live, Rigidbody[] body_of, Dictionary<Rigidbody, List<int>> colliders_of) {
+      int count = live.Count;
+      var lo = new Vector3[count];
+      var hi = new Vector3[count];
+      for (int i = 0; i < count; i++) {
+        Bounds b = live[i].bounds;
+        lo[i] = b.min;
+        hi[i] = b.max;
+      }
+      var triggers = new Dictionary<long, (Collider, Collider)>();
+      var collisions = new Dictionary<long, (Collider, Collider)>();
       foreach (Rigidbody body in bodies) {
-        if (!body.detectCollisions) continue;
-        foreach (Collider c in body.OwnColliders()) {
-          Bounds cb;
-          if (!bounds.TryGetValue(c, out cb)) continue;
-          foreach (Collider o in live) {
-            if (o == c || !cb.Intersects(bounds[o])) continue;
-            Rigidbody ob = o.attachedRigidbody;
-            if (ob == body || (ob != null && !ob.detectCollisions)) continue;
-            if (c.isTrigger || o.isTrigger) triggers.Add(Key(c, o));
-            else if (o.gameObject.layer != GroundLayer && c.gameObject.layer != GroundLayer) collisions.Add(Key(c, o));
+        if (!body.detectCollisions || !colliders_of.TryGetValue(body, out List<int> own)) continue;
+        foreach (int a in own) {
+          Collider c = live[a];
+          Vector3 al = lo[a], ah = hi[a];
+          for (int o = 0; o < count; o++) {
+            if (al.x > hi[o].x || ah.x < lo[o].x || al.y > hi[o].y || ah.y < lo[o].y || al.z > hi[o].z || ah.z < lo[o].z) continue;
+            Rigidbody ob = body_of[o];
+            if (ReferenceEquals(ob, body) || (ob != null && !ob.detectCollisions)) continue;
+            Collider other = live[o];
+            if (c.isTrigger || other.isTrigger) triggers[Key(c, other)] = Order(c, other);
+            else if (other.gameObject.layer != GroundLayer && c.gameObject.layer != GroundLayer) collisions[Key(c, other)] = Order(c, other);
           }
         }
       }
-      HashSet<(Collider, Collider)> old_triggers = trigger_pairs, old_collisions = collision_pairs;
+      Dictionary<long, (Collider, Collider)> old_triggers = trigger_pairs, old_collisions = collision_pairs;
       trigger_pairs = triggers;
       collision_pairs = collisions;
-      foreach ((Collider, Collider) p in triggers) TriggerMessage(p, old_triggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
-      foreach ((Collider, Collider) p in old_triggers) if (!triggers.Contains(p)) TriggerMessage(p, "OnTriggerExit");
-      foreach ((Collider, Collider) p in collisions) CollisionMessage(p, old_collisions.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter");
-      foreach ((Collider, Collider) p in old_collisions) if (!collisions.Contains(p)) CollisionMessage(p, "OnCollisionExit");
+      foreach (KeyValuePair<long, (Collider, Collider)> p in triggers) TriggerMessage(p.Value, old_triggers.ContainsKey(p.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+      foreach (KeyValuePair<long, (Collider, Collider)> p in old_triggers) if (!triggers.ContainsKey(p.Key)) TriggerMessage(p.Value, "OnTriggerExit");
+      foreach (KeyValuePair<long, (Collider, Collider)> p in collisions) CollisionMessage(p.Value, old_collisions.ContainsKey(p.Key) ? "OnCollisionStay" : "OnCollisionEnter");
+      foreach (KeyValuePair<long, (Collider, Collider)> p in old_collisions) if (!collisions.ContainsKey(p.Key)) CollisionMessage(p.Value, "OnCollisionExit");
     }
+
+    static (Collider, Collider) Order(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
 
     static bool Alive(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 

@@ -92,8 +92,7 @@ namespace UnityEngine {
       Ray ray = new Ray(origin + up * radius, -up);
       grounded = false;
       float best = reach + radius;
-      foreach (Collider c in Physics.live) {
-        if (c.gameObject.layer != 15 || c.isTrigger || c is WheelCollider) continue;
+      foreach (Collider c in Physics.ground) {
         if (body != null && c.attachedRigidbody == body) continue;
         float d;
         Vector3 n;
