@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 public static class Boot {
   public const int button_layer = 8;
   public const int ground_layer = 15;
+  public const int zombie_layer = 12;
 
   // The buttons each window holds: the cases of Menu.ClickButton, by name.
   static readonly string[][] windows = {
@@ -88,7 +89,7 @@ public static class Boot {
       string modes = id == 1 || id == 2 ? "ghost" : id == 9 ? "survive" : id == 10 ? "transport" : id == 11 ? "random"
         : id >= 13 && id <= 20 ? "extreme" : id == 21 ? "halloween" : string.Empty;
       list[id] = new LevelData { id = id, scene = "level_" + id + (modes == "halloween" ? "_halloween" : string.Empty),
-        setting = (LvlSetting)(id % 4), modes = modes, length = id == 0 ? 120 : modes == "survive" ? 400 : 150 };
+        setting = (LvlSetting)(id % 4), modes = modes, length = id == 0 ? 320 : modes == "survive" ? 400 : 150 };
     }
     return list;
   }
@@ -224,8 +225,9 @@ public static class Boot {
       menu.levels[l.id] = lvl;
     }
     menu.levels_JOYSTICK = menu.levels;
-    menu.shop_items = ShopItems(new[] { "wh", "fuel", "gun", "nit", "arm" }, false);
-    menu.decals_items = ShopItems(new[] { "d_0", "d_1", "d_2", "d_3" }, true);
+    menu.help_items = new HelpItem[Enum.GetValues(typeof(HelpPage)).Length];
+    menu.shop_items = ShopItems();
+    menu.decals_items = Array.FindAll(menu.shop_items, item => item.is_decal);
     menu.donate_items = new DonateItem[10];
     for (int i = 0; i < 10; i++) {
       var d = Wiring.named["d" + (i + 1)].AddComponent<DonateItem>();
@@ -237,21 +239,40 @@ public static class Boot {
     menu.armor_games_gameobjects = menu.addicting_games_gameobjects = menu.y8_gameobjects = menu.miniclip_gameobjects = new GameObject[0];
     menu.raycastLayers = 1 << button_layer;
     Wiring.named["w_map"].GetComponent<WindowGUI>().back_window = Wiring.named["w_main_menu"].GetComponent<WindowGUI>();
-    Wiring.named["w_garage"].GetComponent<WindowGUI>().back_window = Wiring.named["w_map"].GetComponent<WindowGUI>();
+    foreach (var back in new[] { "w_main_menu w_exit", "w_exit w_main_menu", "w_map w_main_menu", "w_garage w_map", "w_pause w_gameplay",
+      "w_donate w_garage" }) {
+      var pair = back.Split(' ');
+      Wiring.named[pair[0]].GetComponent<WindowGUI>().back_window = Wiring.named[pair[1]].GetComponent<WindowGUI>();
+    }
     Wiring.Fill(root);
     Wiring.Fill(cam);
 
     new GameObject("NetworkManager").AddComponent<MyNetworkManager>();
   }
 
-  static ShopItem[] ShopItems(string[] names, bool is_decal) {
-    var items = new ShopItem[names.Length];
-    for (int i = 0; i < names.Length; i++) {
-      var go = Wiring.named[names[i]];
+  // The garage's shop: upgrades by level and the decals, with their prices, names and the parts the car shows.
+  static readonly string[][] shop = {
+    new[] { "wh", "WHEELS", "300 800" }, new[] { "fuel", "FUEL", "200 400 700 1000" }, new[] { "gun", "GUN", "500 900 1500" },
+    new[] { "nit", "NITRO", "400 800 1200" }, new[] { "arm", "ARMOR", "1000" },
+    new[] { "d_0", "DECAL_LOGO", "150" }, new[] { "d_1", "DECAL_SKULL", "200" }, new[] { "d_2", "DECAL_TEXT", "250" }, new[] { "d_3", "DECAL_ZD", "300" },
+  };
+
+  static ShopItem[] ShopItems() {
+    var items = new ShopItem[shop.Length];
+    for (int i = 0; i < shop.Length; i++) {
+      var go = Wiring.named[shop[i][0]];
       var item = go.AddComponent<ShopItem>();
       item.buy_button = go;
-      item.is_decal = is_decal;
-      item.decal_id = is_decal ? i : -1;
+      item.ren = go.GetComponent<Renderer>();
+      item.is_decal = go.name.StartsWith("d_");
+      item.decal_id = item.is_decal ? i - 5 : -1;
+      item.translate_name_key = shop[i][1];
+      item.translate_desc_key = shop[i][1] + "_DESC";
+      item.analytics_item_type = item.is_decal ? "Decal" : "Upgrade";
+      item.prices = Array.ConvertAll(shop[i][2].Split(' '), int.Parse);
+      item.is_need_respawn_car = !item.is_decal && go.name != "fuel";
+      item.progress_bar = Wiring.Add("progress_bar", go.transform).transform;
+      item.price_label = Wiring.Add("price_label", go.transform).AddComponent<TextMesh>();
       items[i] = item;
     }
     return items;
@@ -285,6 +306,12 @@ public static class Boot {
     main.wood_box_smoke = Effect<ParticleSystem>("wood_box_smoke");
     main.zombie_parts_array = new[] { Effect<ZombieParts>("zombie_run_parts"), Effect<ZombieParts>("zombie_crawl_parts"),
       Effect<ZombieParts>("zombie_tank_parts") };
+    foreach (var parts in main.zombie_parts_array) {
+      parts.GetComponent<ZombieParts>().isTimerDestroy = true;
+      Wiring.Add("part", parts.transform).AddComponent<Rigidbody>();
+      parts.SetActive(false);
+    }
+    main.fire_layers = 1 << zombie_layer | 1 << ground_layer;
     main.hp_damage_prefab = Effect<objDestructorHints>("hp_damage_prefab").GetComponent<objDestructorHints>();
     Wiring.Fill(root);
     return root;
@@ -294,7 +321,12 @@ public static class Boot {
   static GameObject Effect<T>(string name) where T : Component {
     var go = new GameObject(name);
     go.AddComponent<MeshRenderer>();
-    go.AddComponent<T>();
+    var ps = go.AddComponent<ParticleSystem>();
+    ps.loop = false;
+    ps.startLifetime = 0.5f;
+    if (go.GetComponent<T>() == null) {
+      go.AddComponent<T>();
+    }
     Wiring.Fill(go);
     return go;
   }
@@ -315,6 +347,7 @@ public static class Boot {
     car.wheel_top = Wheels(go, "top", wheels);
     car.nitro_effects_new = new[] { Wiring.Add("nitro_effect", go.transform).AddComponent<ParticleSystem>() };
     car.lamps_objects = new GameObject[0];
+    car.decals_textures = new Texture2D[4];
     car.colliders_normal = car.colliders_transport = new GameObject[0];
     Wiring.Fill(go);
     return go;
@@ -348,18 +381,129 @@ public static class Boot {
     Ground(20);
   }
 
+  // Where each level's finish animation comes from.
+  static readonly FinishType[] finish_types = { FinishType.tutorial, FinishType.bunker_standart, FinishType.air_balloon, FinishType.tank,
+    FinishType.barge, FinishType.forest_camp, FinishType.mi6, FinishType.tunnel, FinishType.space_rocket };
+
+  static GameObject Thing(string name, string tag, int layer, Vector3 pos, bool is_trigger, Transform parent = null) {
+    var go = new GameObject(name);
+    if (parent != null) {
+      go.transform.SetParent(parent, false);
+    }
+    go.tag = tag;
+    go.layer = layer;
+    go.transform.position = pos;
+    var col = go.AddComponent<BoxCollider>();
+    col.isTrigger = is_trigger;
+    col.size = new Vector3(2f, 2f, 1f);
+    go.AddComponent<MeshRenderer>();
+    return go;
+  }
+
+  static void Zombie(float z, ZombieType type) {
+    var root = new GameObject("zombie_" + type);
+    root.transform.position = new Vector3(0f, 0f, z);
+    var zombie = root.AddComponent<global::Zombie>();
+    zombie.type = type;
+    zombie.health = type == ZombieType.tank ? 3 : 1;
+    var body = Thing(type == ZombieType.crawl ? "zombie_crawl" : "HumanPelvis", "zombie", zombie_layer, new Vector3(0f, 1f, z), true, root.transform);
+    var parts = body.AddComponent<ZombiePartsAccessor>();
+    parts.zombie = zombie;
+    parts.root_obj = root;
+    parts.parts_type = type == ZombieType.crawl ? ZombieTypeParts.zombie_crawl_parts : type == ZombieType.tank ? ZombieTypeParts.zombie_tank_parts
+      : ZombieTypeParts.zombie_run_parts;
+    Wiring.Fill(root);
+  }
+
+  static DynamicAccessor Dynamic(string name, string tag, float z) {
+    var go = Thing(name, tag, zombie_layer, new Vector3(0f, 1f, z), true);
+    var dyn = go.AddComponent<DynamicAccessor>();
+    dyn.trans = go.transform;
+    dyn.rigs = new Rigidbody[0];
+    Wiring.Fill(go);
+    return dyn;
+  }
+
+  // A level as its scene holds it: the road (ground, layer 15), zombies, a barrel, boxes, a bomb, birds, the background parts,
+  // and the finish at the level's length.
   static void BuildLevel(LevelData l) {
     Wiring.named.Clear();
     var cam = new GameObject("level_camera");
     cam.tag = "MainCamera";
     cam.AddComponent<Camera>();
     cam.transform.position = new Vector3(10f, 3f, 0f);
+    Wiring.Fill(cam);
     Ground(l.length);
+    Zombie(30f, ZombieType.walk);
+    Zombie(45f, ZombieType.run);
+    Zombie(60f, ZombieType.fat);
+    Zombie(90f, ZombieType.crawl);
+    Dynamic("barrel", "barrel", 75f);
+    Dynamic("wood_box_pack", "wood_box_pack", 100f);
+    var birds = Dynamic("bird_spawn", "bird_spawn", 20f);
+    birds.obj.SetActive(false);
+    Thing("bird", "bird", zombie_layer, new Vector3(0f, 2f, 110f), true);
+    if (l.id == 5) {
+      Thing("yama", "yama", 0, new Vector3(0f, 0.5f, 70f), true);
+    }
+    if (l.id == 6) {
+      Dynamic("bomb", "bomb", 70f).is_can_revive = true;
+    }
+    if (l.modes == "survive") {
+      for (int z = 100; z < l.length; z += 100) {
+        var cp = Thing("checkpoint_" + z, "checkpoint_endless", 0, new Vector3(0f, 1f, z), true).AddComponent<Checkpoint>();
+        Wiring.Fill(cp.gameObject);
+        cp.lamp.SetActive(false);
+      }
+    }
+    if (l.modes == "random") {
+      new GameObject("endless_level").AddComponent<EndlessLevel>();
+    }
+    if (l.modes == "halloween") {
+      for (int i = 0; i < 3; i++) {
+        Thing("pumpkin", "pumpkin", zombie_layer, new Vector3(0f, 0.5f, 40f + 30f * i), true);
+      }
+      var witch = new GameObject("moon_witch");
+      witch.AddComponent<MoonWitch>();
+      witch.transform.SetParent(cam.transform, false);
+    }
+    for (int i = 0; i < 2; i++) {
+      var part = new GameObject("landscape_" + i);
+      var mb = part.AddComponent<MoveBackground>();
+      mb.type = MoveType.landscape;
+      mb.speed = 1f;
+      mb.is_constructor = true;
+      mb.length = 280;
+      mb.floating_objects = new[] { Wiring.Add("cloud", part.transform).AddComponent<FloatingObject>() };
+      Wiring.Fill(part);
+    }
     var finish = new GameObject("finish");
     finish.transform.position = new Vector3(0f, 1f, l.length);
-    finish.AddComponent<BoxCollider>().isTrigger = true;
-    finish.AddComponent<Finish>();
-    Wiring.Fill(cam);
+    var fcol = finish.AddComponent<BoxCollider>();
+    fcol.isTrigger = true;
+    fcol.size = new Vector3(20f, 10f, 2f);
+    var fin = finish.AddComponent<Finish>();
+    fin.type = l.modes == "transport" ? FinishType.transport_mode : finish_types[l.id % finish_types.Length];
+    if (l.modes == "random" || l.modes == "extreme" || l.modes == "halloween") {
+      finish.AddComponent<Checkpoint>();
+    }
+    fin.doors = new Transform[0];
+    if (fin.type == FinishType.air_balloon) {
+      fin.obj_for_activate = Wiring.Add("air_balloon", null);
+      fin.obj_for_activate.AddComponent<AirBalloon>();
+    } else if (fin.type == FinishType.barge || fin.type == FinishType.mi6 || fin.type == FinishType.space_rocket) {
+      fin.obj_for_activate = Wiring.Add("finish_vehicle", null);
+      var t = fin.type == FinishType.barge ? typeof(Barge) : fin.type == FinishType.mi6 ? typeof(Helicopter) : typeof(SpaceRocket);
+      ((Behaviour)fin.obj_for_activate.AddComponent(t)).enabled = false;
+    } else if (fin.type == FinishType.bunker_standart) {
+      fin.doors = new[] { Wiring.Add("door", finish.transform).transform };
+    }
+    if (fin.obj_for_activate != null) {
+      Wiring.Fill(fin.obj_for_activate);
+      if (fin.type == FinishType.tutorial) {
+        fin.obj_for_activate.SetActive(false);
+      }
+    }
     Wiring.Fill(finish);
   }
 }

@@ -110,7 +110,11 @@ public static class Wiring {
   static object Placeholder(Type type, string name, GameObject owner) {
     if (type == typeof(GameObject)) {
       GameObject go;
-      return named.TryGetValue(name, out go) ? go : Add(name, owner.transform);
+      if (!named.TryGetValue(name, out go)) {
+        go = Add(name, owner.transform);
+        go.AddComponent<MeshRenderer>();
+      }
+      return go;
     }
     if (typeof(Component).IsAssignableFrom(type)) {
       GameObject go;

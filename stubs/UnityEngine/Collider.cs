@@ -38,10 +38,17 @@ namespace UnityEngine {
     internal void WorldBox(out Vector3 center, out Quaternion rotation, out Vector3 half) {
       Vector3 c, s;
       LocalBox(out c, out s);
-      Transform t = transform;
-      Vector3 scale = t.lossyScale;
-      center = t.TransformPoint(c);
-      rotation = t.rotation;
+      Vector3 scale = Vector3.one;
+      Quaternion q = Quaternion.identity;
+      for (Transform t = transform; t != null; t = t.parent) {
+        Vector3 ls = t.localScale;
+        Quaternion lr = t.localRotation;
+        c = lr * Vector3.Scale(ls, c) + t.localPosition;
+        scale = Vector3.Scale(scale, ls);
+        q = lr * q;
+      }
+      center = c;
+      rotation = q;
       half = new Vector3(Math.Abs(s.x * scale.x), Math.Abs(s.y * scale.y), Math.Abs(s.z * scale.z)) * 0.5f;
     }
 

@@ -126,24 +126,29 @@ namespace UnityEngine {
     // One fixed step of dt seconds.
     public static void Simulate(float dt) {
       if (dt <= 0f) return;
-      var sw = System.Diagnostics.Stopwatch.StartNew();
       Rigidbody.all.RemoveAll(b => b.IsDestroyed());
       WheelCollider.wheels.RemoveAll(w => w.IsDestroyed());
       List<Collider> live = LiveColliders();
-      prof[5] += sw.Elapsed.TotalMilliseconds; sw.Restart();
+      var bodies = new List<Rigidbody>();
+      var body_by_collider = new Dictionary<Collider, Rigidbody>(ReferenceEqualityComparer.Instance);
+      foreach (Rigidbody b in Rigidbody.all) {
+        if (!IsLiveBody(b)) continue;
+        bodies.Add(b);
+        foreach (Collider c in b.GetComponentsInChildren<Collider>()) {
+          if (ReferenceEquals(c.attachedRigidbody, b)) body_by_collider[c] = b;
+        }
+      }
       var body_of = new Rigidbody[live.Count];
       var colliders_of = new Dictionary<Rigidbody, List<int>>(ReferenceEqualityComparer.Instance);
       ground.Clear();
       for (int i = 0; i < live.Count; i++) {
         Collider c = live[i];
         if (c.gameObject.layer == GroundLayer && !c.isTrigger) ground.Add(c);
-        Rigidbody b = body_of[i] = c.attachedRigidbody;
-        if (b == null) continue;
+        if (!body_by_collider.TryGetValue(c, out Rigidbody b)) continue;
+        body_of[i] = b;
         if (!colliders_of.TryGetValue(b, out List<int> own)) colliders_of[b] = own = new List<int>();
         own.Add(i);
       }
-      var bodies = new List<Rigidbody>();
-      foreach (Rigidbody b in Rigidbody.all) if (IsLiveBody(b)) bodies.Add(b);
       var wheels_of = new Dictionary<Rigidbody, List<WheelCollider>>(ReferenceEqualityComparer.Instance);
       foreach (WheelCollider w in WheelCollider.wheels) {
         if (!w.IsLive()) { w.grounded = false; continue; }
@@ -153,23 +158,17 @@ namespace UnityEngine {
         list.Add(w);
       }
 
-      prof[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) b.Integrate(dt, gravity);
       foreach (KeyValuePair<Rigidbody, List<WheelCollider>> pair in wheels_of) Drive(pair.Key, pair.Value, dt);
-      prof[1] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) b.Move(dt);
-      prof[2] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       foreach (Rigidbody b in bodies) {
         List<WheelCollider> list;
         bool on_wheels = wheels_of.TryGetValue(b, out list) && Support(b, list, dt);
         if (!on_wheels && !b.isKinematic && colliders_of.TryGetValue(b, out List<int> own)) RestOnGround(b, own, live, dt);
         if (list != null) foreach (WheelCollider w in list) w.Spin(b, dt);
       }
-      prof[3] += sw.Elapsed.TotalMilliseconds; sw.Restart();
       Contacts(bodies, live, body_of, colliders_of);
-      prof[4] += sw.Elapsed.TotalMilliseconds;
     }
-    public static double[] prof = new double[6];
 
     // Wheel forces for the step: motor along the wheel's forward axis, brakes, grip against sliding sideways.
     static void Drive(Rigidbody body, List<WheelCollider> wheels, float dt) {

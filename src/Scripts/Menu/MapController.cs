@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class MapController : MonoBehaviour {
-  public static MapController I;
+  private static MapController I;
   private static float border_half_width;
   private static float border_half_height;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Text;
 
-//the rating window: one tab a rated level (TabItem.id is the level id), the world or the player's country, from the server
+//the rating window: one tab a rated level (TabItem.id is the level id, its button "rating_tab" a child), the world or the player's country, from the server
 public class RatingController : MonoBehaviour {
   public static RatingController I;
 
@@ -23,13 +23,14 @@ public class RatingController : MonoBehaviour {
 
   void Update() {
     bool is_window_shown = WindowGUI.current == Menu.I.w_rating;
-    if (is_window_shown && !is_shown) {
+    bool is_opened = is_window_shown && !is_shown;
+    is_shown = is_window_shown;
+    if (is_opened) {
       if (current_tab == -1) {
         current_tab = tabs[0].id;
       }
       Load();
     }
-    is_shown = is_window_shown;
 
     if (is_shown && BridgePHP.is_loading) {
       if (!rating_loading.gameObject.activeSelf) {
@@ -57,7 +58,7 @@ public class RatingController : MonoBehaviour {
     int id = request_id;
 
     foreach (TabItem tab in tabs) {
-      tab.GetComponent<Renderer>().material.color = tab.id == current_tab ? tab_selected_color : tab_color;
+      tab.GetComponentInChildren<Renderer>(true).material.color = tab.id == current_tab ? tab_selected_color : tab_color;
     }
     segment_world.material.color = current_segment == 0 ? tab_selected_color : tab_color;
     segment_local.material.color = current_segment == 1 ? tab_selected_color : tab_color;
