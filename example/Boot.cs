@@ -226,6 +226,16 @@ public static class Boot {
     }
     menu.levels_JOYSTICK = menu.levels;
     menu.help_items = new HelpItem[Enum.GetValues(typeof(HelpPage)).Length];
+    for (int i = 0; i < menu.help_items.Length; i++) {
+      menu.help_items[i] = Wiring.Add("help_" + (HelpPage)i, Wiring.named["w_help"].transform).AddComponent<HelpItem>();
+      menu.help_items[i].page = (HelpPage)i;
+    }
+    menu.achievements = new Achievement[Enum.GetValues(typeof(AchivType)).Length];
+    for (int i = 0; i < menu.achievements.Length; i++) {
+      menu.achievements[i] = Wiring.Add("ach_" + (AchivType)i, Wiring.named["w_achiements"].transform).AddComponent<Achievement>();
+      menu.achievements[i].id = (AchivType)i;
+      menu.achievements[i].total = i == 0 ? 1 : 10;
+    }
     menu.shop_items = ShopItems();
     menu.decals_items = Array.FindAll(menu.shop_items, item => item.is_decal);
     menu.donate_items = new DonateItem[10];
@@ -290,6 +300,7 @@ public static class Boot {
       typeof(ReplayController), typeof(RatingController), typeof(SplineController) }) {
       Wiring.Add(t.Name, root.transform).AddComponent(t);
     }
+    root.GetComponentInChildren<Translate>().lang_flags = new[] { new Texture2D(4, 4) { name = "flag_en" }, new Texture2D(4, 4) { name = "flag_ru" } };
     main.wheels_dust = Effect<ParticleSystem>("wheels_dust");
     main.projector = Effect<Projector>("projector");
     main.magnet_effect = Effect<ParticleSystem>("magnet_effect");
@@ -334,7 +345,7 @@ public static class Boot {
   static GameObject CarPrefab(int id) {
     var go = new GameObject("car_" + id);
     go.transform.position = new Vector3(0f, 1f, 0f);
-    go.AddComponent<Rigidbody>().mass = 1000f;
+    go.AddComponent<Rigidbody>().mass = 120f;
     go.AddComponent<AudioSource>();
     go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
     var car = go.AddComponent<CarController>();

@@ -15,12 +15,12 @@ public static class Wiring {
     filled.Clear();
   }
 
-  public static GameObject Add(string name, Transform parent) {
+  public static GameObject Add(string name, Transform parent, bool is_named = true) {
     var go = new GameObject(name);
     if (parent != null) {
       go.transform.SetParent(parent, false);
     }
-    if (!named.ContainsKey(name)) {
+    if (is_named && !named.ContainsKey(name)) {
       named[name] = go;
     }
     return go;
@@ -111,7 +111,7 @@ public static class Wiring {
     if (type == typeof(GameObject)) {
       GameObject go;
       if (!named.TryGetValue(name, out go)) {
-        go = Add(name, owner.transform);
+        go = Add(name, owner.transform, false);
         go.AddComponent<MeshRenderer>();
       }
       return go;
@@ -119,17 +119,27 @@ public static class Wiring {
     if (typeof(Component).IsAssignableFrom(type)) {
       GameObject go;
       if (!named.TryGetValue(name, out go)) {
-        go = Add(name, owner.transform);
+        go = Add(name, owner.transform, false);
+        if (typeof(MonoBehaviour).IsAssignableFrom(type)) {
+          go.AddComponent<MeshRenderer>();
+        }
       }
       var c = go.GetComponent(type);
       if (c == null) {
         c = go.AddComponent(Concrete(type));
+      }
+      var audio = c as AudioSource;
+      if (audio != null && audio.clip == null) {
+        audio.clip = AudioClip.Create(name, 44100, 1, 44100, false);
       }
       FillObject(c, go);
       return c;
     }
     if (type == typeof(Texture) || type == typeof(Texture2D)) {
       return new Texture2D(4, 4) { name = name };
+    }
+    if (type == typeof(AudioClip)) {
+      return AudioClip.Create(name, 44100, 1, 44100, false);
     }
     if (type == typeof(Material)) {
       return new Material(Shader.Find("Standard")) { name = name };

@@ -72,6 +72,7 @@ namespace UnityEngine {
       Screen.ResetAll();
       Application.ResetAll();
       QualitySettings.ResetAll();
+      Physics.ResetAll();
     }
 
     public static void Frame(float dt) {

@@ -227,8 +227,8 @@ namespace UnityEngine {
         Quaternion turn = Quaternion.Slerp(Quaternion.identity, Quaternion.FromToRotation(t.up, normal), Mathf.Clamp01(15f * dt));
         t.rotation = turn * t.rotation;
         t.position = pivot + turn * (t.position - pivot);
-        Vector3 w = body.angularVelocity;
-        body.angularVelocity = normal * Vector3.Dot(w, normal);
+        Vector3 w = body.angularVelocity, about_normal = normal * Vector3.Dot(w, normal);
+        body.angularVelocity = about_normal + (w - about_normal) * Mathf.Clamp01(1f - 10f * dt);
         foreach (WheelCollider wc in wheels) wc.Probe(body);
       }
       float weight = body.mass * gravity.magnitude / count;
