@@ -225,6 +225,7 @@ public static class Boot {
       menu.levels[l.id] = lvl;
     }
     menu.levels_JOYSTICK = menu.levels;
+    menu.map_tasks_textures = new Texture[Enum.GetValues(typeof(TaskType)).Length];
     menu.help_items = new HelpItem[Enum.GetValues(typeof(HelpPage)).Length];
     for (int i = 0; i < menu.help_items.Length; i++) {
       menu.help_items[i] = Wiring.Add("help_" + (HelpPage)i, Wiring.named["w_help"].transform).AddComponent<HelpItem>();
@@ -297,7 +298,7 @@ public static class Boot {
       main.cars[i] = new Car { name = "Car " + (i + 1), price = i == 0 || i == 9 ? 0 : 1000 * i, prefab = CarPrefab(i) };
     }
     foreach (var t in new[] { typeof(Fuel), typeof(SoundScript), typeof(Translate), typeof(BridgePHP), typeof(Purchaser), typeof(Screenshoter),
-      typeof(ReplayController), typeof(RatingController), typeof(SplineController) }) {
+      typeof(ReplayController), typeof(RatingController) }) {
       Wiring.Add(t.Name, root.transform).AddComponent(t);
     }
     root.GetComponentInChildren<Translate>().lang_flags = new[] { new Texture2D(4, 4) { name = "flag_en" }, new Texture2D(4, 4) { name = "flag_ru" } };

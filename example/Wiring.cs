@@ -120,7 +120,7 @@ public static class Wiring {
       GameObject go;
       if (!named.TryGetValue(name, out go)) {
         go = Add(name, owner.transform, false);
-        if (typeof(MonoBehaviour).IsAssignableFrom(type)) {
+        if (!typeof(Renderer).IsAssignableFrom(type)) {
           go.AddComponent<MeshRenderer>();
         }
       }
