@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-  public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+  public enum CameraClearFlags { Skybox = 1, Depth = 3, Nothing = 4 }
 
   public class Camera : Behaviour {
     static readonly List<Camera> registry = new List<Camera>();
@@ -16,36 +16,23 @@ namespace UnityEngine {
     public float orthographicSize { get; set; } = 5f;
     public float fieldOfView { get; set; } = 60f;
     public float nearClipPlane { get; set; } = 0.3f;
-    public float farClipPlane { get; set; } = 1000f;
-    public float depth { get; set; }
     public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-    public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-    public int cullingMask { get; set; } = -1;
     public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-    public bool allowHDR { get; set; }
-    public bool allowMSAA { get; set; } = true;
-    public bool useOcclusionCulling { get; set; } = true;
-    public Object targetTexture { get; set; }
     public float aspect {
       get { return aspect_set ? aspect_value : (float)pixelWidth / Math.Max(1, pixelHeight); }
       set { aspect_value = value; aspect_set = true; }
     }
-    public void ResetAspect() { aspect_set = false; }
 
     public int pixelWidth { get { return Math.Max(1, (int)Math.Round(Screen.width * rect.width)); } }
     public int pixelHeight { get { return Math.Max(1, (int)Math.Round(Screen.height * rect.height)); } }
     public Rect pixelRect { get { return new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight); } }
 
-    // The enabled camera tagged "MainCamera" on an active object.
     public static Camera main {
       get {
         foreach (Camera c in Live()) if (c.CompareTag("MainCamera")) return c;
         return null;
       }
     }
-    public static Camera current { get { return main; } }
-    public static Camera[] allCameras { get { return Live().ToArray(); } }
-    public static int allCamerasCount { get { return Live().Count; } }
 
     static List<Camera> Live() {
       registry.RemoveAll(c => c.IsDestroyed());
@@ -54,9 +41,6 @@ namespace UnityEngine {
       return list;
     }
 
-    public void Render() { }
-
-    // Half the view's height and width at distance z in front of the camera.
     void HalfSize(float z, out float half_w, out float half_h) {
       half_h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5) * z;
       half_w = half_h * aspect;
@@ -77,7 +61,6 @@ namespace UnityEngine {
       return transform.position + transform.rotation * l;
     }
     public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-    public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
     public Vector3 ViewportToScreenPoint(Vector3 position) {
       Rect r = pixelRect;
       return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
@@ -87,7 +70,6 @@ namespace UnityEngine {
       return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
     }
 
-    // From the near plane: straight ahead for an orthographic camera, away from the eye for a perspective one.
     public Ray ViewportPointToRay(Vector3 position) {
       Vector3 start = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
       Vector3 dir = orthographic ? transform.forward : start - transform.position;

@@ -11,14 +11,10 @@ namespace UnityEngine {
     static readonly Dictionary<Type, FieldInfo[]> fields_cache = new Dictionary<Type, FieldInfo[]>();
     static readonly Dictionary<Type, bool> plain_cache = new Dictionary<Type, bool>();
     static readonly Dictionary<Type, bool> refs_cache = new Dictionary<Type, bool>();
-    // Copy results meaning "leave the copy's own value" (delegates are not copied) and
-    // "keep the copy's own value unless it is null, else share the original" (containers Unity does not serialize).
     static readonly object Skip = new object();
     static readonly object Share = new object();
 
-    // Original engine objects of the copied hierarchy -> their copies.
     readonly Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-    // Plain serializable objects already deep-copied (shared or cyclic references stay shared in the copy).
     readonly Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
     internal static Object Instantiate(Object original, Transform parent, bool world_space, Vector3 position, Quaternion rotation, bool has_pose) {
@@ -62,7 +58,6 @@ namespace UnityEngine {
       return original is GameObject ? root : cloner.map[original];
     }
 
-    // Creates the copies of the objects and components (no lifecycle yet), children in order.
     GameObject CopyObjects(GameObject source) {
       var copy = new GameObject(source.name);
       map[source] = copy;
@@ -111,7 +106,6 @@ namespace UnityEngine {
       }
     }
 
-    // The copy of one field value (or Skip / Share).
     object Copy(object value) {
       if (value == null) return null;
       if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
@@ -165,7 +159,6 @@ namespace UnityEngine {
       return copied;
     }
 
-    // Instance fields of a type and its bases, stopping at the engine's own base classes (handled by CopyObjects).
     static FieldInfo[] FieldsOf(Type type) {
       if (fields_cache.TryGetValue(type, out FieldInfo[] found)) return found;
       var list = new List<FieldInfo>();
@@ -191,7 +184,6 @@ namespace UnityEngine {
       return has;
     }
 
-    // A game class marked [Serializable] (not a framework type): Unity stores and copies it by value.
     static bool IsPlainSerializable(Type t) {
       if (plain_cache.TryGetValue(t, out bool plain)) return plain;
       plain = t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)

@@ -7,66 +7,19 @@ namespace UnityEngine {
     public float r, g, b, a;
 
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
-
-    public float this[int index] {
-      get { switch (index) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException("Invalid Color index!"); } }
-      set { switch (index) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index!"); } }
-    }
 
     public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-    public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-    public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
     public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-    public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-    public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-    public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-    public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-    public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
     public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
     public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-    public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-    public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
 
     public static Color Lerp(Color a, Color b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
     public static Color LerpUnclamped(Color a, Color b, float t) {
       return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }
-    public static Color HSVToRGB(float H, float S, float V) {
-      float h = Mathf.Repeat(H, 1f) * 6f;
-      int i = (int)Math.Floor(h) % 6;
-      float f = h - (float)Math.Floor(h), p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-      switch (i) {
-        case 0: return new Color(V, t, p);
-        case 1: return new Color(q, V, p);
-        case 2: return new Color(p, V, t);
-        case 3: return new Color(p, q, V);
-        case 4: return new Color(t, p, V);
-        default: return new Color(V, p, q);
-      }
-    }
-    public static void RGBToHSV(Color rgb, out float H, out float S, out float V) {
-      float max = rgb.maxColorComponent, min = Math.Min(Math.Min(rgb.r, rgb.g), rgb.b), d = max - min;
-      V = max;
-      S = max > 0f ? d / max : 0f;
-      if (d <= 0f) { H = 0f; return; }
-      if (max == rgb.r) H = (rgb.g - rgb.b) / d;
-      else if (max == rgb.g) H = 2f + (rgb.b - rgb.r) / d;
-      else H = 4f + (rgb.r - rgb.g) / d;
-      H = Mathf.Repeat(H / 6f, 1f);
-    }
 
-    public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-    public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
     public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-    public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-    public static Color operator *(float d, Color a) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-    public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
-    public static bool operator ==(Color lhs, Color rhs) { return (Vector4)lhs == (Vector4)rhs; }
-    public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
     public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-    public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
     public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
     public override bool Equals(object other) { return other is Color c && Equals(c); }
@@ -82,13 +35,6 @@ namespace UnityEngine {
 
     public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-    public static Color32 Lerp(Color32 a, Color32 b, float t) {
-      t = Mathf.Clamp01(t);
-      return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-    }
-    public static implicit operator Color32(Color c) {
-      return new Color32((byte)Math.Round(Mathf.Clamp01(c.r) * 255f), (byte)Math.Round(Mathf.Clamp01(c.g) * 255f), (byte)Math.Round(Mathf.Clamp01(c.b) * 255f), (byte)Math.Round(Mathf.Clamp01(c.a) * 255f));
-    }
     public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
     public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
   }

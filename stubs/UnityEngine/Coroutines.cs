@@ -43,42 +43,8 @@ namespace UnityEngine {
     public virtual void Reset() { }
   }
 
-  public class WaitForSecondsRealtime : CustomYieldInstruction {
-    float wait_until = -1f;
-
-    public float waitTime { get; set; }
-
-    public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-    public override bool keepWaiting {
-      get {
-        if (wait_until < 0f) wait_until = Time.realtimeSinceStartup + waitTime;
-        bool waiting = Time.realtimeSinceStartup < wait_until;
-        if (!waiting) wait_until = -1f;
-        return waiting;
-      }
-    }
-
-    public override void Reset() { wait_until = -1f; }
-  }
-
-  public sealed class WaitUntil : CustomYieldInstruction {
-    readonly Func<bool> predicate;
-    public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-    public override bool keepWaiting { get { return !predicate(); } }
-  }
-
-  public sealed class WaitWhile : CustomYieldInstruction {
-    readonly Func<bool> predicate;
-    public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-    public override bool keepWaiting { get { return predicate(); } }
-  }
-
   public class AsyncOperation : YieldInstruction {
     public bool isDone { get; internal set; } = true;
-    public float progress { get { return isDone ? 1f : 0f; } }
-    public int priority { get; set; }
-    public bool allowSceneActivation { get; set; } = true;
     public event Action<AsyncOperation> completed;
 
     internal void Complete() {

@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
   public static class Engine {
-    // Lifecycle methods of one script type, found by name as Unity does (private ones too, base classes included).
     sealed class Callbacks {
       public MethodInfo awake, start, update, fixed_update, late_update, on_enable, on_disable, on_destroy;
       public MethodInfo on_application_pause, on_application_focus, on_application_quit;
@@ -37,15 +36,12 @@ namespace UnityEngine {
     static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
     static readonly List<PendingDestroy> destroys = new List<PendingDestroy>();
 
-    // > 0 while Resources builds an asset: what is created then is an asset.
     internal static int asset_mode;
-    // Set while a scene is being built: Awake/OnEnable wait until the build is over.
     static bool deferring;
     static readonly List<GameObject> deferred = new List<GameObject>();
     static readonly HashSet<GameObject> deferred_set = new HashSet<GameObject>();
     static bool in_frame;
 
-    // Exceptions thrown by game code inside engine callbacks are logged (as Unity does) and counted here.
     public static int exception_count { get; private set; }
     public static Exception last_exception { get; private set; }
 
@@ -112,12 +108,6 @@ namespace UnityEngine {
       }
     }
 
-    public static void Run(float seconds, float dt = 0.02f) {
-      int frames = Math.Max(1, (int)Math.Round(seconds / dt));
-      for (int i = 0; i < frames; i++) Frame(dt);
-    }
-
-    // Sends a message (OnTriggerEnter, OnCollisionEnter...) to every script of an active object; true if one had the method.
     public static bool Dispatch(GameObject go, string method, object arg) {
       if (!go || go.isAsset || !go.activeInHierarchy) return false;
       bool received = false;
@@ -130,8 +120,6 @@ namespace UnityEngine {
       return received;
     }
 
-    public static void SendApplicationPause(bool paused) { SendToAll(cb => cb.on_application_pause, paused); }
-    public static void SendApplicationFocus(bool focused) { SendToAll(cb => cb.on_application_focus, focused); }
     internal static void SendApplicationQuit() { SendToAll(cb => cb.on_application_quit, null); }
 
     internal static bool InFrame { get { return in_frame; } }
@@ -185,7 +173,6 @@ namespace UnityEngine {
       else Activate(mb);
     }
 
-    // Registers a cloned hierarchy's scripts and runs their Awake/OnEnable (the clone is complete by then).
     internal static void CloneCreated(GameObject root) {
       if (root.isAsset) return;
       var list = new List<GameObject>(root.Subtree(true));
@@ -255,7 +242,6 @@ namespace UnityEngine {
       }
     }
 
-    // Builds a scene: what the build creates gets Awake (all of them) and then OnEnable, in creation order, once it is complete.
     internal static void BuildDeferred(Action build) {
       deferring = true;
       deferred.Clear();
@@ -405,7 +391,6 @@ namespace UnityEngine {
       }
     }
 
-    // Runs a coroutine until its next yield and records what it waits for.
     static void Step(Coroutine co) {
       while (!co.done) {
         IEnumerator top = co.stack.Peek();
@@ -462,7 +447,6 @@ namespace UnityEngine {
       }
     }
 
-    // A coroutine that yielded this one goes on as soon as it ends.
     static void ResumeWaiters(Coroutine finished) {
       foreach (Coroutine co in coroutines.ToArray()) {
         if (co.done || co.wait != Coroutine.Wait.Coroutine || co.wait_object != finished) continue;
@@ -483,7 +467,6 @@ namespace UnityEngine {
       }
     }
 
-    // Resumes the coroutines whose wait is over; `phase` says which kinds of wait this point of the frame serves.
     static void ResumeCoroutines(Coroutine.Wait phase) {
       foreach (Coroutine co in coroutines.ToArray()) {
         if (co.done) continue;
@@ -522,20 +505,6 @@ namespace UnityEngine {
     #region Invoke
     internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) {
       invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, rate = rate });
-    }
-
-    internal static void CancelInvokes(MonoBehaviour owner, string method) {
-      foreach (InvokeEntry e in invokes) {
-        if (e.owner == (object)owner && (method == null || e.method == method)) e.cancelled = true;
-      }
-      invokes.RemoveAll(e => e.cancelled);
-    }
-
-    internal static bool IsInvoking(MonoBehaviour owner, string method) {
-      foreach (InvokeEntry e in invokes) {
-        if (!e.cancelled && e.owner == (object)owner && (method == null || e.method == method)) return true;
-      }
-      return false;
     }
 
     static void RunInvokes() {
@@ -583,7 +552,6 @@ namespace UnityEngine {
       return null;
     }
 
-    // Methods of that name declared by the script's own classes, most derived first.
     static MethodInfo[] MethodsNamed(Type type, string name) {
       if (methods_cache.TryGetValue((type, name), out MethodInfo[] found)) return found;
       var list = new List<MethodInfo>();
@@ -597,7 +565,6 @@ namespace UnityEngine {
       return found;
     }
 
-    // Calls a script method by name with zero or one argument (SendMessage, Invoke, StartCoroutine(string)).
     internal static object CallMethod(MonoBehaviour target, string name, object arg, out bool found) {
       MethodInfo[] methods = MethodsNamed(target.GetType(), name);
       MethodInfo pick = null;

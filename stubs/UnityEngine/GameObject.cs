@@ -23,14 +23,8 @@ namespace UnityEngine {
       Engine.RegisterGameObject(this);
     }
 
-    public GameObject(string name, params Type[] components) : this(name) {
-      foreach (Type t in components) AddComponent(t);
-    }
-
     public Transform transform { get { return transform_component; } }
     public GameObject gameObject { get { return this; } }
-
-    public Scene scene { get { return dont_destroy_on_load ? Scene.DontDestroyOnLoadScene : origin_scene; } }
 
     public int layer {
       get { return layer_value; }
@@ -60,9 +54,6 @@ namespace UnityEngine {
         return true;
       }
     }
-
-    [Obsolete("use activeSelf / activeInHierarchy")]
-    public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
     public bool isStatic { get; set; }
 
@@ -117,39 +108,6 @@ namespace UnityEngine {
       return null;
     }
 
-    public Component GetComponent(string type) {
-      foreach (Component c in components) {
-        if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-      }
-      return null;
-    }
-
-    public bool TryGetComponent<T>(out T component) {
-      component = GetComponent<T>();
-      return component != null;
-    }
-
-    public T[] GetComponents<T>() {
-      var list = new List<T>();
-      GetComponents(list);
-      return list.ToArray();
-    }
-
-    public void GetComponents<T>(List<T> results) {
-      results.Clear();
-      foreach (Component c in components) {
-        if (c is T && !c.destroyed) results.Add((T)(object)c);
-      }
-    }
-
-    public Component[] GetComponents(Type type) {
-      var list = new List<Component>();
-      foreach (Component c in components) {
-        if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
-      }
-      return list.ToArray();
-    }
-
     public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
     public T GetComponentInChildren<T>(bool includeInactive) {
@@ -160,16 +118,6 @@ namespace UnityEngine {
       return default(T);
     }
 
-    public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-    public Component GetComponentInChildren(Type type, bool includeInactive) {
-      foreach (GameObject go in Subtree(includeInactive)) {
-        Component c = go.GetComponent(type);
-        if (c != null) return c;
-      }
-      return null;
-    }
-
     public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
     public T[] GetComponentsInChildren<T>(bool includeInactive) {
@@ -177,8 +125,6 @@ namespace UnityEngine {
       GetComponentsInChildren(includeInactive, list);
       return list.ToArray();
     }
-
-    public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
     public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) {
       results.Clear();
@@ -189,52 +135,6 @@ namespace UnityEngine {
       }
     }
 
-    public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive) {
-      var list = new List<Component>();
-      foreach (GameObject go in Subtree(includeInactive)) {
-        foreach (Component c in go.components) {
-          if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
-        }
-      }
-      return list.ToArray();
-    }
-
-    public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
-
-    public T GetComponentInParent<T>(bool includeInactive) {
-      for (Transform t = transform_component; t != null; t = t.parent) {
-        if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-        T c = t.gameObject.GetComponent<T>();
-        if (c != null) return c;
-      }
-      return default(T);
-    }
-
-    public Component GetComponentInParent(Type type) {
-      for (Transform t = transform_component; t != null; t = t.parent) {
-        if (!t.gameObject.activeInHierarchy) continue;
-        Component c = t.gameObject.GetComponent(type);
-        if (c != null) return c;
-      }
-      return null;
-    }
-
-    public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-    public T[] GetComponentsInParent<T>(bool includeInactive) {
-      var list = new List<T>();
-      for (Transform t = transform_component; t != null; t = t.parent) {
-        if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-        foreach (Component c in t.gameObject.components) {
-          if (c is T && !c.destroyed) list.Add((T)(object)c);
-        }
-      }
-      return list.ToArray();
-    }
-
-    // This object and its descendants, depth first (only the active ones unless includeInactive).
     internal IEnumerable<GameObject> Subtree(bool includeInactive) {
       if (!includeInactive && !activeInHierarchy) yield break;
       var stack = new Stack<Transform>();
@@ -244,46 +144,6 @@ namespace UnityEngine {
         if (!includeInactive && !t.gameObject.active_self) continue;
         yield return t.gameObject;
         for (int i = t.children.Count - 1; i >= 0; i--) stack.Push(t.children[i]);
-      }
-    }
-    #endregion
-
-    #region Messages
-    public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-    public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-    public void SendMessage(string methodName, object value, SendMessageOptions options) {
-      bool received = Engine.Dispatch(this, methodName, value);
-      if (!received && options == SendMessageOptions.RequireReceiver) {
-        Debug.LogError("SendMessage " + methodName + " has no receiver!");
-      }
-    }
-
-    public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-    public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-    public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) {
-      bool received = false;
-      for (Transform t = transform_component; t != null; t = t.parent) {
-        if (Engine.Dispatch(t.gameObject, methodName, value)) received = true;
-      }
-      if (!received && options == SendMessageOptions.RequireReceiver) {
-        Debug.LogError("SendMessage " + methodName + " has no receiver!");
-      }
-    }
-
-    public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-    public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-    public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-    public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) {
-      bool received = false;
-      foreach (GameObject go in new List<GameObject>(Subtree(false))) {
-        if (Engine.Dispatch(go, methodName, parameter)) received = true;
-      }
-      if (!received && options == SendMessageOptions.RequireReceiver) {
-        Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
       }
     }
     #endregion
@@ -312,15 +172,6 @@ namespace UnityEngine {
       return null;
     }
 
-    public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-    public static GameObject FindGameObjectWithTag(string tag) {
-      foreach (GameObject go in Engine.SceneObjects()) {
-        if (go.tag_value == tag && go.activeInHierarchy) return go;
-      }
-      return null;
-    }
-
     public static GameObject[] FindGameObjectsWithTag(string tag) {
       var list = new List<GameObject>();
       foreach (GameObject go in Engine.SceneObjects()) {
@@ -330,6 +181,4 @@ namespace UnityEngine {
     }
     #endregion
   }
-
-  public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

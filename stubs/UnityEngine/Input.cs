@@ -3,9 +3,9 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-  public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+  public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
-  public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
+  public enum TouchType { Direct = 0 }
 
   public struct Touch {
     public int fingerId { get; set; }
@@ -18,10 +18,6 @@ namespace UnityEngine {
     public float pressure { get; set; }
     public float maximumPossiblePressure { get; set; }
     public TouchType type { get; set; }
-    public float radius { get; set; }
-    public float radiusVariance { get; set; }
-    public float altitudeAngle { get; set; }
-    public float azimuthAngle { get; set; }
   }
 
   public static class Input {
@@ -45,22 +41,12 @@ namespace UnityEngine {
 
     public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
     public static bool multiTouchEnabled { get; set; } = true;
-    public static bool simulateMouseWithTouches { get; set; } = true;
-    public static bool touchSupported { get { return true; } }
-    public static bool mousePresent { get { return false; } }
-    public static string inputString { get { return string.Empty; } }
-    public static bool compensateSensors { get; set; } = true;
 
     #region Host API
     public static void TouchBegin(Vector2 screen_pos) { touch_events.Add((TouchEvent.Begin, screen_pos)); }
-    public static void TouchMove(Vector2 screen_pos) { touch_events.Add((TouchEvent.Move, screen_pos)); }
     public static void TouchEnd() { touch_events.Add((TouchEvent.End, Vector2.zero)); }
 
-    // GetKeyDown (and GetKey) true during the next frame, GetKeyUp the frame after.
     public static void PressKey(KeyCode k) { key_ops.Add(new KeyOp { key = k, press = true }); }
-
-    // The key goes down on the next frame and stays held until released the same way.
-    public static void HoldKey(KeyCode k, bool is_held) { key_ops.Add(new KeyOp { key = k, held = is_held }); }
     #endregion
 
     #region Touches
@@ -73,91 +59,17 @@ namespace UnityEngine {
       return touch;
     }
 
-    public static Vector3 mousePosition { get { return new Vector3(last_position.x, last_position.y, 0f); } }
-    public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-
     public static bool GetMouseButton(int button) { return button == 0 && touching && touch.phase != TouchPhase.Ended; }
     public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.phase == TouchPhase.Began; }
-    public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.phase == TouchPhase.Ended; }
     #endregion
 
     #region Keys
     public static bool GetKey(KeyCode key) { return held.Contains(key) || (key == KeyCode.Mouse0 && GetMouseButton(0)); }
     public static bool GetKeyDown(KeyCode key) { return down.Contains(key) || (key == KeyCode.Mouse0 && GetMouseButtonDown(0)); }
-    public static bool GetKeyUp(KeyCode key) { return up.Contains(key) || (key == KeyCode.Mouse0 && GetMouseButtonUp(0)); }
-    public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-    public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-    public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
     public static bool anyKey { get { return held.Count > 0 || GetMouseButton(0); } }
-    public static bool anyKeyDown { get { return down.Count > 0 || GetMouseButtonDown(0); } }
-
-    // Unity's key names: "a", "1", "space", "left shift", "up", "joystick button 0", "[1]"...
-    static KeyCode KeyFromName(string name) {
-      string n = (name ?? string.Empty).Trim().ToLowerInvariant();
-      if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
-      if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-      if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
-      switch (n) {
-        case "up": return KeyCode.UpArrow;
-        case "down": return KeyCode.DownArrow;
-        case "left": return KeyCode.LeftArrow;
-        case "right": return KeyCode.RightArrow;
-        case "enter": return KeyCode.KeypadEnter;
-        case "left ctrl": return KeyCode.LeftControl;
-        case "right ctrl": return KeyCode.RightControl;
-        case "left cmd": return KeyCode.LeftCommand;
-        case "right cmd": return KeyCode.RightCommand;
-      }
-      if (Enum.TryParse(n.Replace(" ", string.Empty), true, out KeyCode k)) return k;
-      return KeyCode.None;
-    }
     #endregion
 
-    #region Axes and buttons
-    static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]> {
-      { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0, KeyCode.JoystickButton0 } },
-      { "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1, KeyCode.JoystickButton1 } },
-      { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2, KeyCode.JoystickButton2 } },
-      { "Jump", new[] { KeyCode.Space, KeyCode.JoystickButton3 } },
-      { "Submit", new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.JoystickButton0 } },
-      { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
-    };
-
-    public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
-    public static float GetAxisRaw(string axisName) {
-      switch (axisName) {
-        case "Horizontal": return Pair(KeyCode.RightArrow, KeyCode.D) - Pair(KeyCode.LeftArrow, KeyCode.A);
-        case "Vertical": return Pair(KeyCode.UpArrow, KeyCode.W) - Pair(KeyCode.DownArrow, KeyCode.S);
-        case "Mouse X": return touching ? touch.deltaPosition.x * 0.1f : 0f;
-        case "Mouse Y": return touching ? touch.deltaPosition.y * 0.1f : 0f;
-      }
-      return GetButton(axisName) ? 1f : 0f;
-    }
-
-    static float Pair(KeyCode a, KeyCode b) { return GetKey(a) || GetKey(b) ? 1f : 0f; }
-
-    public static bool GetButton(string buttonName) { return AnyButtonKey(buttonName, GetKey); }
-    public static bool GetButtonDown(string buttonName) { return AnyButtonKey(buttonName, GetKeyDown); }
-    public static bool GetButtonUp(string buttonName) { return AnyButtonKey(buttonName, GetKeyUp); }
-
-    static bool AnyButtonKey(string buttonName, Func<KeyCode, bool> test) {
-      if (!buttons.TryGetValue(buttonName ?? string.Empty, out KeyCode[] keys)) return false;
-      foreach (KeyCode k in keys) {
-        if (test(k)) return true;
-      }
-      return false;
-    }
-
-    public static void ResetInputAxes() {
-      held.Clear();
-      down.Clear();
-      up.Clear();
-    }
-    #endregion
-
-    // Start of a frame: apply what the host queued since the last one.
     internal static void BeginFrame() {
       down.Clear();
       up.Clear();

@@ -40,23 +40,8 @@ namespace UnityEngine {
     public static Matrix4x4 zero { get { return new Matrix4x4(); } }
     public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 
-    public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-    public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-    public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-    public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
-    public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-    public Matrix4x4 transpose {
-      get { Matrix4x4 t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = this[c, r]; return t; }
-    }
     public Matrix4x4 inverse { get { return Inverse(this); } }
-    public bool isIdentity { get { return this == identity; } }
 
-    public Vector3 MultiplyPoint(Vector3 p) {
-      Vector3 r = MultiplyPoint3x4(p);
-      float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-      return w != 0f && w != 1f ? r / w : r;
-    }
     public Vector3 MultiplyPoint3x4(Vector3 p) {
       return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
     }
@@ -68,10 +53,6 @@ namespace UnityEngine {
       Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
       return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0f), new Vector4(u.x, u.y, u.z, 0f), new Vector4(f.x, f.y, f.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
     }
-    public static Matrix4x4 Translate(Vector3 v) { return TRS(v, Quaternion.identity, Vector3.one); }
-    public static Matrix4x4 Rotate(Quaternion q) { return TRS(Vector3.zero, q, Vector3.one); }
-    public static Matrix4x4 Scale(Vector3 v) { return TRS(Vector3.zero, Quaternion.identity, v); }
-    // Gauss-Jordan elimination with partial pivoting; zero when singular.
     public static Matrix4x4 Inverse(Matrix4x4 m) {
       Matrix4x4 r = identity;
       for (int c = 0; c < 4; c++) {
@@ -101,15 +82,6 @@ namespace UnityEngine {
           r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
       return r;
     }
-    public static Vector4 operator *(Matrix4x4 m, Vector4 v) {
-      return new Vector4(
-        m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-        m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-        m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-        m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-    }
-    public static bool operator ==(Matrix4x4 a, Matrix4x4 b) { return a.Equals(b); }
-    public static bool operator !=(Matrix4x4 a, Matrix4x4 b) { return !a.Equals(b); }
 
     public bool Equals(Matrix4x4 other) { for (int i = 0; i < 16; i++) if (this[i] != other[i]) return false; return true; }
     public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }

@@ -8,9 +8,6 @@ namespace UnityEngine {
     internal bool enable_called;
 
     public bool useGUILayout { get; set; } = true;
-    public bool runInEditMode { get; set; }
-
-    public static void print(object message) { Debug.Log(message); }
 
     #region Coroutines
     public Coroutine StartCoroutine(IEnumerator routine) {
@@ -29,27 +26,11 @@ namespace UnityEngine {
       return Engine.StartCoroutine(this, routine, methodName);
     }
 
-    public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
     public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-    public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method_name == methodName); }
-    public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     #endregion
 
     #region Invoke
     public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-
-    public void InvokeRepeating(string methodName, float time, float repeatRate) {
-      if (repeatRate <= 0f) {
-        Debug.LogError("Invoke repeat rate has to be larger than 0.00001F");
-        return;
-      }
-      Engine.AddInvoke(this, methodName, time, repeatRate);
-    }
-
-    public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-    public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-    public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-    public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
     #endregion
   }
 }

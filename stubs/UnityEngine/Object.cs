@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
   [Flags]
   public enum HideFlags {
-    None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-    DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
   }
 
   public class Object {
@@ -32,10 +30,8 @@ namespace UnityEngine {
 
     public HideFlags hideFlags { get; set; }
 
-    // True for objects built by Resources (prefabs and what they hold): not in the scene, no lifecycle, not found, not hit.
     public virtual bool isAsset { get { return asset_flag; } }
 
-    // True once the object has been destroyed (what `obj == null` tests).
     internal virtual bool IsDestroyed() { return destroyed; }
 
     public int GetInstanceID() { return instance_id; }
@@ -68,8 +64,6 @@ namespace UnityEngine {
       return copy;
     }
 
-    internal static void ResetIds() { next_instance_id = 1; }
-
     #region Instantiate
     public static Object Instantiate(Object original) {
       return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, false);
@@ -79,16 +73,8 @@ namespace UnityEngine {
       return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false);
     }
 
-    public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-      return Cloner.Instantiate(original, parent, instantiateInWorldSpace, Vector3.zero, Quaternion.identity, false);
-    }
-
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
       return Cloner.Instantiate(original, null, true, position, rotation, true);
-    }
-
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-      return Cloner.Instantiate(original, parent, true, position, rotation, true);
     }
 
     public static T Instantiate<T>(T original) where T : Object {
@@ -99,16 +85,8 @@ namespace UnityEngine {
       return (T)Instantiate((Object)original, parent);
     }
 
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-      return (T)Instantiate((Object)original, parent, worldPositionStays);
-    }
-
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
       return (T)Instantiate((Object)original, position, rotation);
-    }
-
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-      return (T)Instantiate((Object)original, position, rotation, parent);
     }
     #endregion
 
@@ -128,21 +106,6 @@ namespace UnityEngine {
       Engine.ScheduleDestroy(obj, t);
     }
 
-    public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-    public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) {
-      if (!obj) return;
-      if (obj is Transform) {
-        Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead (" + obj.name + ").");
-        return;
-      }
-      if (obj.isAsset && !allowDestroyingAssets) {
-        Debug.LogError("Destroying assets is not permitted to avoid data loss (" + obj.name + ").");
-        return;
-      }
-      Engine.DestroyNow(obj);
-    }
-
     public static void DontDestroyOnLoad(Object target) {
       GameObject go = target as GameObject;
       if (go == null && target is Component) go = ((Component)target).gameObject;
@@ -152,15 +115,6 @@ namespace UnityEngine {
     #endregion
 
     #region Find
-    public static T FindObjectOfType<T>() where T : Object {
-      return (T)FindObjectOfType(typeof(T));
-    }
-
-    public static Object FindObjectOfType(Type type) {
-      foreach (Object o in Engine.FindObjects(type, false)) return o;
-      return null;
-    }
-
     public static T[] FindObjectsOfType<T>() where T : Object {
       return FindObjectsOfType<T>(false);
     }
@@ -169,10 +123,6 @@ namespace UnityEngine {
       var list = new List<T>();
       foreach (Object o in Engine.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
       return list.ToArray();
-    }
-
-    public static Object[] FindObjectsOfType(Type type) {
-      return new List<Object>(Engine.FindObjects(type, false)).ToArray();
     }
     #endregion
   }

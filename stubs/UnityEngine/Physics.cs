@@ -8,9 +8,6 @@ namespace UnityEngine {
     public Vector3 point { get; set; }
     public Vector3 normal { get; set; }
     public float distance { get; set; }
-    public Vector3 barycentricCoordinate { get; set; }
-    public int triangleIndex { get { return -1; } }
-    public Vector2 textureCoord { get { return Vector2.zero; } }
 
     internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance) : this() {
       m_collider = collider;
@@ -20,8 +17,6 @@ namespace UnityEngine {
     }
 
     public Collider collider { get { return m_collider; } }
-    public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
-    public Rigidbody rigidbody { get { return m_collider != null ? m_collider.attachedRigidbody : null; } }
   }
 
   public struct ContactPoint {
@@ -40,20 +35,15 @@ namespace UnityEngine {
     public Vector3 impulse { get; internal set; }
     public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
     public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
-    public int contactCount { get { return contacts.Length; } }
-    public ContactPoint GetContact(int index) { return contacts[index]; }
   }
 
   public static class Physics {
-    public const int IgnoreRaycastLayer = 4;
     public const int DefaultRaycastLayers = -5;
-    public const int AllLayers = -1;
     const int GroundLayer = 15;
 
     public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
     public static bool queriesHitTriggers { get; set; } = true;
 
-    // Ground colliders (layer 15, not triggers) of the current step, and the touching pairs of the last step by instance ids.
     internal static readonly List<Collider> ground = new List<Collider>();
     static Dictionary<long, (Collider, Collider)> trigger_pairs = new Dictionary<long, (Collider, Collider)>();
     static Dictionary<long, (Collider, Collider)> collision_pairs = new Dictionary<long, (Collider, Collider)>();
@@ -70,34 +60,15 @@ namespace UnityEngine {
     }
 
     #region Ray casts
-    public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, DefaultRaycastLayers); }
     public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask); }
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers); }
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
-    public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
-    public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
-    public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-    public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
       RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
       hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
       return hits.Length > 0;
     }
 
-    public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
-    public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
-    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude); }
-    public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask); }
-
-    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers); }
-    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return RaycastAll(new Ray(origin, direction), maxDistance, DefaultRaycastLayers); }
-    public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
-    public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-    public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
-    // Every enabled collider of an active scene object in the mask that the ray enters within maxDistance, nearest first.
     public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) {
       var hits = new List<RaycastHit>();
       if (ray.direction == Vector3.zero) return hits.ToArray();
@@ -123,7 +94,6 @@ namespace UnityEngine {
 
     static bool IsLiveBody(Rigidbody body) { return body && !body.isAsset && body.gameObject.activeInHierarchy; }
 
-    // One fixed step of dt seconds.
     public static void Simulate(float dt) {
       if (dt <= 0f) return;
       Rigidbody.all.RemoveAll(b => b.IsDestroyed());
@@ -170,7 +140,6 @@ namespace UnityEngine {
       Contacts(bodies, live, body_of, colliders_of);
     }
 
-    // Wheel forces for the step: motor along the wheel's forward axis, brakes, grip against sliding sideways.
     static void Drive(Rigidbody body, List<WheelCollider> wheels, float dt) {
       int count = 0;
       foreach (WheelCollider w in wheels) {
@@ -211,7 +180,6 @@ namespace UnityEngine {
       body.velocity = v;
     }
 
-    // After the move: lines the body up with the ground under two or more wheels and lifts it so no wheel sinks below its rest height.
     static bool Support(Rigidbody body, List<WheelCollider> wheels, float dt) {
       int count = 0;
       Vector3 normal = Vector3.zero;
@@ -248,7 +216,6 @@ namespace UnityEngine {
       return true;
     }
 
-    // A body without wheels on the ground stops at the ground's surface instead of falling through it.
     static void RestOnGround(Rigidbody body, List<int> own, List<Collider> live, float dt) {
       foreach (int i in own) {
         Collider c = live[i];
@@ -319,7 +286,6 @@ namespace UnityEngine {
 
     static bool Alive(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
-    // To the collider's object and, when elsewhere, its body's object.
     static void Send(Collider to, string method, object arg) {
       Engine.Dispatch(to.gameObject, method, arg);
       Rigidbody body = to.attachedRigidbody;
@@ -339,7 +305,6 @@ namespace UnityEngine {
       if (Alive(p.Item1) && Alive(p.Item2)) Send(p.Item2, method, to_second);
     }
 
-    // What `self` is told about touching `other`: the middle of the overlap, the normal out of the other along the shallowest axis.
     static Collision MakeCollision(Collider self, Collider other) {
       Bounds a = self.bounds, b = other.bounds;
       Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);

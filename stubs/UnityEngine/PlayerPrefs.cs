@@ -6,17 +6,11 @@ using System.IO;
 using System.Text.Json;
 
 namespace UnityEngine {
-  public class PlayerPrefsException : Exception {
-    public PlayerPrefsException(string error) : base(error) { }
-  }
-
   public static class PlayerPrefs {
-    // Each value is stored with its kind: "int", "float" or "string".
     static readonly Dictionary<string, KeyValuePair<string, string>> values = new Dictionary<string, KeyValuePair<string, string>>();
     static string file_path;
     static bool dirty;
 
-    // Host: keeps the prefs in that file (loads it now, writes it on Save and at the end of each frame that changed something).
     public static void UseFile(string path) {
       FlushIfDirty();
       values.Clear();
@@ -31,24 +25,12 @@ namespace UnityEngine {
     }
 
     public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-    public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
     public static void SetString(string key, string value) { Set(key, "string", value ?? string.Empty); }
-
-    public static int GetInt(string key) { return GetInt(key, 0); }
 
     public static int GetInt(string key, int defaultValue) {
       if (key != null && values.TryGetValue(key, out var v) && v.Key == "int") return int.Parse(v.Value, CultureInfo.InvariantCulture);
       return defaultValue;
     }
-
-    public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-    public static float GetFloat(string key, float defaultValue) {
-      if (key != null && values.TryGetValue(key, out var v) && v.Key == "float") return float.Parse(v.Value, CultureInfo.InvariantCulture);
-      return defaultValue;
-    }
-
-    public static string GetString(string key) { return GetString(key, string.Empty); }
 
     public static string GetString(string key, string defaultValue) {
       if (key != null && values.TryGetValue(key, out var v) && v.Key == "string") return v.Value;

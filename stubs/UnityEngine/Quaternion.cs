@@ -9,30 +9,11 @@ namespace UnityEngine {
 
     public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-    public float this[int index] {
-      get { switch (index) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-      set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break; default: throw new IndexOutOfRangeException("Invalid Quaternion index!"); } }
-    }
-
     public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
     public Vector3 eulerAngles {
       get { return ToEuler(this); }
       set { this = Euler(value); }
-    }
-    public Quaternion normalized { get { return Normalize(this); } }
-
-    public void Set(float new_x, float new_y, float new_z, float new_w) { x = new_x; y = new_y; z = new_z; w = new_w; }
-    public void Normalize() { this = Normalize(this); }
-    public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-    public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-    public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-    public void ToAngleAxis(out float angle, out Vector3 axis) {
-      Quaternion q = Normalize(this);
-      if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-      angle = 2f * (float)Math.Acos(Math.Min(1f, q.w)) * Mathf.Rad2Deg;
-      float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-      axis = s < 1E-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
     }
 
     public static Quaternion Normalize(Quaternion q) {
@@ -45,10 +26,6 @@ namespace UnityEngine {
       float n = Dot(q, q);
       if (n < Mathf.Epsilon) return identity;
       return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-    }
-    public static float Angle(Quaternion a, Quaternion b) {
-      float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-      return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
     }
 
     public static Quaternion AngleAxis(float angle, Vector3 axis) {
@@ -87,7 +64,6 @@ namespace UnityEngine {
       return a >= 360f ? 0f : a + 0f;
     }
 
-    // Rotation whose columns are the given right, up and forward axes.
     internal static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f) {
       float trace = r.x + u.y + f.z;
       Quaternion q;
@@ -130,7 +106,6 @@ namespace UnityEngine {
       return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
     }
 
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
     public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t) {
       if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
       return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
@@ -145,11 +120,6 @@ namespace UnityEngine {
       float sin = (float)Math.Sin(theta);
       float wa = (float)Math.Sin((1f - t) * theta) / sin, wb = (float)Math.Sin(t * theta) / sin;
       return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-    }
-    public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta) {
-      float angle = Angle(from, to);
-      if (angle == 0f) return to;
-      return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
     }
 
     public static Quaternion operator *(Quaternion l, Quaternion r) {

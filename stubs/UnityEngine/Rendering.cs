@@ -1,19 +1,8 @@
 // Stand-in of the Unity engine: renderers, materials, shaders, meshes, text meshes, projectors and lights, as state only (nothing is drawn).
 using System;
 using System.Collections.Generic;
-using UnityEngine.Rendering;
-
-namespace UnityEngine.Rendering {
-  public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-}
 
 namespace UnityEngine {
-  public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-  public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-  public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-  public enum TextAlignment { Left, Center, Right }
-  public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
   public class Shader : Object {
     static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
     Shader() { }
@@ -26,19 +15,15 @@ namespace UnityEngine {
       }
       return s;
     }
-    public static int PropertyToID(string name) { return name.GetHashCode(); }
-    public bool isSupported { get { return true; } }
   }
 
   public class Material : Object {
-    // Property tables; a copy made by Instantiate takes its own tables on first use.
     Material tables_owner;
     Dictionary<string, Color> colors = new Dictionary<string, Color>();
     Dictionary<string, float> floats = new Dictionary<string, float>();
     Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
     Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
     HashSet<string> keywords = new HashSet<string>();
-    // The renderer this material was made an instance for by Renderer.material.
     internal Renderer instance_of;
 
     public Material(Shader shader) {
@@ -54,7 +39,6 @@ namespace UnityEngine {
       name = source.name;
       renderQueue = source.renderQueue;
     }
-    public Material(string contents) : this(Shader.Find(contents)) { }
 
     void Own() {
       if (tables_owner == this) return;
@@ -68,7 +52,6 @@ namespace UnityEngine {
 
     public Shader shader { get; set; }
     public int renderQueue { get; set; } = -1;
-    public string[] shaderKeywords { get { Own(); return new List<string>(keywords).ToArray(); } set { Own(); keywords = new HashSet<string>(value); } }
 
     public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
     public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -81,14 +64,9 @@ namespace UnityEngine {
     }
     public void SetColor(string name, Color value) { Own(); colors[name] = value; }
     public Color GetColor(string name) { Own(); Color c; return colors.TryGetValue(name, out c) ? c : Color.clear; }
-    public void SetFloat(string name, float value) { Own(); floats[name] = value; }
-    public float GetFloat(string name) { Own(); float f; return floats.TryGetValue(name, out f) ? f : 0f; }
-    public void SetInt(string name, int value) { SetFloat(name, value); }
-    public int GetInt(string name) { return (int)GetFloat(name); }
     public void SetTexture(string name, Texture value) { Own(); textures[name] = value; }
     public Texture GetTexture(string name) { Own(); Texture t; return textures.TryGetValue(name, out t) ? t : null; }
     public void SetVector(string name, Vector4 value) { Own(); vectors[name] = value; }
-    public Vector4 GetVector(string name) { Own(); Vector4 v; return vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
     public void SetTextureOffset(string name, Vector2 value) {
       Vector4 st = GetTextureST(name);
       SetVector(name + "_ST", new Vector4(st.x, st.y, value.x, value.y));
@@ -100,9 +78,6 @@ namespace UnityEngine {
     }
     public Vector2 GetTextureScale(string name) { Vector4 st = GetTextureST(name); return new Vector2(st.x, st.y); }
     Vector4 GetTextureST(string name) { Own(); Vector4 v; return vectors.TryGetValue(name + "_ST", out v) ? v : new Vector4(1f, 1f, 0f, 0f); }
-    public void EnableKeyword(string keyword) { Own(); keywords.Add(keyword); }
-    public void DisableKeyword(string keyword) { Own(); keywords.Remove(keyword); }
-    public bool IsKeywordEnabled(string keyword) { Own(); return keywords.Contains(keyword); }
     public void CopyPropertiesFromMaterial(Material mat) {
       mat.Own();
       colors = new Dictionary<string, Color>(mat.colors);
@@ -112,7 +87,6 @@ namespace UnityEngine {
       keywords = new HashSet<string>(mat.keywords);
       tables_owner = this;
     }
-    public void Lerp(Material start, Material end, float t) { color = Color.Lerp(start.color, end.color, t); }
   }
 
   public class Renderer : Component {
@@ -122,22 +96,12 @@ namespace UnityEngine {
     public Renderer() { shared_materials = new[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } }; }
 
     public bool enabled { get { return enabled_value; } set { enabled_value = value; } }
-    public bool isVisible { get { return enabled_value && gameObject.activeInHierarchy; } }
-    public int sortingOrder { get; set; }
-    public int sortingLayerID { get; set; }
-    public string sortingLayerName { get; set; } = "Default";
-    public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-    public bool castShadows { get { return shadowCastingMode != ShadowCastingMode.Off; } set { shadowCastingMode = value ? ShadowCastingMode.On : ShadowCastingMode.Off; } }
-    public bool receiveShadows { get; set; } = true;
-    public int lightmapIndex { get; set; } = -1;
-    public bool useLightProbes { get; set; }
 
     public Material sharedMaterial {
       get { return shared_materials.Length > 0 ? shared_materials[0] : null; }
       set { if (shared_materials.Length == 0) shared_materials = new Material[1]; shared_materials[0] = value; }
     }
     public Material[] sharedMaterials { get { return (Material[])shared_materials.Clone(); } set { shared_materials = (Material[])value.Clone(); } }
-    // This renderer's own copy of its first material, made on first use (as Unity does).
     public Material material {
       get {
         if (shared_materials.Length == 0 || shared_materials[0] == null) return null;
@@ -160,7 +124,6 @@ namespace UnityEngine {
       return copy;
     }
 
-    // The object's mesh box (or a unit box) through its transform, as a world AABB.
     public Bounds bounds {
       get {
         Bounds local = LocalBounds();
@@ -180,49 +143,10 @@ namespace UnityEngine {
 
   public class MeshRenderer : Renderer { }
 
-  public class SkinnedMeshRenderer : Renderer {
-    public Mesh sharedMesh { get; set; }
-    public Transform[] bones { get; set; } = new Transform[0];
-    public Transform rootBone { get; set; }
-    public bool updateWhenOffscreen { get; set; }
-    public void BakeMesh(Mesh mesh) { if (sharedMesh != null) mesh.CopyFrom(sharedMesh); }
-    internal override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds(); }
-  }
-
   public class LineRenderer : Renderer {
     Vector3[] positions = new Vector3[2];
 
-    public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, Math.Max(0, value)); } }
-    public int numPositions { get { return positionCount; } set { positionCount = value; } }
-    public float startWidth { get; set; } = 1f;
-    public float endWidth { get; set; } = 1f;
-    public float widthMultiplier { get; set; } = 1f;
-    public Color startColor { get; set; } = Color.white;
-    public Color endColor { get; set; } = Color.white;
-    public bool useWorldSpace { get; set; } = true;
-    public bool loop { get; set; }
-
-    public void SetVertexCount(int count) { positionCount = count; }
     public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-    public Vector3 GetPosition(int index) { return positions[index]; }
-    public void SetPositions(Vector3[] positions) { this.positions = (Vector3[])positions.Clone(); }
-    public int GetPositions(Vector3[] positions) { Array.Copy(this.positions, positions, Math.Min(positions.Length, this.positions.Length)); return this.positions.Length; }
-    public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-    public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-  }
-
-  public class TrailRenderer : Renderer {
-    public float time { get; set; } = 5f;
-    public float startWidth { get; set; } = 1f;
-    public float endWidth { get; set; } = 1f;
-    public float widthMultiplier { get; set; } = 1f;
-    public Color startColor { get; set; } = Color.white;
-    public Color endColor { get; set; } = Color.white;
-    public bool autodestruct { get; set; }
-    public bool emitting { get; set; } = true;
-    public float minVertexDistance { get; set; } = 0.1f;
-    public int positionCount { get { return 0; } }
-    public void Clear() { }
   }
 
   public struct CombineInstance {
@@ -235,7 +159,6 @@ namespace UnityEngine {
     Vector3[] m_vertices = new Vector3[0], m_normals = new Vector3[0];
     Vector2[] m_uv = new Vector2[0];
     List<int[]> submeshes = new List<int[]> { new int[0] };
-    // The mesh filter this mesh was made or set for through MeshFilter.mesh.
     internal MeshFilter instance_of;
 
     public Mesh() { }
@@ -243,19 +166,11 @@ namespace UnityEngine {
     public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])value.Clone(); RecalculateBounds(); } }
     public Vector3[] normals { get { return (Vector3[])m_normals.Clone(); } set { m_normals = (Vector3[])value.Clone(); } }
     public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = (Vector2[])value.Clone(); } }
-    public int vertexCount { get { return m_vertices.Length; } }
     public Bounds bounds { get; set; }
-    public bool isReadable { get { return true; } }
     public int subMeshCount {
       get { return submeshes.Count; }
       set { while (submeshes.Count < value) submeshes.Add(new int[0]); if (value >= 0 && submeshes.Count > value) submeshes.RemoveRange(value, submeshes.Count - value); }
     }
-    public int[] triangles {
-      get { var all = new List<int>(); foreach (int[] s in submeshes) all.AddRange(s); return all.ToArray(); }
-      set { submeshes = new List<int[]> { (int[])value.Clone() }; }
-    }
-    public int[] GetTriangles(int submesh) { return (int[])submeshes[submesh].Clone(); }
-    public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = (int[])triangles.Clone(); }
 
     public void Clear() { Clear(true); }
     public void Clear(bool keepVertexLayout) {
@@ -269,18 +184,6 @@ namespace UnityEngine {
       foreach (Vector3 v in m_vertices) b.Encapsulate(v);
       bounds = b;
     }
-    public void RecalculateNormals() {
-      var n = new Vector3[m_vertices.Length];
-      foreach (int[] s in submeshes) {
-        for (int i = 0; i + 2 < s.Length; i += 3) {
-          Vector3 f = Vector3.Cross(m_vertices[s[i + 1]] - m_vertices[s[i]], m_vertices[s[i + 2]] - m_vertices[s[i]]);
-          n[s[i]] += f; n[s[i + 1]] += f; n[s[i + 2]] += f;
-        }
-      }
-      for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-      m_normals = n;
-    }
-    public void MarkDynamic() { }
 
     internal void CopyFrom(Mesh m) {
       m_vertices = m.vertices; m_normals = m.normals; m_uv = m.uv;
@@ -290,7 +193,6 @@ namespace UnityEngine {
     }
 
     public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
-    public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
     public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) {
       var verts = new List<Vector3>();
       var norms = new List<Vector3>();
@@ -321,7 +223,6 @@ namespace UnityEngine {
       RecalculateBounds();
     }
 
-    // A unit cube, what a scene's mesh filter holds when nothing else is known.
     internal static Mesh Cube() {
       var m = new Mesh();
       m.name = "Cube";
@@ -357,65 +258,15 @@ namespace UnityEngine {
     }
   }
 
-  public class Font : Object {
-    public Font() { }
-    public Font(string name) { this.name = name; }
-    public Material material { get; set; }
-    public bool dynamic { get { return true; } }
-  }
-
   public sealed class TextMesh : Component {
     public string text { get; set; } = "";
     public Color color { get; set; } = Color.white;
-    public int fontSize { get; set; }
-    public FontStyle fontStyle { get; set; }
-    public float characterSize { get; set; } = 1f;
-    public float lineSpacing { get; set; } = 1f;
-    public float offsetZ { get; set; }
-    public int tabSize { get; set; } = 4;
-    public bool richText { get; set; } = true;
-    public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-    public TextAlignment alignment { get; set; } = TextAlignment.Left;
-    public Font font { get; set; }
-  }
-
-  public sealed class Sprite : Object {
-    Sprite() { }
-    public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
-    public Rect textureRect { get { return rect; } }
-    public Vector2 pivot { get; private set; }
-    public float pixelsPerUnit { get; private set; }
-    public Bounds bounds { get { return new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
-      return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-    }
   }
 
   public sealed class Projector : Behaviour {
     public float aspectRatio { get; set; } = 1f;
     public float fieldOfView { get; set; } = 60f;
-    public float orthographicSize { get; set; } = 10f;
-    public bool orthographic { get; set; }
-    public float nearClipPlane { get; set; } = 0.1f;
-    public float farClipPlane { get; set; } = 100f;
-    public int ignoreLayers { get; set; }
-    public Material material { get; set; }
   }
 
   public sealed class FlareLayer : Behaviour { }
-
-  public sealed class Light : Behaviour {
-    public LightType type { get; set; } = LightType.Point;
-    public float intensity { get; set; } = 1f;
-    public Color color { get; set; } = Color.white;
-    public float range { get; set; } = 10f;
-    public float spotAngle { get; set; } = 30f;
-    public float bounceIntensity { get; set; } = 1f;
-    public LightShadows shadows { get; set; }
-    public float shadowStrength { get; set; } = 1f;
-    public int cullingMask { get; set; } = -1;
-  }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine {
     static readonly Dictionary<string, Object> built = new Dictionary<string, Object>();
     static readonly string[] text_extensions = { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml", ".fnt" };
 
-    // Host: declares the asset at `path`; `build` runs once, on the first Load, in asset mode.
     public static void Register(string path, Func<Object> build) {
       path = Normalize(path);
       builders[path] = build;
@@ -18,8 +17,6 @@ namespace UnityEngine {
     }
 
     public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-    public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
     public static Object Load(string path, Type systemTypeInstance) {
       path = Normalize(path);
@@ -32,29 +29,6 @@ namespace UnityEngine {
       if (asset is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
       return null;
     }
-
-    public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-    public static T[] LoadAll<T>(string path) where T : Object {
-      var list = new List<T>();
-      foreach (Object o in LoadAll(path, typeof(T))) list.Add((T)o);
-      return list.ToArray();
-    }
-
-    public static Object[] LoadAll(string path, Type systemTypeInstance) {
-      path = Normalize(path);
-      var list = new List<Object>();
-      foreach (string key in new List<string>(builders.Keys)) {
-        if (path.Length > 0 && key != path && !key.StartsWith(path + "/")) continue;
-        Object o = Load(key, systemTypeInstance);
-        if (o != null) list.Add(o);
-      }
-      return list.ToArray();
-    }
-
-    public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-
-    public static void UnloadAsset(Object assetToUnload) { }
 
     static Object Get(string path) {
       if (built.TryGetValue(path, out Object asset)) return asset;
@@ -99,7 +73,6 @@ namespace UnityEngine {
     internal TextAsset(byte[] bytes) { data = bytes; }
 
     public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-    public byte[] bytes { get { return data; } }
 
     public override string ToString() { return text; }
   }

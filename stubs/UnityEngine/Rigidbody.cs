@@ -4,12 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
   public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-  public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-  public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+  public enum RigidbodyInterpolation { Interpolate = 1 }
   [Flags]
   public enum RigidbodyConstraints {
-    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-    FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+    FreezeRotationZ = 64
   }
 
   public class Rigidbody : Component {
@@ -21,7 +20,6 @@ namespace UnityEngine {
     bool inertia_set;
     Vector3 inertia;
     bool sleeping;
-    // Since the last step: velocity changes from forces (per second and at once), angular the same, and Move* targets.
     internal Vector3 force_accel, force_change, torque_accel, torque_change;
     internal bool has_move_position, has_move_rotation;
     internal Vector3 move_position;
@@ -36,20 +34,11 @@ namespace UnityEngine {
     public float angularDrag { get; set; } = 0.05f;
     public bool useGravity { get; set; } = true;
     public bool isKinematic { get; set; }
-    public bool freezeRotation {
-      get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-      set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-    }
     public RigidbodyInterpolation interpolation { get; set; }
     public RigidbodyConstraints constraints { get; set; }
-    public CollisionDetectionMode collisionDetectionMode { get; set; }
     public bool detectCollisions { get; set; } = true;
     public float maxAngularVelocity { get; set; } = 7f;
-    public float maxDepenetrationVelocity { get; set; } = 1E+32f;
-    public float sleepThreshold { get; set; } = 0.005f;
-    public int solverIterations { get; set; } = 6;
 
-    // Local center of mass: the middle of the body's colliders unless set.
     public Vector3 centerOfMass {
       get {
         if (center_set) return center_of_mass;
@@ -61,10 +50,8 @@ namespace UnityEngine {
       }
       set { center_of_mass = value; center_set = true; }
     }
-    public void ResetCenterOfMass() { center_set = false; }
     public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
-    // Diagonal inertia of a solid box the size of the colliders.
     public Vector3 inertiaTensor {
       get {
         if (inertia_set) return inertia;
@@ -81,21 +68,13 @@ namespace UnityEngine {
       set { inertia = value; inertia_set = true; }
     }
     public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-    public void ResetInertiaTensor() { inertia_set = false; }
 
     public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-    public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
     public void MovePosition(Vector3 position) { move_position = position; has_move_position = true; }
-    public void MoveRotation(Quaternion rot) { move_rotation = rot; has_move_rotation = true; }
 
-    public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-    public void WakeUp() { sleeping = false; }
     public bool IsSleeping() { return sleeping; }
 
-    public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-    public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-    public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
     public void AddForce(Vector3 force, ForceMode mode) {
       sleeping = false;
       switch (mode) {
@@ -105,12 +84,7 @@ namespace UnityEngine {
         case ForceMode.VelocityChange: force_change += force; break;
       }
     }
-    public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-    public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 
-    public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-    public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
-    public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
     public void AddTorque(Vector3 torque, ForceMode mode) {
       sleeping = false;
       switch (mode) {
@@ -120,20 +94,9 @@ namespace UnityEngine {
         case ForceMode.VelocityChange: torque_change += torque; break;
       }
     }
-    public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque), ForceMode.Force); }
-    public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-
-    public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-    public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) {
-      AddForce(force, mode);
-      AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-    }
 
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) {
       AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
-    }
-    public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) {
-      AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
     }
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) {
       Vector3 center = worldCenterOfMass;
@@ -146,17 +109,6 @@ namespace UnityEngine {
       AddForce(dir * explosionForce * falloff, mode);
     }
 
-    public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-    public Vector3 GetRelativePointVelocity(Vector3 relativePoint) { return GetPointVelocity(transform.TransformPoint(relativePoint)); }
-    public Vector3 ClosestPointOnBounds(Vector3 position) {
-      Collider[] cols = OwnColliders();
-      if (cols.Length == 0) return transform.position;
-      Bounds b = cols[0].bounds;
-      foreach (Collider c in cols) b.Encapsulate(c.bounds);
-      return b.ClosestPoint(position);
-    }
-
-    // World torque to angular acceleration through the body-space diagonal inertia.
     Vector3 InverseInertia(Vector3 torque) {
       Quaternion q = transform.rotation * inertiaTensorRotation;
       Vector3 local = Quaternion.Inverse(q) * torque, i = inertiaTensor;
@@ -164,7 +116,6 @@ namespace UnityEngine {
       return q * local;
     }
 
-    // Enabled colliders on this body's object and its children that have no body of their own.
     internal Collider[] OwnColliders() {
       var list = new List<Collider>();
       foreach (Collider c in GetComponentsInChildren<Collider>()) {
@@ -173,7 +124,6 @@ namespace UnityEngine {
       return list.ToArray();
     }
 
-    // One fixed step: forces into velocities, drag, limits, then the move (rotation about the center of mass).
     internal void Integrate(float dt, Vector3 gravity) {
       Transform t = transform;
       if (isKinematic) {

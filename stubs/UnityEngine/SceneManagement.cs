@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement {
-  public enum LoadSceneMode { Single = 0, Additive = 1 }
+  public enum LoadSceneMode { Single = 0 }
 
   public struct Scene {
     readonly string scene_name;
@@ -17,24 +17,10 @@ namespace UnityEngine.SceneManagement {
       scene_handle = handle;
     }
 
-    internal static readonly Scene DontDestroyOnLoadScene = new Scene("DontDestroyOnLoad", -1, -1);
-
     public string name { get { return scene_name; } }
     public int buildIndex { get { return scene_handle == 0 ? -1 : build_index; } }
-    public int handle { get { return scene_handle; } }
-    public string path { get { return scene_name == null ? string.Empty : "Assets/Scenes/" + scene_name + ".unity"; } }
-    public bool isLoaded { get { return scene_handle != 0 && (scene_handle == -1 || SceneManager.IsLoaded(scene_handle)); } }
-    public int rootCount { get { return GetRootGameObjects().Length; } }
 
     public bool IsValid() { return scene_handle != 0; }
-
-    public GameObject[] GetRootGameObjects() {
-      var list = new List<GameObject>();
-      foreach (GameObject go in Engine.SceneObjects()) {
-        if (go.transform.parent == null && go.scene.handle == scene_handle) list.Add(go);
-      }
-      return list.ToArray();
-    }
 
     public override bool Equals(object other) { return other is Scene s && s.scene_handle == scene_handle; }
     public override int GetHashCode() { return scene_handle; }
@@ -61,55 +47,21 @@ namespace UnityEngine.SceneManagement {
     public static event UnityAction<Scene> sceneUnloaded;
     public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-    // Host: adds a scene; its build index is the order of registration.
     public static void RegisterScene(string name, Action build) {
       names.Add(name);
       builds.Add(build);
     }
 
-    public static int sceneCountInBuildSettings { get { return names.Count; } }
-    public static int sceneCount { get { return loaded.Count; } }
-
     public static Scene GetActiveScene() { return active; }
-
-    public static bool SetActiveScene(Scene scene) {
-      if (!scene.isLoaded) return false;
-      Scene old = active;
-      active = scene;
-      activeSceneChanged?.Invoke(old, scene);
-      return true;
-    }
-
-    public static Scene GetSceneAt(int index) { return loaded[index]; }
-
-    public static Scene GetSceneByName(string name) {
-      foreach (Scene s in loaded) {
-        if (s.name == name) return s;
-      }
-      return default(Scene);
-    }
-
-    public static Scene GetSceneByBuildIndex(int buildIndex) {
-      foreach (Scene s in loaded) {
-        if (s.buildIndex == buildIndex) return s;
-      }
-      return default(Scene);
-    }
 
     public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
     public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
     public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(IndexOf(sceneName), mode); }
     public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(sceneBuildIndex, mode); }
 
-    public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-    public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-    public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(IndexOf(sceneName), mode); }
-    public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(sceneBuildIndex, mode); }
-
     static int IndexOf(string sceneName) {
       int index = names.IndexOf(sceneName);
       if (index < 0) {
-        // Unity also accepts a scene path; compare the bare name.
         string bare = System.IO.Path.GetFileNameWithoutExtension(sceneName ?? string.Empty);
         index = names.IndexOf(bare);
       }
@@ -126,17 +78,8 @@ namespace UnityEngine.SceneManagement {
       return op;
     }
 
-    // The scene an object created now belongs to.
     internal static Scene SceneForNewObjects() { return building.IsValid() ? building : active; }
 
-    internal static bool IsLoaded(int handle) {
-      foreach (Scene s in loaded) {
-        if (s.handle == handle) return true;
-      }
-      return false;
-    }
-
-    // End of frame: unload what goes, build the new scene, wake it, tell the listeners.
     internal static void RunPendingLoad() {
       var loads = new List<PendingLoad>(pending);
       pending.Clear();

@@ -4,18 +4,10 @@ using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine {
-  public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
-  public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-  public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+  public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
   public class Texture : Object {
     protected int m_width, m_height;
-    public virtual int width { get { return m_width; } set { m_width = value; } }
-    public virtual int height { get { return m_height; } set { m_height = value; } }
-    public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-    public TextureWrapMode wrapMode { get; set; }
-    public int anisoLevel { get; set; } = 1;
-    public float mipMapBias { get; set; }
   }
 
   public sealed class Texture2D : Texture {
@@ -29,85 +21,13 @@ namespace UnityEngine {
       mipmapCount = mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(m_width, m_height), 2)) : 1;
       pixels = new Color32[m_width * m_height];
     }
-    public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
     public TextureFormat format { get; private set; }
     public int mipmapCount { get; private set; }
-    public override int width { get { return m_width; } set { } }
-    public override int height { get { return m_height; } set { } }
 
-    public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.white); return t; } }
-    public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(Color.black); return t; } }
-
-    void Fill(Color32 c) { for (int i = 0; i < pixels.Length; i++) pixels[i] = c; }
-
-    public void SetPixel(int x, int y, Color color) {
-      if (x >= 0 && y >= 0 && x < m_width && y < m_height) pixels[y * m_width + x] = color;
-    }
-    public Color GetPixel(int x, int y) {
-      x = Mathf.Clamp(x, 0, m_width - 1);
-      y = Mathf.Clamp(y, 0, m_height - 1);
-      return pixels[y * m_width + x];
-    }
-    public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * m_width), (int)(v * m_height)); }
-    public Color[] GetPixels() {
-      var result = new Color[pixels.Length];
-      for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
-      return result;
-    }
-    public void SetPixels(Color[] colors) {
-      for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i];
-    }
-    public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-    public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
     public void Apply() { }
-    public void Apply(bool updateMipmaps) { }
-    public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-    public bool Resize(int width, int height) {
-      m_width = Math.Max(1, width);
-      m_height = Math.Max(1, height);
-      pixels = new Color32[m_width * m_height];
-      return true;
-    }
-    public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
-    // There is no screen to read: the area keeps its pixels.
     public void ReadPixels(Rect source, int destX, int destY) { }
-    public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
-    // Reads the image size from PNG or JPEG data.
-    public bool LoadImage(byte[] data) { return LoadImage(data, false); }
-    public bool LoadImage(byte[] data, bool markNonReadable) {
-      int w, h;
-      if (!ImageSize(data, out w, out h)) return false;
-      Resize(w, h);
-      return true;
-    }
-
-    static bool ImageSize(byte[] d, out int w, out int h) {
-      w = h = 0;
-      if (d == null || d.Length < 24) return false;
-      if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G') {
-        w = d[16] << 24 | d[17] << 16 | d[18] << 8 | d[19];
-        h = d[20] << 24 | d[21] << 16 | d[22] << 8 | d[23];
-        return w > 0 && h > 0;
-      }
-      if (d[0] != 0xFF || d[1] != 0xD8) return false;
-      int i = 2;
-      while (i + 9 < d.Length) {
-        if (d[i] != 0xFF) { i++; continue; }
-        byte marker = d[i + 1];
-        int len = d[i + 2] << 8 | d[i + 3];
-        if (marker >= 0xC0 && marker <= 0xC3) {
-          h = d[i + 5] << 8 | d[i + 6];
-          w = d[i + 7] << 8 | d[i + 8];
-          return w > 0 && h > 0;
-        }
-        i += 2 + len;
-      }
-      return false;
-    }
-
-    // An RGBA PNG of the pixels (rows top first).
     public byte[] EncodeToPNG() {
       var raw = new MemoryStream();
       for (int y = m_height - 1; y >= 0; y--) {

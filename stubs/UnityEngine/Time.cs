@@ -12,21 +12,13 @@ namespace UnityEngine {
     public static float timeScale { get; set; } = 1f;
     public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float maximumDeltaTime { get; set; } = 0.3333333f;
-    public static float maximumParticleDeltaTime { get; set; } = 0.03f;
     public static int captureFramerate { get; set; }
     public static int frameCount { get; private set; }
-    public static int renderedFrameCount { get { return frameCount; } }
 
     public static float time { get { return (float)(in_fixed_step ? fixed_time : game_time); } }
-    public static float fixedTime { get { return (float)fixed_time; } }
     public static float deltaTime { get { return in_fixed_step ? fixedDeltaTime : delta; } }
-    public static float smoothDeltaTime { get { return delta; } }
     public static float unscaledDeltaTime { get { return unscaled_delta; } }
-    public static float unscaledTime { get { return (float)real_time; } }
-    public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
     public static float realtimeSinceStartup { get { return (float)real_time; } }
-    public static float timeSinceLevelLoad { get { return (float)(game_time - level_load_time); } }
-    public static bool inFixedTimeStep { get { return in_fixed_step; } }
 
     internal static void BeginFrame(float dt) {
       frameCount++;
@@ -36,7 +28,6 @@ namespace UnityEngine {
       game_time += delta;
     }
 
-    // True when one more fixed step fits in the game time reached; the step is then under way until EndFixedStep.
     internal static bool BeginFixedStep() {
       if (fixedDeltaTime <= 0f || fixed_time + fixedDeltaTime > game_time + 1e-6) return false;
       fixed_time += fixedDeltaTime;

@@ -40,7 +40,6 @@ namespace UnityEngine {
       if (was_active != now_active) Engine.HierarchyActiveChanged(gameObject, now_active);
     }
 
-    // Re-links keeping the world position, rotation and scale (no lifecycle).
     internal void LinkKeepWorld(Transform p) {
       Vector3 world_pos = position;
       Quaternion world_rot = rotation;
@@ -52,7 +51,6 @@ namespace UnityEngine {
       localScale = new Vector3(Div(world_scale.x, ps.x), Div(world_scale.y, ps.y), Div(world_scale.z, ps.z));
     }
 
-    // Re-links without touching local values or lifecycle.
     internal void Link(Transform p) {
       if (parent_transform != null) parent_transform.children.Remove(this);
       parent_transform = p;
@@ -67,48 +65,7 @@ namespace UnityEngine {
       }
     }
 
-    public int childCount { get { return children.Count; } }
-
-    public Transform GetChild(int index) { return children[index]; }
-
     public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
-
-    public void DetachChildren() {
-      foreach (Transform c in new List<Transform>(children)) c.SetParent(null, true);
-    }
-
-    public int GetSiblingIndex() {
-      if (parent_transform != null) return parent_transform.children.IndexOf(this);
-      int index = 0;
-      foreach (GameObject go in Engine.SceneObjects()) {
-        if (go.transform == this) return index;
-        if (go.transform.parent_transform == null) index++;
-      }
-      return 0;
-    }
-
-    public void SetSiblingIndex(int index) {
-      if (parent_transform == null) return;
-      List<Transform> list = parent_transform.children;
-      list.Remove(this);
-      list.Insert(index < 0 ? 0 : (index > list.Count ? list.Count : index), this);
-    }
-
-    public void SetAsFirstSibling() { SetSiblingIndex(0); }
-    public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-    public bool IsChildOf(Transform p) {
-      for (Transform t = this; t != null; t = t.parent_transform) {
-        if (t == p) return true;
-      }
-      return false;
-    }
-
-    // Finds a child by name, or by a "a/b" path, among active and inactive children.
-    public Transform Find(string n) { return FindPath(n, false); }
-
-    [System.Obsolete("use Find")]
-    public Transform FindChild(string n) { return FindPath(n, false); }
 
     internal Transform FindPath(string path, bool active_only) {
       if (path == null) return null;
@@ -177,11 +134,6 @@ namespace UnityEngine {
       }
     }
 
-    public void SetPositionAndRotation(Vector3 pos, Quaternion rot) {
-      position = pos;
-      rotation = rot;
-    }
-
     public Vector3 forward {
       get { return rotation * Vector3.forward; }
       set { rotation = Quaternion.LookRotation(value); }
@@ -215,52 +167,22 @@ namespace UnityEngine {
       return p;
     }
 
-    public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
     public Vector3 InverseTransformPoint(Vector3 p) {
       if (parent_transform != null) p = parent_transform.InverseTransformPoint(p);
       p = Quaternion.Inverse(local_rotation) * (p - local_position);
       return new Vector3(Div(p.x, local_scale.x), Div(p.y, local_scale.y), Div(p.z, local_scale.z));
     }
 
-    public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
     public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-    public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-    public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-    public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-
-    public Vector3 TransformVector(Vector3 v) {
-      for (Transform t = this; t != null; t = t.parent_transform) v = t.local_rotation * Vector3.Scale(t.local_scale, v);
-      return v;
-    }
-
-    public Vector3 InverseTransformVector(Vector3 v) {
-      if (parent_transform != null) v = parent_transform.InverseTransformVector(v);
-      v = Quaternion.Inverse(local_rotation) * v;
-      return new Vector3(Div(v.x, local_scale.x), Div(v.y, local_scale.y), Div(v.z, local_scale.z));
-    }
 
     static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
     #endregion
 
     #region Moving
-    public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
     public void Translate(Vector3 translation, Space relativeTo) {
       if (relativeTo == Space.World) position += translation;
       else position += TransformDirection(translation);
     }
-
-    public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-    public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-    public void Translate(Vector3 translation, Transform relativeTo) {
-      if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-      else position += translation;
-    }
-
-    public void Translate(float x, float y, float z, Transform relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
     public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -270,29 +192,11 @@ namespace UnityEngine {
       else rotation = q * rotation;
     }
 
-    public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-    public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
     public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 
     public void Rotate(Vector3 axis, float angle, Space relativeTo) {
       Vector3 world_axis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
       rotation = Quaternion.AngleAxis(angle, world_axis) * rotation;
-    }
-
-    public void RotateAround(Vector3 point, Vector3 axis, float angle) {
-      Quaternion q = Quaternion.AngleAxis(angle, axis);
-      position = point + q * (position - point);
-      rotation = q * rotation;
-    }
-
-    public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-    public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-    public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-    public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-      Vector3 dir = worldPosition - position;
-      if (dir.sqrMagnitude < 1e-12f) return;
-      rotation = Quaternion.LookRotation(dir, worldUp);
     }
     #endregion
   }

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: WheelCollider, a ray-cast wheel that holds its body above the ground (layer 15) and drives it.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -21,7 +20,6 @@ namespace UnityEngine {
     internal static readonly List<WheelCollider> wheels = new List<WheelCollider>();
     internal bool grounded;
     internal WheelHit hit;
-    // Distance from the wheel's origin down to the ground (valid when grounded) and the wheel's spin in degrees.
     internal float ground_distance;
     float spin;
 
@@ -36,7 +34,6 @@ namespace UnityEngine {
     public float radius { get; set; } = 0.5f;
     public float suspensionDistance { get; set; } = 0.3f;
     public JointSpring suspensionSpring { get; set; }
-    public float forceAppPointDistance { get; set; }
     public float mass { get; set; } = 20f;
     public float wheelDampingRate { get; set; } = 0.25f;
     public WheelFrictionCurve forwardFriction { get; set; }
@@ -44,18 +41,14 @@ namespace UnityEngine {
     public float motorTorque { get; set; }
     public float brakeTorque { get; set; }
     public float steerAngle { get; set; }
-    public bool isGrounded { get { return grounded; } }
     public float rpm { get; internal set; }
     public float sprungMass { get; internal set; }
-
-    public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
 
     public bool GetGroundHit(out WheelHit hit) {
       hit = grounded ? this.hit : new WheelHit();
       return grounded;
     }
 
-    // Wheel center (hanging at full travel in the air, resting at radius above the ground) and its steer and spin.
     public void GetWorldPose(out Vector3 pos, out Quaternion quat) {
       Vector3 origin = transform.TransformPoint(center);
       float travel = grounded ? Mathf.Clamp(ground_distance - radius, 0f, suspensionDistance) : suspensionDistance;
@@ -75,7 +68,6 @@ namespace UnityEngine {
       return false;
     }
 
-    // Height of the wheel's origin above the ground at rest: the spring's static compression under the body's weight share.
     internal float RestDistance(float weight) {
       JointSpring s = suspensionSpring;
       float compression = suspensionDistance * Mathf.Clamp01(s.targetPosition);
@@ -84,7 +76,6 @@ namespace UnityEngine {
       return radius + suspensionDistance - Mathf.Clamp(compression, 0f, suspensionDistance);
     }
 
-    // Looks for the ground under the wheel along -transform.up (from a radius above, so a sunk wheel still finds it).
     internal void Probe(Rigidbody body) {
       Vector3 up = transform.up;
       Vector3 origin = transform.TransformPoint(center);
