@@ -30,12 +30,12 @@ public static class Boot {
       "butt_paint_or_upgrades", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button", "halloween_pack_button" },
     new[] { "w_garage_no_money", "no_money_ok", "no_money_cancel" },
     new[] { "w_item_buy", "item_ok", "item_cancel", "item_ok_rewarded" },
-    new[] { "w_donate", "donate_cancel", "d1", "d2", "d3", "d4", "d5", "d6", "d7", "d8", "d9", "d10", "donate_coins_rewarded" },
+    new[] { "w_donate", "donate_cancel", "d1", "d2", "d3", "d4", "d5", "d6", "d7", "d8", "d9", "d10", "donate_coins_rewarded", "donate_button",
+      "restore_purchase" },
     new[] { "w_take_photo", "photo_back", "take_photo_action" },
     new[] { "w_gameplay", "butt_accel", "butt_fire", "butt_nitro", "butt_pause", "butt_tilt_left", "butt_tilt_right" },
     new[] { "w_pause", "pause_cancel", "pause_to_garage" },
-    new[] { "w_complete", "complete_to_garage", "restart_with_fuel", "restart_without_fuel", "coins_rewarded_button", "complete_screenshot_preview",
-      "complete_photo_back", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook", "screenshot_to_twitter" },
+    new[] { "w_complete", "complete_to_garage", "restart_with_fuel", "restart_without_fuel", "coins_rewarded_button", "complete_screenshot_preview" },
     new[] { "w_intro_1", "intro_1_go" },
     new[] { "w_intro_2", "intro_2_go" },
     new[] { "w_help", "help_close", "help_page_next", "help_page_prev", "checkpoint_tutorial_cancel" },
@@ -64,6 +64,13 @@ public static class Boot {
     new[] { "w_gdpr", "gdpr_agree", "gdpr_terms" },
     new[] { "w_logos" }, new[] { "w_loader" }, new[] { "w_loader_login" }, new[] { "w_garage_tutorial" }, new[] { "w_multiplayer" },
     new[] { "w_y8_window" },
+  };
+
+  // Blocks of a window shown and hidden as a whole (window, block, its buttons).
+  static readonly string[][] blocks = {
+    new[] { "w_take_photo", "garage_share_block", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook", "screenshot_to_twitter" },
+    new[] { "w_complete", "complete_screenshot_block", "complete_photo_back", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook",
+      "screenshot_to_twitter" },
   };
 
   // Fields of Menu that hold a button under another name.
@@ -186,18 +193,30 @@ public static class Boot {
       }
       win.SetActive(false);
     }
+    foreach (var b in blocks) {
+      var block = Wiring.Add(b[1], Wiring.named[b[0]].transform);
+      for (int i = 2; i < b.Length; i++) {
+        Button(b[i], block.transform);
+      }
+      block.SetActive(false);
+    }
     foreach (var a in aliases) {
       Wiring.named[a[0]] = Wiring.named[a[1]];
     }
+    var about_egg = Wiring.named["w_about"].AddComponent<AboutEasterEgg>();
+    about_egg.enabled = false;
+    about_egg.egg = Wiring.Add("egg", about_egg.transform);
+    about_egg.egg.SetActive(false);
     foreach (var name in new[] { "butt_accel", "butt_fire", "butt_nitro", "butt_pause", "butt_tilt_left", "butt_tilt_right" }) {
       Wiring.named[name].AddComponent<global::Button>();
     }
-    var replay_line = Button("replay_line_gui", Wiring.named["w_map"].transform);
-    replay_line.SetActive(false);
     for (int i = 0; i < 2; i++) {
       var tab = Wiring.Add("tab_" + i, Wiring.named["w_rating"].transform);
-      tab.AddComponent<TabItem>().id = i;
+      tab.AddComponent<TabItem>().id = i == 0 ? 9 : 21;
       Button("rating_tab", tab.transform);
+    }
+    foreach (var name in new[] { "rating_pos", "rating_name", "rating_points", "rating_error_label" }) {
+      Wiring.Add(name, Wiring.named["w_rating"].transform).AddComponent<TextMesh>();
     }
     menu.levels = new Level[levels.Length];
     foreach (var l in levels) {
@@ -224,6 +243,10 @@ public static class Boot {
       lvl.point_ren = Button("lvl_1", go.transform).GetComponent<Renderer>();
       menu.levels[l.id] = lvl;
     }
+    var replay_lines = Wiring.Add("replay_lines_container", Wiring.Add("replay_panel", Wiring.named["w_map"].transform).transform);
+    var replay_line = Button("replay_line_gui", replay_lines.transform);
+    Wiring.Add("replay_line_text", replay_line.transform).AddComponent<TextMesh>();
+    replay_line.SetActive(false);
     menu.levels_JOYSTICK = menu.levels;
     menu.map_tasks_textures = new Texture[Enum.GetValues(typeof(TaskType)).Length];
     menu.help_items = new HelpItem[Enum.GetValues(typeof(HelpPage)).Length];
@@ -245,13 +268,17 @@ public static class Boot {
       d.id = "donate_pack_" + (i + 1);
       menu.donate_items[i] = d;
     }
+    foreach (var pack in new[] { "w_starter_pack 6", "w_special_pack_2 7", "w_halloween_pack 8" }) {
+      var p = pack.Split(' ');
+      Button("d" + p[1], Wiring.named[p[0]].transform).AddComponent<DonateItem>().id = "donate_pack_" + p[1];
+    }
     menu.donate_items_ios = menu.donate_items;
     menu.donate_items_android_additional = new DonateItem[0];
     menu.armor_games_gameobjects = menu.addicting_games_gameobjects = menu.y8_gameobjects = menu.miniclip_gameobjects = new GameObject[0];
     menu.raycastLayers = 1 << button_layer;
     Wiring.named["w_map"].GetComponent<WindowGUI>().back_window = Wiring.named["w_main_menu"].GetComponent<WindowGUI>();
     foreach (var back in new[] { "w_main_menu w_exit", "w_exit w_main_menu", "w_map w_main_menu", "w_garage w_map", "w_pause w_gameplay",
-      "w_donate w_garage" }) {
+      "w_donate w_garage", "w_bonus_1000 w_main_menu" }) {
       var pair = back.Split(' ');
       Wiring.named[pair[0]].GetComponent<WindowGUI>().back_window = Wiring.named[pair[1]].GetComponent<WindowGUI>();
     }
@@ -290,6 +317,7 @@ public static class Boot {
   }
 
   static GameObject BuildMainData() {
+    var boot = new Dictionary<string, GameObject>(Wiring.named);
     Wiring.named.Clear();
     var root = new GameObject("_MainData");
     var main = root.AddComponent<Main>();
@@ -301,6 +329,7 @@ public static class Boot {
       typeof(ReplayController), typeof(RatingController) }) {
       Wiring.Add(t.Name, root.transform).AddComponent(t);
     }
+    Services(root, boot);
     root.GetComponentInChildren<Translate>().lang_flags = new[] { new Texture2D(4, 4) { name = "flag_en" }, new Texture2D(4, 4) { name = "flag_ru" } };
     main.wheels_dust = Effect<ParticleSystem>("wheels_dust");
     main.projector = Effect<Projector>("projector");
@@ -327,6 +356,22 @@ public static class Boot {
     main.hp_damage_prefab = Effect<objDestructorHints>("hp_damage_prefab").GetComponent<objDestructorHints>();
     Wiring.Fill(root);
     return root;
+  }
+
+  // What the services of `_MainData` show and read in the boot scene's windows.
+  static void Services(GameObject root, Dictionary<string, GameObject> boot) {
+    var rating = root.GetComponentInChildren<RatingController>();
+    rating.tabs = boot["w_rating"].GetComponentsInChildren<TabItem>(true);
+    rating.segment_world = boot["rating_filter_world"].GetComponent<Renderer>();
+    rating.segment_local = boot["rating_filter_local"].GetComponent<Renderer>();
+    rating.rating_pos = boot["rating_pos"].GetComponent<TextMesh>();
+    rating.rating_name = boot["rating_name"].GetComponent<TextMesh>();
+    rating.rating_points = boot["rating_points"].GetComponent<TextMesh>();
+    rating.rating_error_label = boot["rating_error_label"].GetComponent<TextMesh>();
+    var shot = root.GetComponentInChildren<Screenshoter>();
+    shot.complete_screenshot_renderer = boot["complete_screenshot_preview"].GetComponent<Renderer>();
+    shot.take_photo_butt = boot["take_photo_action"];
+    shot.garage_share_block = boot["garage_share_block"];
   }
 
   // A prefab of its own, beside `_MainData`.

@@ -84,7 +84,7 @@ public static class Wiring {
     }
     if (typeof(UnityEngine.Object).IsAssignableFrom(type)) {
       if (value != null && (UnityEngine.Object)value) {
-        FillObject(value, owner);
+        FillObject(value, value is Component c ? c.gameObject : owner);
         return value;
       }
       return Placeholder(type, name, owner);

@@ -46,6 +46,15 @@ public class Level : MonoBehaviour {
   }
 
   #region Map
+  //shown with the map: the level as its progress allows, and the levels it opens
+  void OnEnable() {
+    foreach (Level lvl in Menu.I.levels) {
+      if (lvl == this || lvl.need_level_id == id) {
+        lvl.UpdateParams();
+      }
+    }
+  }
+
   public void Select() {
     if (Main.current_level != this) {
       Main.current_level = this;
