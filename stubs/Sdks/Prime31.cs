@@ -1,4 +1,4 @@
-// Stand-in of Prime31's Facebook and Twitter plugins: no account on the device, so never logged in and every log-in fails.
+// Stand-in of Prime31's Facebook and Twitter plugins: the device's sign-in accepts a stand-in account (no friends yet); posts go through.
 using System;
 using System.Collections.Generic;
 
@@ -24,8 +24,8 @@ namespace Prime31 {
     public static event Action sessionOpenedEvent;
     public static event Action<P31Error> loginFailedEvent;
 
-    internal static void LoginFailed(string message) {
-      if (loginFailedEvent != null) loginFailedEvent(new P31Error { message = message });
+    internal static void SessionOpened() {
+      if (sessionOpenedEvent != null) sessionOpenedEvent();
     }
   }
 
@@ -33,19 +33,25 @@ namespace Prime31 {
     public static void init() {
     }
 
+    internal static bool is_session;
+
     public static bool isSessionValid() {
-      return false;
+      return is_session;
     }
 
     public static void loginWithReadPermissions(string[] permissions) {
-      FacebookManager.LoginFailed("no Facebook account on this device");
+      is_session = true;
+      Console.WriteLine("[Facebook] signed in: " + string.Join(", ", permissions));
+      FacebookManager.SessionOpened();
     }
 
     public static void loginWithPublishPermissions(string[] permissions) {
-      FacebookManager.LoginFailed("no Facebook account on this device");
+      loginWithReadPermissions(permissions);
     }
 
     public static void logout() {
+      is_session = false;
+      Console.WriteLine("[Facebook] signed out");
     }
   }
 
@@ -62,16 +68,25 @@ namespace Prime31 {
       }
     }
 
+    public const string user_id = "100000000000001";
+
     public void getMe(Action<string, FacebookMeResult> completionHandler) {
-      completionHandler(no_session_error, null);
+      if (!FacebookCombo.is_session) completionHandler(no_session_error, null);
+      else completionHandler(null, new FacebookMeResult { id = user_id });
     }
 
     public void getFriends(Action<string, FacebookFriendsResult> completionHandler) {
-      completionHandler(no_session_error, null);
+      if (!FacebookCombo.is_session) completionHandler(no_session_error, null);
+      else completionHandler(null, new FacebookFriendsResult());
     }
 
     public void postImage(byte[] image, string message, Action<string, object> completionHandler) {
-      completionHandler(no_session_error, null);
+      if (!FacebookCombo.is_session) {
+        completionHandler(no_session_error, null);
+        return;
+      }
+      Console.WriteLine("[Facebook] posted an image of " + image.Length + " bytes: " + message);
+      completionHandler(null, "posted");
     }
   }
 
@@ -81,12 +96,12 @@ namespace Prime31 {
     public static event Action<object> requestDidFinishEvent;
     public static event Action<string> requestDidFailEvent;
 
-    internal static void LoginFailed(string error) {
-      if (loginFailedEvent != null) loginFailedEvent(error);
+    internal static void LoginSucceeded(string username) {
+      if (loginSucceededEvent != null) loginSucceededEvent(username);
     }
 
-    internal static void RequestDidFail(string error) {
-      if (requestDidFailEvent != null) requestDidFailEvent(error);
+    internal static void RequestDidFinish(object result) {
+      if (requestDidFinishEvent != null) requestDidFinishEvent(result);
     }
   }
 
@@ -94,19 +109,26 @@ namespace Prime31 {
     public static void init(string consumerKey, string consumerSecret) {
     }
 
+    private static bool is_logged_in;
+
     public static bool isLoggedIn() {
-      return false;
+      return is_logged_in;
     }
 
     public static void showLoginDialog() {
-      TwitterManager.LoginFailed("no Twitter account on this device");
+      is_logged_in = true;
+      Console.WriteLine("[Twitter] signed in");
+      TwitterManager.LoginSucceeded("standin_player");
     }
 
     public static void logout() {
+      is_logged_in = false;
+      Console.WriteLine("[Twitter] signed out");
     }
 
     public static void postStatusUpdate(string status, string pathToImage) {
-      TwitterManager.RequestDidFail("not logged in");
+      Console.WriteLine("[Twitter] posted: " + status + " " + pathToImage);
+      TwitterManager.RequestDidFinish(status);
     }
   }
 }

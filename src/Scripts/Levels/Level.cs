@@ -32,7 +32,7 @@ public class Level : MonoBehaviour {
   public Transform cursor_trans;
   public Renderer[] stars;
 
-  [HideInInspector] public int current_points;
+  public int current_points { get { return GetCurrentPoints(); } }
   [NonSerialized] public string halloween_rating;
   [NonSerialized] public float halloween_rating_next_time_loading;
 
@@ -40,10 +40,6 @@ public class Level : MonoBehaviour {
 
   private int replay_points_temp;
   private string replay_path_temp;
-
-  void Awake() {
-    current_points = GetCurrentPoints();
-  }
 
   #region Map
   //shown with the map: the level as its progress allows, and the levels it opens
@@ -80,7 +76,6 @@ public class Level : MonoBehaviour {
   }
 
   public void UpdateParams() {
-    current_points = GetCurrentPoints();
     bool is_available = IsAvailable();
     if (gameObject.activeSelf != is_available) {
       gameObject.SetActive(is_available);
@@ -183,7 +178,6 @@ public class Level : MonoBehaviour {
 
   public void SetPoints(int points) {
     Main.SET_SecurePlayersPrefs("l" + id, points);
-    current_points = points;
     if (is_random_lvl) {
       SetRandomDayToday();
     }
