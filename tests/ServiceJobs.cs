@@ -339,9 +339,9 @@ public class ServiceJobs {
     Assert.StartsWith("1. Player 1  1:", Player.Find("replay_line_gui").GetComponentInChildren<TextMesh>(false).text);
     Player.Tap("replay_tab_friends");
     Assert.True(Menu.I.replay_facebook_login.activeSelf);
-    Player.Tap("replay_facebook_login");
+    Assert.Contains("Facebook login failed", Output(() => Player.Tap("replay_facebook_login")));
     Loaded();
-    Assert.True(Menu.I.replay_text_invite_friends.activeSelf);
+    Assert.True(Menu.I.replay_facebook_login.activeSelf);
     Player.Tap("replay_tab_all");
     Loaded();
     Player.Tap("replay_line_gui");
@@ -373,8 +373,8 @@ public class ServiceJobs {
       }
     });
     Assert.Contains("OpenURL https://vk.com/share.php", log);
-    Assert.Contains("[Facebook] posted an image", log);
-    Assert.Contains("[Twitter] posted", log);
+    Assert.Contains("Facebook login failed", log);
+    Assert.Contains("Twitter login failed", log);
     Player.Tap("photo_back");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
     Race();
@@ -394,16 +394,15 @@ public class ServiceJobs {
   [Fact]
   public void Social_sign_ins_and_links() {
     Launch.Saved(("l0", 100));
-    Player.Tap("login_facebook");
-    Player.Tap("facebook_friends");
-    Assert.Equal(Prime31.Facebook.user_id, FacebookController.user_id);
-    Player.Tap("facebook_exit");
+    string sign_in = Output(() => {
+      foreach (var tap in new[] { "login_facebook", "facebook_friends", "facebook_exit", "twitter_init", "twitter_login", "twitter_logout" }) {
+        Player.Tap(tap);
+      }
+    });
+    Assert.Contains("Facebook login failed", sign_in);
+    Assert.Contains("Twitter login failed", sign_in);
     Assert.Equal(string.Empty, FacebookController.user_id);
     Assert.False(Prime31.FacebookCombo.isSessionValid());
-    Player.Tap("twitter_init");
-    Player.Tap("twitter_login");
-    Assert.True(Prime31.TwitterCombo.isLoggedIn());
-    Player.Tap("twitter_logout");
     Assert.False(Prime31.TwitterCombo.isLoggedIn());
     string log = Output(() => {
       foreach (var link in new[] { "main_vk", "main_facebook", "main_twitter", "main_zd1", "main_credits", "go_to_google_play", "go_to_appstore" }) {

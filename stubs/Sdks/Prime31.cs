@@ -1,4 +1,4 @@
-// Stand-in of Prime31's Facebook and Twitter plugins: the device's sign-in accepts a stand-in account (no friends yet); posts go through.
+// Stand-in of Prime31's Facebook and Twitter plugins: no account on the device, so never logged in and every log-in fails.
 using System;
 using System.Collections.Generic;
 
@@ -24,8 +24,8 @@ namespace Prime31 {
     public static event Action sessionOpenedEvent;
     public static event Action<P31Error> loginFailedEvent;
 
-    internal static void SessionOpened() {
-      if (sessionOpenedEvent != null) sessionOpenedEvent();
+    internal static void LoginFailed(string message) {
+      if (loginFailedEvent != null) loginFailedEvent(new P31Error { message = message });
     }
   }
 
@@ -33,25 +33,19 @@ namespace Prime31 {
     public static void init() {
     }
 
-    internal static bool is_session;
-
     public static bool isSessionValid() {
-      return is_session;
+      return false;
     }
 
     public static void loginWithReadPermissions(string[] permissions) {
-      is_session = true;
-      Console.WriteLine("[Facebook] signed in: " + string.Join(", ", permissions));
-      FacebookManager.SessionOpened();
+      FacebookManager.LoginFailed("no Facebook account on this device");
     }
 
     public static void loginWithPublishPermissions(string[] permissions) {
-      loginWithReadPermissions(permissions);
+      FacebookManager.LoginFailed("no Facebook account on this device");
     }
 
     public static void logout() {
-      is_session = false;
-      Console.WriteLine("[Facebook] signed out");
     }
   }
 
@@ -68,25 +62,16 @@ namespace Prime31 {
       }
     }
 
-    public const string user_id = "100000000000001";
-
     public void getMe(Action<string, FacebookMeResult> completionHandler) {
-      if (!FacebookCombo.is_session) completionHandler(no_session_error, null);
-      else completionHandler(null, new FacebookMeResult { id = user_id });
+      completionHandler(no_session_error, null);
     }
 
     public void getFriends(Action<string, FacebookFriendsResult> completionHandler) {
-      if (!FacebookCombo.is_session) completionHandler(no_session_error, null);
-      else completionHandler(null, new FacebookFriendsResult());
+      completionHandler(no_session_error, null);
     }
 
     public void postImage(byte[] image, string message, Action<string, object> completionHandler) {
-      if (!FacebookCombo.is_session) {
-        completionHandler(no_session_error, null);
-        return;
-      }
-      Console.WriteLine("[Facebook] posted an image of " + image.Length + " bytes: " + message);
-      completionHandler(null, "posted");
+      completionHandler(no_session_error, null);
     }
   }
 
@@ -96,12 +81,12 @@ namespace Prime31 {
     public static event Action<object> requestDidFinishEvent;
     public static event Action<string> requestDidFailEvent;
 
-    internal static void LoginSucceeded(string username) {
-      if (loginSucceededEvent != null) loginSucceededEvent(username);
+    internal static void LoginFailed(string error) {
+      if (loginFailedEvent != null) loginFailedEvent(error);
     }
 
-    internal static void RequestDidFinish(object result) {
-      if (requestDidFinishEvent != null) requestDidFinishEvent(result);
+    internal static void RequestDidFail(string error) {
+      if (requestDidFailEvent != null) requestDidFailEvent(error);
     }
   }
 
@@ -109,26 +94,19 @@ namespace Prime31 {
     public static void init(string consumerKey, string consumerSecret) {
     }
 
-    private static bool is_logged_in;
-
     public static bool isLoggedIn() {
-      return is_logged_in;
+      return false;
     }
 
     public static void showLoginDialog() {
-      is_logged_in = true;
-      Console.WriteLine("[Twitter] signed in");
-      TwitterManager.LoginSucceeded("standin_player");
+      TwitterManager.LoginFailed("no Twitter account on this device");
     }
 
     public static void logout() {
-      is_logged_in = false;
-      Console.WriteLine("[Twitter] signed out");
     }
 
     public static void postStatusUpdate(string status, string pathToImage) {
-      Console.WriteLine("[Twitter] posted: " + status + " " + pathToImage);
-      TwitterManager.RequestDidFinish(status);
+      TwitterManager.RequestDidFail("not logged in");
     }
   }
 }
