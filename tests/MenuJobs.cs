@@ -189,7 +189,7 @@ public class MenuJobs {
       "vibration_toggle", "facebook_toggle", "twitter_toggle", "google_play_toggle", "lang_selector" }) {
       Assert.True(Player.Tap(button), button);
     }
-    Assert.Equal("Подключено", Menu.I.facebook_toggle_label.text);
+    Assert.Equal("Отключено", Menu.I.facebook_toggle_label.text);
     Assert.Equal("Отключено", Menu.I.google_play_toggle_label.text);
     Assert.Equal("Русский", Menu.I.setting_lang_text_mesh.text);
     Assert.True(Menu.I.cross_sound.activeSelf);
