@@ -87,7 +87,8 @@ public static class Boot {
     public int length;
   }
 
-  // The map: the tutorial, eight levels, one of each mode, the extreme levels (car id - 13) and halloween (car id - 21).
+  // The map: the tutorial, eight levels (the second ghost level a long one), one of each mode, the extreme levels (car id - 13)
+  // and halloween (car id - 21).
   public static readonly LevelData[] levels = Levels();
 
   static LevelData[] Levels() {
@@ -96,7 +97,7 @@ public static class Boot {
       string modes = id == 1 || id == 2 ? "ghost" : id == 9 ? "survive" : id == 10 ? "transport" : id == 11 ? "random"
         : id >= 13 && id <= 20 ? "extreme" : id == 21 ? "halloween" : string.Empty;
       list[id] = new LevelData { id = id, scene = "level_" + id + (modes == "halloween" ? "_halloween" : string.Empty),
-        setting = (LvlSetting)(id % 4), modes = modes, length = id == 0 ? 320 : modes == "survive" ? 400 : 150 };
+        setting = (LvlSetting)(id % 4), modes = modes, length = id == 0 ? 320 : id == 2 ? 4500 : modes == "survive" ? 400 : 150 };
     }
     return list;
   }
@@ -248,6 +249,16 @@ public static class Boot {
     Wiring.Add("replay_line_text", replay_line.transform).AddComponent<TextMesh>();
     replay_line.SetActive(false);
     menu.levels_JOYSTICK = menu.levels;
+    menu.hints_instance = new objDestructorHints[Enum.GetValues(typeof(HintType)).Length];
+    for (int i = 0; i < menu.hints_instance.Length; i++) {
+      var hint = Wiring.Add("hint_" + (HintType)i, Wiring.named["w_gameplay"].transform);
+      hint.AddComponent<TextMesh>();
+      menu.hints_instance[i] = hint.AddComponent<objDestructorHints>();
+      menu.hints_instance[i].tm = hint.GetComponent<TextMesh>();
+    }
+    menu.fuel_nitro_max_scale = menu.progress_dist_scale = 1f;
+    menu.progress_dist_length = 3f;
+    menu.speed_arrow_angle = 120f;
     menu.map_tasks_textures = new Texture[Enum.GetValues(typeof(TaskType)).Length];
     menu.help_items = new HelpItem[Enum.GetValues(typeof(HelpPage)).Length];
     for (int i = 0; i < menu.help_items.Length; i++) {
@@ -396,7 +407,7 @@ public static class Boot {
     go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
     var car = go.AddComponent<CarController>();
     car.min_fuel = 600f;
-    car.max_fuel = 1500f;
+    car.max_fuel = 6000f;
     car.wheelRadius = 0.4f;
     var wheels = new[] { new Vector3(0.9f, -0.4f, 1.4f), new Vector3(-0.9f, -0.4f, 1.4f), new Vector3(0.9f, -0.4f, -1.4f), new Vector3(-0.9f, -0.4f, -1.4f) };
     car.wheel_low = Wheels(go, "low", wheels);
@@ -481,8 +492,8 @@ public static class Boot {
     return dyn;
   }
 
-  // A level as its scene holds it: the road (ground, layer 15), zombies, a barrel, boxes, a bomb, birds, the background parts,
-  // and the finish at the level's length.
+  // A level as its scene holds it: the road (ground, layer 15, with a ramp on level 3), zombies, a barrel, boxes, a bomb, birds,
+  // the background parts, and the finish at the level's length (water past the tutorial finish).
   static void BuildLevel(LevelData l) {
     Wiring.named.Clear();
     var cam = new GameObject("level_camera");
@@ -498,8 +509,16 @@ public static class Boot {
     Dynamic("barrel", "barrel", 75f);
     Dynamic("wood_box_pack", "wood_box_pack", 100f);
     var birds = Dynamic("bird_spawn", "bird_spawn", 20f);
+    birds.gameObject.layer = 0;
     birds.obj.SetActive(false);
     Thing("bird", "bird", zombie_layer, new Vector3(0f, 2f, 110f), true);
+    if (l.id == 3) {
+      var ramp = new GameObject("tramplin");
+      ramp.layer = ground_layer;
+      ramp.transform.rotation = Quaternion.Euler(-20f, 0f, 0f);
+      ramp.transform.position = new Vector3(0f, 7.5f * Mathf.Sin(20f * Mathf.Deg2Rad), 40f + 7.5f * Mathf.Cos(20f * Mathf.Deg2Rad)) - ramp.transform.up * 0.5f;
+      ramp.AddComponent<BoxCollider>().size = new Vector3(6f, 1f, 15f);
+    }
     if (l.id == 5) {
       Thing("yama", "yama", 0, new Vector3(0f, 0.5f, 70f), true);
     }
@@ -523,12 +542,13 @@ public static class Boot {
       var witch = new GameObject("moon_witch");
       witch.AddComponent<MoonWitch>();
       witch.transform.SetParent(cam.transform, false);
+      witch.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
     }
     for (int i = 0; i < 2; i++) {
       var part = new GameObject("landscape_" + i);
       var mb = part.AddComponent<MoveBackground>();
       mb.type = MoveType.landscape;
-      mb.speed = 1f;
+      mb.speed = 0.5f;
       mb.is_constructor = true;
       mb.length = 280;
       mb.floating_objects = new[] { Wiring.Add("cloud", part.transform).AddComponent<FloatingObject>() };
@@ -554,6 +574,9 @@ public static class Boot {
       ((Behaviour)fin.obj_for_activate.AddComponent(t)).enabled = false;
     } else if (fin.type == FinishType.bunker_standart) {
       fin.doors = new[] { Wiring.Add("door", finish.transform).transform };
+    } else if (fin.type == FinishType.tutorial) {
+      fin.obj_for_activate = Wiring.Add("water_splash", null);
+      Thing("water", "water_tutorial", 4, new Vector3(0f, 0f, l.length + 25f), true).GetComponent<BoxCollider>().size = new Vector3(20f, 2f, 10f);
     }
     if (fin.obj_for_activate != null) {
       Wiring.Fill(fin.obj_for_activate);

@@ -2,6 +2,11 @@
 namespace UnityEngine.Networking {
 
   public class NetworkManager : MonoBehaviour {
+    public bool dontDestroyOnLoad = true;
+
+    void Awake() {
+      if (dontDestroyOnLoad) DontDestroyOnLoad(gameObject);
+    }
   }
 }
 

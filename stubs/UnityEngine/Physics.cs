@@ -40,6 +40,7 @@ namespace UnityEngine {
   public static class Physics {
     public const int DefaultRaycastLayers = -5;
     const int GroundLayer = 15;
+    const float RollingResistance = 0.02f;
 
     public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
     public static bool queriesHitTriggers { get; set; } = true;
@@ -159,7 +160,7 @@ namespace UnityEngine {
         float drive = Mathf.Clamp(w.motorTorque / w.radius * ff.stiffness, -grip, grip);
         v += fwd * (drive / body.mass * dt);
         float along = Vector3.Dot(v, fwd);
-        float brake = Mathf.Min(w.brakeTorque / w.radius, grip) / body.mass * dt;
+        float brake = Mathf.Min(w.brakeTorque / w.radius + weight * RollingResistance, grip) / body.mass * dt;
         if (brake > 0f) v -= fwd * (Math.Sign(along) * Math.Min(Math.Abs(along), brake));
         w.hit.forwardSlip = 0f;
         w.hit.sidewaysSlip = Vector3.Dot(v, w.hit.sidewaysDir);
@@ -269,7 +270,7 @@ namespace UnityEngine {
             if (ReferenceEquals(ob, body) || (ob != null && !ob.detectCollisions)) continue;
             Collider other = live[o];
             if (c.isTrigger || other.isTrigger) triggers[Key(c, other)] = Order(c, other);
-            else if (other.gameObject.layer != GroundLayer && c.gameObject.layer != GroundLayer) collisions[Key(c, other)] = Order(c, other);
+            else collisions[Key(c, other)] = Order(c, other);
           }
         }
       }
