@@ -287,7 +287,6 @@ public static class Boot {
     menu.donate_items_android_additional = new DonateItem[0];
     menu.armor_games_gameobjects = menu.addicting_games_gameobjects = menu.y8_gameobjects = menu.miniclip_gameobjects = new GameObject[0];
     menu.raycastLayers = 1 << button_layer;
-    Wiring.named["w_map"].GetComponent<WindowGUI>().back_window = Wiring.named["w_main_menu"].GetComponent<WindowGUI>();
     foreach (var back in new[] { "w_main_menu w_exit", "w_exit w_main_menu", "w_map w_main_menu", "w_garage w_map", "w_pause w_gameplay",
       "w_donate w_garage", "w_bonus_1000 w_main_menu" }) {
       var pair = back.Split(' ');
