@@ -9,9 +9,39 @@ using Xunit;
 public static class Launch {
   public static string prefs;
 
+  public static string NewPrefs() {
+    return Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+  }
+
+  // A saved value, -1 when there is none.
+  public static int Read(string key) {
+    return Main.GET_SecurePlayersPrefs(key, -1);
+  }
+
+  // What the game and the device's services print while the player does this.
+  public static string Output(Action act) {
+    var old = Console.Out;
+    var w = new StringWriter();
+    Console.SetOut(w);
+    try {
+      act();
+    } finally {
+      Console.SetOut(old);
+    }
+    return w.ToString();
+  }
+
+  // From the main menu through the map to the garage, for a level on the map.
+  public static void ToGarage(int level) {
+    Player.Tap("main_play");
+    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
+    Player.Tap("map_go");
+    Assert.Equal(Menu.I.w_garage, WindowGUI.current);
+  }
+
   public static void Start(SN_PLATFORM platform = SN_PLATFORM.GOOGLE_PLAY, bool keep_prefs = false) {
     if (!keep_prefs || prefs == null) {
-      prefs = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+      prefs = NewPrefs();
       PhpServer.Stop();
     }
     Boot.Start(platform, prefs);
@@ -26,7 +56,7 @@ public static class Launch {
 
   // A launch of a profile that already saved these values (GDPR agreed), e.g. ("l0", 100): the tutorial done; ("co", 5000): coins.
   public static void Saved(params (string key, int value)[] saved) {
-    prefs = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+    prefs = NewPrefs();
     PlayerPrefs.UseFile(prefs);
     Main.SET_SecurePlayersPrefs("gdpr", 1);
     foreach (var (key, value) in saved) {

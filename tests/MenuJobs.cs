@@ -3,33 +3,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MenuJobs {
-  static int Saved(string key) {
-    return Main.GET_SecurePlayersPrefs(key, -1);
-  }
-
-  static string Printed(System.Action action) {
-    var old = System.Console.Out;
-    var text = new System.IO.StringWriter();
-    System.Console.SetOut(text);
-    try {
-      action();
-    } finally {
-      System.Console.SetOut(old);
-    }
-    return text.ToString();
-  }
-
-  // From the main menu through the map to the garage, for a level on the map.
-  static void ToGarage(int level) {
-    Player.Tap("main_play");
-    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
-    Player.Tap("map_go");
-    Assert.Equal(Menu.I.w_garage, WindowGUI.current);
-  }
-
   [Fact]
   public void Start_shows_gdpr_then_main_menu() {
-    string shown = Printed(() => Launch.Start());
+    string shown = Launch.Output(() => Launch.Start());
     Assert.Matches("w_logos(.|\n)*LoadLevel: garage(.|\n)*w_gdpr", shown);
     Assert.Equal("garage", SceneManager.GetActiveScene().name);
     Assert.Equal(Menu.I.w_gdpr, WindowGUI.current);
@@ -79,13 +55,13 @@ public class MenuJobs {
   [Fact]
   public void Garage_cars_are_browsed_and_bought() {
     Launch.Saved(("l0", 100), ("l1", 100), ("l2", 100), ("c0", 1), ("c0fuel", 1), ("c1hp", 60), ("co", 1200));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("car_next");
     Assert.Equal("Car 2", Menu.I.car_label.text);
     Assert.Equal("1000", Menu.I.car_create_price.text);
     Assert.True(Menu.I.car_buy.activeSelf);
     Player.Tap("car_buy");
-    Assert.Equal(1, Saved("c1"));
+    Assert.Equal(1, Launch.Read("c1"));
     Assert.Equal(200, Menu.GetCoins());
     Assert.False(Menu.I.car_locked_block.activeSelf);
     Assert.Equal("60%", Menu.I.car_hp_value.text);
@@ -105,13 +81,13 @@ public class MenuJobs {
     Player.Tap("car_prev");
     Player.Tap("car_prev");
     Assert.Equal("Car 1", Menu.I.car_label.text);
-    Assert.Equal(-1, Saved("c2"));
+    Assert.Equal(-1, Launch.Read("c2"));
   }
 
   [Fact]
   public void Garage_upgrades_and_decals_are_bought_and_selected() {
     Launch.Saved(("l0", 100), ("c0", 1), ("co", 1000));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("fuel");
     Assert.Equal(Menu.I.w_item_buy, WindowGUI.current_child);
     Assert.Equal("Fuel tank 1 lvl", Menu.I.item_title.text);
@@ -119,41 +95,41 @@ public class MenuJobs {
     Player.Tap("item_ok");
     Assert.Null(WindowGUI.current_child);
     Assert.Equal(800, Menu.GetCoins());
-    Assert.Equal(1, Saved("c0fuel"));
+    Assert.Equal(1, Launch.Read("c0fuel"));
     ShopItem fuel = Menu.I.shop_items[1];
     Assert.Equal("400", fuel.price_label.text);
     Assert.Equal(0.25f, fuel.progress_bar.localScale.x, 3);
     Player.Tap("gun");
     Player.Tap("item_cancel");
     Assert.Null(WindowGUI.current_child);
-    Assert.Equal(-1, Saved("c0gun"));
+    Assert.Equal(-1, Launch.Read("c0gun"));
     Player.Tap("butt_paint_or_upgrades");
     Assert.True(Menu.I.decals_panel.activeSelf);
     Player.Tap("d_1");
     Assert.Equal("200", Menu.I.item_price.text);
     Player.Tap("item_ok");
     Assert.Equal(600, Menu.GetCoins());
-    Assert.Equal(1, Saved("c0d_1"));
-    Assert.Equal(1, Saved("c0sd"));
+    Assert.Equal(1, Launch.Read("c0d_1"));
+    Assert.Equal(1, Launch.Read("c0sd"));
     Player.Tap("d_empty");
-    Assert.Equal(-1, Saved("c0sd"));
+    Assert.Equal(-1, Launch.Read("c0sd"));
     Player.Tap("d_1");
     Assert.Null(WindowGUI.current_child);
-    Assert.Equal(1, Saved("c0sd"));
+    Assert.Equal(1, Launch.Read("c0sd"));
     Assert.Equal(600, Menu.GetCoins());
   }
 
   [Fact]
   public void Race_start_spends_global_fuel_or_opens_the_fuel_low_window() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 1), ("gf", 0));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("butt_go");
     Assert.Equal(Menu.I.w_fuel_low, WindowGUI.current);
     Player.Tap("fuel_low_cancel");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
 
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 1));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("butt_go");
     Assert.Equal(9, Fuel.GetGlobalFuel());
     Assert.Equal("9/10", Fuel.I.fuel_value_label.text);
@@ -165,7 +141,7 @@ public class MenuJobs {
   [Fact]
   public void Global_fuel_is_unlimited_with_the_fuel_pack() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 1), ("gf", 3));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Assert.Equal("3/10", Fuel.I.fuel_value_label.text);
     UnityEngine.Purchasing.BillingStore.AnswerPaid(true);
     Player.Tap("donate_button");
@@ -174,7 +150,7 @@ public class MenuJobs {
     Assert.Equal("\u221e", Fuel.I.fuel_value_label.text);
     Player.Tap("donate_cancel");
     Player.Tap("butt_go");
-    Assert.Equal(10, Saved("gf"));
+    Assert.Equal(10, Launch.Read("gf"));
     Launch.Start(keep_prefs: true);
     Assert.True(Fuel.is_unlimit);
   }
@@ -217,7 +193,7 @@ public class MenuJobs {
     Assert.Equal("1/1", Menu.I.achievements[(int)AchivType.COMPLETE_TUTORIAL].progress_label.text);
     Assert.Equal("4/10", Menu.I.achievements[(int)AchivType.ZOMBIES_KILL].progress_label.text);
     Assert.Equal("10/10", Menu.I.achievements[(int)AchivType.FLIPS].progress_label.text);
-    Assert.Equal(1, Saved("a" + (int)AchivType.FLIPS));
+    Assert.Equal(1, Launch.Read("a" + (int)AchivType.FLIPS));
     Player.Tap("achiev_back");
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
   }
@@ -266,14 +242,14 @@ public class MenuJobs {
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
     Assert.Equal(0, Menu.GetCoins());
     foreach (var key in new[] { "l0", "c0", "c0fuel", "a0" }) {
-      Assert.Equal(-1, Saved(key));
+      Assert.Equal(-1, Launch.Read(key));
     }
     Assert.Equal(9, Main.current_car_id);
-    Assert.Equal(1, Saved("isMusic"));
-    Assert.Equal(1, Saved("isTiltWithButtons"));
-    Assert.Equal(1, Saved("lang"));
-    Assert.Equal(4, Saved("rm"));
-    Assert.Equal(3, Saved("amf"));
+    Assert.Equal(1, Launch.Read("isMusic"));
+    Assert.Equal(1, Launch.Read("isTiltWithButtons"));
+    Assert.Equal(1, Launch.Read("lang"));
+    Assert.Equal(4, Launch.Read("rm"));
+    Assert.Equal(3, Launch.Read("amf"));
     Launch.Start(keep_prefs: true);
     Assert.True(Fuel.is_unlimit);
     Assert.False(Main.isMusic);
@@ -282,7 +258,7 @@ public class MenuJobs {
 
   // A race started from the garage, left through the pause window, back in the garage.
   static void RaceAndBack() {
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("butt_go");
     Player.Wait(2);
     Player.Key(KeyCode.Escape);
@@ -298,17 +274,17 @@ public class MenuJobs {
     Assert.Equal(Menu.I.w_rate_me, WindowGUI.current);
     Player.Tap("rate_me_later");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
-    Assert.Equal(10, Saved("rm"));
+    Assert.Equal(10, Launch.Read("rm"));
 
     Launch.Start(keep_prefs: true);
     RaceAndBack();
-    Assert.Contains("OpenURL market://details?id=com.talrinix.game.zombiederby2", Printed(() => Player.Tap("rate_me_now")));
-    Assert.Equal(-1, Saved("rm"));
+    Assert.Contains("OpenURL market://details?id=com.talrinix.game.zombiederby2", Launch.Output(() => Player.Tap("rate_me_now")));
+    Assert.Equal(-1, Launch.Read("rm"));
 
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 1), ("rm", 20));
     RaceAndBack();
     Player.Tap("rate_me_never");
-    Assert.Equal(-1, Saved("rm"));
+    Assert.Equal(-1, Launch.Read("rm"));
     Launch.Start(keep_prefs: true);
     RaceAndBack();
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
@@ -317,7 +293,7 @@ public class MenuJobs {
   [Fact]
   public void Coins_are_capped_and_never_below_zero() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 1), ("co", 99990));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Menu.I.AddCoins(100, null, null);
     Assert.Equal(Menu.I.MaxCoins(), Menu.GetCoins());
     Assert.Equal("99999", Menu.I.coins_label.tm.text);
@@ -329,14 +305,14 @@ public class MenuJobs {
   [Fact]
   public void Upgrade_prices_rise_by_level_up_to_the_last() {
     Launch.Saved(("l0", 100), ("c0", 1), ("co", 3000));
-    ToGarage(1);
+    Launch.ToGarage(1);
     foreach (var price in new[] { "200", "400", "700", "1000" }) {
       Player.Tap("fuel");
       Assert.Equal(price, Menu.I.item_price.text);
       Player.Tap("item_ok");
     }
     Assert.Equal(700, Menu.GetCoins());
-    Assert.Equal(4, Saved("c0fuel"));
+    Assert.Equal(4, Launch.Read("c0fuel"));
     Assert.False(Menu.I.shop_items[1].price_label.gameObject.activeSelf);
     Player.Tap("fuel");
     Assert.Equal("Bought", Menu.I.buy_window_title.text);
@@ -373,7 +349,7 @@ public class MenuJobs {
   public void Missing_translation_shows_the_key_and_logs_an_error() {
     Launch.ToMainMenu();
     string text = null;
-    string log = Printed(() => text = Translate.I.DoTranslate("NO_SUCH_TEXT"));
+    string log = Launch.Output(() => text = Translate.I.DoTranslate("NO_SUCH_TEXT"));
     Assert.Equal("NO_SUCH_TEXT", text);
     Assert.Contains("Error: Translate: no text for key \"NO_SUCH_TEXT\"", log);
     Assert.Equal("Low", Translate.I.DoTranslate("GFX_LOW"));

@@ -42,10 +42,6 @@ public class RaceJobs {
     return Menu.I.hints_instance[(int)type].tm.text;
   }
 
-  static int Saved(string key) {
-    return Main.GET_SecurePlayersPrefs(key, -1);
-  }
-
   static float Z() {
     return CarController.I.transform.position.z;
   }
@@ -97,7 +93,7 @@ public class RaceJobs {
     ToResults();
     Assert.Equal("WRECKED!", Hint(HintType.big));
     Assert.Equal("- - -", Menu.I.complete_time_label.text);
-    Assert.Equal(-1, Saved("l5"));
+    Assert.Equal(-1, Launch.Read("l5"));
     Restart();
     Player.Hold("butt_accel", 0.1f);
     Player.Wait(3f);
@@ -123,7 +119,7 @@ public class RaceJobs {
     Assert.True(Menu.I.fuel_bar.localScale.x > fuel);
     Assert.Equal("20", Menu.I.gun_ammo_label.text);
     ToResults();
-    Assert.Equal(400, Saved("l9d"));
+    Assert.Equal(400, Launch.Read("l9d"));
     Assert.StartsWith("<color=#D9421EFF>400 m.", Menu.I.complete_surv_distance_label.text);
   }
 
@@ -149,9 +145,9 @@ public class RaceJobs {
     Assert.True(Menu.I.mission_complete_stamp.gameObject.activeSelf);
     Assert.False(Menu.I.recommended_car_block.activeSelf);
     Assert.Equal(points, Menu.GetCoins().ToString());
-    Assert.Equal(points, Saved("l1").ToString());
-    Assert.Equal(40, Saved("c0hp"));
-    Assert.StartsWith(Saved("a1c") + "/", Menu.I.complete_kill_zombies_label.text);
+    Assert.Equal(points, Launch.Read("l1").ToString());
+    Assert.Equal(40, Launch.Read("c0hp"));
+    Assert.StartsWith(Launch.Read("a1c") + "/", Menu.I.complete_kill_zombies_label.text);
     int fuel = Fuel.GetGlobalFuel();
     Restart();
     Assert.False(CarController.is_started);
@@ -260,7 +256,7 @@ public class RaceJobs {
         Player.Hold(page == HelpPage.fire ? "butt_fire" : page == HelpPage.nitro ? "butt_nitro" : "butt_accel", 0.3f);
       }
       Assert.Null(WindowGUI.current_child);
-      Assert.Equal(1, Saved("h" + (int)page));
+      Assert.Equal(1, Launch.Read("h" + (int)page));
     }
     ToResults();
     Assert.True(GameObject.Find("water_splash").activeSelf);
@@ -325,10 +321,10 @@ public class RaceJobs {
     ToResults(1f);
     Assert.Equal("FLIP", Hint(HintType.big));
     int points = int.Parse(Menu.I.complete_points_label.text);
-    Assert.Equal(points, Saved("l3"));
-    Assert.True(Saved("l3t0") >= 2);
-    Assert.Equal(1, Saved("l3t1"));
-    Assert.Equal(1, Saved("l3t2"));
+    Assert.Equal(points, Launch.Read("l3"));
+    Assert.True(Launch.Read("l3t0") >= 2);
+    Assert.Equal(1, Launch.Read("l3t1"));
+    Assert.Equal(1, Launch.Read("l3t2"));
     Assert.True(Menu.I.complete_stars_block.activeSelf);
     Assert.All(Menu.I.complete_stars, s => Assert.Equal(Color.white, s.material.color));
     Assert.True(Menu.I.new_record_stamp.gameObject.activeSelf);
@@ -336,8 +332,8 @@ public class RaceJobs {
     ToResults();
     Assert.True(int.Parse(Menu.I.complete_points_label.text) < points);
     Assert.False(Menu.I.new_record_stamp.gameObject.activeSelf);
-    Assert.Equal(points, Saved("l3"));
-    Assert.Equal(1, Saved("l3t2"));
+    Assert.Equal(points, Launch.Read("l3"));
+    Assert.Equal(1, Launch.Read("l3t2"));
     Player.Tap("complete_to_garage");
     Player.Wait(1f);
     var level = Menu.I.levels[3];
@@ -353,11 +349,11 @@ public class RaceJobs {
     Assert.DoesNotContain(CarController.I.GetComponentsInChildren<WheelCollider>(), w => w.enabled);
     Assert.True(Menu.I.recommended_car_block.activeSelf);
     Assert.Equal("Car 3", Menu.I.recommended_car_name.text);
-    Assert.Equal(-1, Saved("l3"));
+    Assert.Equal(-1, Launch.Read("l3"));
     Restart();
     ToResults();
-    Assert.Equal(int.Parse(Menu.I.complete_points_label.text), Saved("l3"));
-    Assert.Equal(-1, Saved("l3t0"));
+    Assert.Equal(int.Parse(Menu.I.complete_points_label.text), Launch.Read("l3"));
+    Assert.Equal(-1, Launch.Read("l3t0"));
     Assert.False(Menu.I.new_record_stamp.gameObject.activeSelf);
     Assert.False(Menu.I.recommended_car_block.activeSelf);
   }
@@ -374,7 +370,7 @@ public class RaceJobs {
     Player.Hold("butt_accel", 2f);
     Assert.True(Z() > z);
     ToResults();
-    Assert.Equal(-1, Saved("l2"));
+    Assert.Equal(-1, Launch.Read("l2"));
     Assert.NotEqual("100.00 %", Menu.I.complete_distance_label.text);
   }
 }

@@ -7,13 +7,9 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServiceJobs {
-  static int Saved(string key) {
-    return Main.GET_SecurePlayersPrefs(key, -1);
-  }
-
   // A launch of a profile this device saved, on a new game server.
   static void Installed(SN_PLATFORM sn, Action save) {
-    Launch.prefs = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+    Launch.prefs = Launch.NewPrefs();
     PlayerPrefs.UseFile(Launch.prefs);
     save();
     PlayerPrefs.Save();
@@ -23,21 +19,8 @@ public class ServiceJobs {
 
   // A fresh install on another device, same game server.
   static void NewDevice() {
-    Launch.prefs = Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+    Launch.prefs = Launch.NewPrefs();
     Launch.Start(SN_PLATFORM.GOOGLE_PLAY, true);
-  }
-
-  // What the device and its services print (ads, store, links, sign-ins) while the player does this.
-  static string Output(Action act) {
-    var old = Console.Out;
-    var w = new StringWriter();
-    Console.SetOut(w);
-    try {
-      act();
-    } finally {
-      Console.SetOut(old);
-    }
-    return w.ToString();
   }
 
   // Waiting, as a player does, until the game server has answered.
@@ -47,13 +30,6 @@ public class ServiceJobs {
       Player.Wait(0.1f);
     }
     Player.Wait(0.2f);
-  }
-
-  static void ToGarage(int level) {
-    Player.Tap("main_play");
-    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
-    Player.Tap("map_go");
-    Assert.Equal(Menu.I.w_garage, WindowGUI.current);
   }
 
   static void Go() {
@@ -96,7 +72,7 @@ public class ServiceJobs {
   [Fact]
   public void Rewarded_videos_give_an_upgrade_coins_and_fuel() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4), ("lcb", 0), ("co", 100), ("gf", 0));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Wait(8);
     string upgrade = null;
     foreach (var item in new[] { "gun", "nit", "wh" }) {
@@ -107,7 +83,7 @@ public class ServiceJobs {
       }
       Player.Tap("item_cancel");
     }
-    Assert.Equal(1, Saved("c0" + upgrade));
+    Assert.Equal(1, Launch.Read("c0" + upgrade));
     Assert.Equal(100, Menu.GetCoins());
     Player.Tap("donate_button");
     Assert.True(Player.Tap("donate_coins_rewarded"));
@@ -139,7 +115,7 @@ public class ServiceJobs {
         PlayerPrefs.SetString(key, later);
       }
     });
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Wait(8);
     foreach (var item in new[] { "gun", "nit", "wh" }) {
       Player.Tap(item);
@@ -163,18 +139,18 @@ public class ServiceJobs {
   public void Donate_window_sends_items_to_the_store_which_answers_unpaid() {
     BillingStore.Reset();
     Launch.Saved(("l0", 100), ("l1att", 3), ("co", 100));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("donate_button");
     Assert.Equal(Menu.I.w_donate, WindowGUI.current);
     Assert.Null(Player.Find("d1"));
-    string log = Output(() => {
+    string log = Launch.Output(() => {
       for (int i = 3; i <= 10; i++) {
         Assert.True(Player.Tap("d" + i));
       }
     });
     Assert.Equal(8, log.Split("payment declined").Length - 1);
     Assert.Equal(100, Menu.GetCoins());
-    Assert.Equal(-1, Saved("d4"));
+    Assert.Equal(-1, Launch.Read("d4"));
     Player.Tap("restore_purchase");
     Assert.Equal(Menu.I.w_restore_purchases, WindowGUI.current);
     Assert.Equal(Translate.I.DoTranslate("RESTORE_PURCHASES_FAIL"), Menu.I.w_restore_purchases_label.text);
@@ -182,8 +158,8 @@ public class ServiceJobs {
     Player.Tap("donate_cancel");
     Player.Tap("starter_pack_button");
     Assert.Equal(Menu.I.w_starter_pack, WindowGUI.current);
-    Assert.Contains("donate_pack_6: payment declined", Output(() => Player.Tap("d6")));
-    Assert.Equal(-1, Saved("d6"));
+    Assert.Contains("donate_pack_6: payment declined", Launch.Output(() => Player.Tap("d6")));
+    Assert.Equal(-1, Launch.Read("d6"));
     Player.Tap("starter_pack_close");
     Player.Tap("halloween_pack_button");
     Assert.Equal(Menu.I.w_halloween_pack, WindowGUI.current);
@@ -196,20 +172,20 @@ public class ServiceJobs {
     BillingStore.Reset();
     Launch.Saved(("l0", 100), ("co", 100));
     BillingStore.AnswerPaid(true);
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("donate_button");
     Player.Tap("d5");
     Assert.Equal(5100, Menu.GetCoins());
     Player.Tap("d4");
-    Assert.Equal(1, Saved("d4"));
+    Assert.Equal(1, Launch.Read("d4"));
     Assert.True(Fuel.is_unlimit);
     Assert.False(Player.Tap("d4"));
     Launch.Saved(("l0", 100));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("donate_button");
     Player.Tap("restore_purchase");
     Assert.Equal(Translate.I.DoTranslate("RESTORE_PURCHASES_OK"), Menu.I.w_restore_purchases_label.text);
-    Assert.Equal(1, Saved("d4"));
+    Assert.Equal(1, Launch.Read("d4"));
     Assert.Equal(0, Menu.GetCoins());
     BillingStore.Reset();
   }
@@ -217,21 +193,21 @@ public class ServiceJobs {
   [Fact]
   public void Ads_banner_on_pause_and_results_interstitial_and_promo_back_in_the_garage() {
     Launch.Saved(("l0", 100), ("l1", 100), ("c0", 1), ("c0fuel", 4), ("gf", 2));
-    ToGarage(1);
-    Assert.Contains("banner 468x60 at Bottom shown", Output(() => {
+    Launch.ToGarage(1);
+    Assert.Contains("banner 468x60 at Bottom shown", Launch.Output(() => {
       Go();
       Player.Hold("butt_accel", 1);
       Player.Tap("butt_pause");
     }));
     Assert.Equal(Menu.I.w_pause, WindowGUI.current);
-    Assert.Contains("Bottom hidden", Output(() => Player.Tap("pause_cancel")));
-    Assert.Contains("Bottom shown", Output(() => {
+    Assert.Contains("Bottom hidden", Launch.Output(() => Player.Tap("pause_cancel")));
+    Assert.Contains("Bottom shown", Launch.Output(() => {
       Player.Hold("butt_accel", 15);
       Player.Wait(4);
     }));
     Assert.Equal(Menu.I.w_complete, WindowGUI.current);
     Player.Wait(180);
-    string log = Output(() => {
+    string log = Launch.Output(() => {
       Player.Tap("complete_to_garage");
       Player.Wait(1);
     });
@@ -240,17 +216,17 @@ public class ServiceJobs {
     Player.Tap("level_1/lvl_1");
     Player.Tap("map_go");
     Race();
-    Assert.Contains("Unity Ads: promoPack1", Output(() => {
+    Assert.Contains("Unity Ads: promoPack1", Launch.Output(() => {
       Player.Tap("complete_to_garage");
       Player.Wait(1);
     }));
-    Assert.Equal(1, Saved("promoPack1"));
+    Assert.Equal(1, Launch.Read("promoPack1"));
   }
 
   [Fact]
   public void Rating_window_shows_the_server_rating_by_tab_and_filter() {
     Launch.Saved(("l0", 100), ("c0", 1));
-    ToGarage(9);
+    Launch.ToGarage(9);
     Player.Tap("butt_go");
     Player.Wait(2);
     Player.Hold("butt_accel", 30);
@@ -279,13 +255,13 @@ public class ServiceJobs {
   [Fact]
   public void A_result_saved_on_the_server_comes_back_in_the_halloween_ratings() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4));
-    ToGarage(21);
+    Launch.ToGarage(21);
     Player.Tap("butt_go");
     Player.Wait(2);
     Player.Hold("butt_accel", 15);
     Player.Wait(4);
     Loaded();
-    Assert.Equal(3, Saved("l21p"));
+    Assert.Equal(3, Launch.Read("l21p"));
     Assert.Equal("Player 1", Menu.I.rating_surv_name.text);
     Assert.Equal("3", Menu.I.rating_surv_points.text);
     Player.Tap("complete_to_garage");
@@ -322,13 +298,13 @@ public class ServiceJobs {
     Player.Tap("saves_confirm_ok");
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
     Assert.Equal(700, Menu.GetCoins());
-    Assert.Equal(7, Saved("a1c"));
+    Assert.Equal(7, Launch.Read("a1c"));
   }
 
   [Fact]
   public void Ghost_race_against_the_recorded_replay() {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4));
-    ToGarage(1);
+    Launch.ToGarage(1);
     Go();
     Cruise(5);
     Player.Tap("complete_to_garage");
@@ -339,7 +315,7 @@ public class ServiceJobs {
     Assert.StartsWith("1. Player 1  1:", Player.Find("replay_line_gui").GetComponentInChildren<TextMesh>(false).text);
     Player.Tap("replay_tab_friends");
     Assert.True(Menu.I.replay_facebook_login.activeSelf);
-    Assert.Contains("Facebook login failed", Output(() => Player.Tap("replay_facebook_login")));
+    Assert.Contains("Facebook login failed", Launch.Output(() => Player.Tap("replay_facebook_login")));
     Loaded();
     Assert.True(Menu.I.replay_facebook_login.activeSelf);
     Player.Tap("replay_tab_all");
@@ -362,12 +338,12 @@ public class ServiceJobs {
     Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4));
     string dir = Application.persistentDataPath;
     var before = Directory.GetFiles(dir, "ZombieDerby2_*.png");
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("take_photo");
     Assert.Equal(Menu.I.w_take_photo, WindowGUI.current);
     Player.Tap("take_photo_action");
     Player.Wait(0.5f);
-    string log = Output(() => {
+    string log = Launch.Output(() => {
       foreach (var share in new[] { "disk", "vk", "facebook", "twitter" }) {
         Assert.True(Player.Tap("screenshot_to_" + share));
       }
@@ -394,7 +370,7 @@ public class ServiceJobs {
   [Fact]
   public void Social_sign_ins_and_links() {
     Launch.Saved(("l0", 100));
-    string sign_in = Output(() => {
+    string sign_in = Launch.Output(() => {
       foreach (var tap in new[] { "login_facebook", "facebook_friends", "facebook_exit", "twitter_init", "twitter_login", "twitter_logout" }) {
         Player.Tap(tap);
       }
@@ -404,7 +380,7 @@ public class ServiceJobs {
     Assert.Equal(string.Empty, FacebookController.user_id);
     Assert.False(Prime31.FacebookCombo.isSessionValid());
     Assert.False(Prime31.TwitterCombo.isLoggedIn());
-    string log = Output(() => {
+    string log = Launch.Output(() => {
       foreach (var link in new[] { "main_vk", "main_facebook", "main_twitter", "main_zd1", "main_credits", "go_to_google_play", "go_to_appstore" }) {
         Player.Tap(link);
       }
@@ -433,14 +409,14 @@ public class ServiceJobs {
       Main.SET_SecurePlayersPrefs("is_notifications", -1);
     });
     Player.Tap("notif_ok");
-    Assert.Equal(1, Saved("is_notifications"));
+    Assert.Equal(1, Launch.Read("is_notifications"));
     Player.Tap("main_play");
     Assert.Equal("3days", LocalNotifications.List().Single().tag);
     Player.Tap("map_back");
     Player.Tap("main_settings");
     Player.Tap("notification_toggle");
     Assert.Empty(LocalNotifications.List());
-    Assert.Equal(0, Saved("is_notifications"));
+    Assert.Equal(0, Launch.Read("is_notifications"));
   }
 
   [Fact]
@@ -460,18 +436,18 @@ public class ServiceJobs {
     Player.Tap("main_credits");
     Player.Tap("about_main_logo");
     Player.Tap("about_back");
-    ToGarage(1);
+    Launch.ToGarage(1);
     Player.Tap("car_next");
     for (int i = 0; i < 8; i++) {
       Player.Tap("donate_button");
     }
     Assert.Equal(Menu.I.w_cheats, WindowGUI.current);
     Player.Tap("cheat_all_lvl");
-    Assert.Equal(999, Saved("l8"));
+    Assert.Equal(999, Launch.Read("l8"));
     Player.Tap("cheat_unlock_car");
-    Assert.Equal(1, Saved("c1"));
+    Assert.Equal(1, Launch.Read("c1"));
     Player.Tap("cheat_remove_car");
-    Assert.Equal(-1, Saved("c1"));
+    Assert.Equal(-1, Launch.Read("c1"));
     Player.Tap("cheat_1000_coins");
     Assert.Equal(1100, Menu.GetCoins());
     Player.Tap("cheat_0_coins");
@@ -481,10 +457,10 @@ public class ServiceJobs {
     Player.Tap("cheat_increase_fuel");
     Assert.Equal(10, Fuel.GetGlobalFuel());
     Player.Tap("cheat_delete_in_app_purchase");
-    Assert.Equal(-1, Saved("promoPack2"));
+    Assert.Equal(-1, Launch.Read("promoPack2"));
     Player.Tap("cheat_disable_adv");
     Assert.False(Menu.is_adv_show_interstitial);
-    string log = Output(() => {
+    string log = Launch.Output(() => {
       foreach (var cheat in new[] { "chartboost", "unity_ads", "rewarded_unity_ads", "rewarded_chartboost", "rewarded", "reset_rewarded",
         "unity_iap_promo_1", "unity_iap_promo_2", "unity_iap_promo_3", "unity_iap_promo_4", "test_notification" }) {
         Assert.True(Player.Tap("cheat_" + cheat));
@@ -495,10 +471,10 @@ public class ServiceJobs {
       Assert.Contains(shown, log);
     }
     Assert.False(PlayerPrefs.HasKey("reward_time"));
-    Assert.Equal(1, Saved("promoPack3"));
+    Assert.Equal(1, Launch.Read("promoPack3"));
     Assert.Contains(LocalNotifications.List(), n => n.fire_date < DateTime.Now.AddMinutes(1));
     Player.Tap("cheat_delete_all_prefs");
-    Assert.Equal(-1, Saved("l0"));
+    Assert.Equal(-1, Launch.Read("l0"));
     Player.Tap("cheat_rate_me");
     Assert.Equal(Menu.I.w_rate_me, WindowGUI.current);
     Player.Tap("rate_me_later");
@@ -514,10 +490,10 @@ public class ServiceJobs {
       }
     });
     Assert.Equal(Menu.I.w_gdpr, WindowGUI.current);
-    Assert.Contains("OpenURL https://www.studio-site.example/privacy/", Output(() => Player.Tap("gdpr_terms")));
+    Assert.Contains("OpenURL https://www.studio-site.example/privacy/", Launch.Output(() => Player.Tap("gdpr_terms")));
     Player.Tap("gdpr_agree");
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
-    Assert.Equal(1, Saved("gdpr"));
+    Assert.Equal(1, Launch.Read("gdpr"));
     Launch.Start(SN_PLATFORM.IFREE, true);
     Assert.Equal(Menu.I.w_bonus_1000, WindowGUI.current);
     Assert.Equal(1000, Menu.GetCoins());
