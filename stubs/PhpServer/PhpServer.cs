@@ -65,11 +65,12 @@ public static class PhpServer {
       } catch (Exception) {
         return;
       }
-      ThreadPool.QueueUserWorkItem(_ => Answer(context));
+      ThreadPool.QueueUserWorkItem(_ => Answer(context, l));
     }
   }
 
-  private static void Answer(HttpListenerContext context) {
+  // A request that a stopped server took is answered with an error and leaves the running server's data alone.
+  private static void Answer(HttpListenerContext context, HttpListener l) {
     int status = 200;
     string body;
     try {
@@ -77,7 +78,7 @@ public static class PhpServer {
       string action = form["action"] ?? string.Empty;
       Dictionary<string, object> answer;
       lock (state_lock) {
-        answer = Handle(action, form);
+        answer = l == listener ? Handle(action, form) : Error("server stopped");
         if (answer == null) {
           status = 400;
           answer = Error("unknown action: " + action);
