@@ -47,11 +47,20 @@ public static class Launch {
     Boot.Start(platform, prefs);
   }
 
-  // Past the first-launch windows, to the main menu.
+  // Past the first-launch windows, to the main menu, signed in on the game server.
   public static void ToMainMenu(SN_PLATFORM platform = SN_PLATFORM.GOOGLE_PLAY) {
     Start(platform);
     Player.Tap("gdpr_agree");
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
+    ServerAnswered();
+  }
+
+  // The player waits, in real time, until the game server has answered.
+  public static void ServerAnswered() {
+    while (BridgePHP.is_loading) {
+      System.Threading.Thread.Sleep(33);
+      Player.Frame();
+    }
   }
 
   // A launch of a profile that already saved these values (GDPR agreed), e.g. ("l0", 100): the tutorial done; ("co", 5000): coins.
@@ -66,5 +75,6 @@ public static class Launch {
     PhpServer.Stop();
     Start(SN_PLATFORM.GOOGLE_PLAY, true);
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
+    ServerAnswered();
   }
 }

@@ -26,9 +26,7 @@ public class ServiceJobs {
   // Waiting, as a player does, until the game server has answered.
   static void Loaded() {
     Player.Wait(0.2f);
-    while (BridgePHP.is_loading) {
-      Player.Wait(0.1f);
-    }
+    Launch.ServerAnswered();
     Player.Wait(0.2f);
   }
 
