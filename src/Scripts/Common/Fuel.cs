@@ -27,8 +27,7 @@ public class Fuel : MonoBehaviour {
       return;
     }
     next_check_realtime = Time.realtimeSinceStartup + 1f;
-    CheckFuelForRefresh();
-    UpdateFuelValueGUI();
+    FuelUpdate();
   }
 
   #region Values

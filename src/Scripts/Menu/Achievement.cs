@@ -35,32 +35,27 @@ public class Achievement : MonoBehaviour {
     icon.material = status ? Menu.I.ach_material_active : Menu.I.ach_material_inactive;
   }
 
+  private static int CompletedLevels(System.Predicate<Level> is_counted) {
+    int value = 0;
+    foreach (Level lvl in Menu.I.levels) {
+      if (is_counted(lvl) && lvl.GetCurrentPoints() > 0) {
+        value++;
+      }
+    }
+    return value;
+  }
+
   private int CurrentCount() {
     int value = 0;
     switch (id) {
       case AchivType.COMPLETE_TUTORIAL:
-        foreach (Level lvl in Menu.I.levels) {
-          if (lvl.id == 0 && lvl.GetCurrentPoints() > 0) {
-            value++;
-          }
-        }
-        return value;
+        return CompletedLevels(lvl => lvl.id == 0);
 
       case AchivType.COMPLETE_LEVELS:
-        foreach (Level lvl in Menu.I.levels) {
-          if (lvl.id != 0 && !lvl.is_random_lvl && !lvl.is_survive && !lvl.is_extreme && lvl.GetCurrentPoints() > 0) {
-            value++;
-          }
-        }
-        return value;
+        return CompletedLevels(lvl => lvl.id != 0 && !lvl.is_random_lvl && !lvl.is_survive && !lvl.is_extreme);
 
       case AchivType.EXTREME_LEVELS:
-        foreach (Level lvl in Menu.I.levels) {
-          if (lvl.is_extreme && lvl.GetCurrentPoints() > 0) {
-            value++;
-          }
-        }
-        return value;
+        return CompletedLevels(lvl => lvl.is_extreme);
 
       case AchivType.SURVIVE_DISTANCE:
         foreach (Level lvl in Menu.I.levels) {

@@ -14,35 +14,29 @@ public class CoinsGUI : MonoBehaviour {
   private bool is_decrease;
   private float anim_time;
 
-  private void Init() {
-    trans = transform;
-    start_scale = trans.localScale;
-    start_pos = trans.localPosition;
-    start_color = tm.color;
+  private void Begin(bool is_decrease) {
+    if (trans == null) {
+      trans = transform;
+      start_scale = trans.localScale;
+      start_pos = trans.localPosition;
+      start_color = tm.color;
+    }
+    ResetView();
+    this.is_decrease = is_decrease;
+    is_anim = true;
+    anim_time = 0f;
   }
 
   // Pop of the label after its value changed.
   public void Anim() {
-    if (trans == null) {
-      Init();
-    }
-    ResetView();
-    is_decrease = false;
-    is_anim = true;
-    anim_time = 0f;
+    Begin(false);
   }
 
   // The spent amount floats up from the label and fades out.
   public void Anim(int value) {
-    if (trans == null) {
-      Init();
-    }
-    ResetView();
+    Begin(true);
     tm.text = "-" + value;
     gameObject.SetActive(true);
-    is_decrease = true;
-    is_anim = true;
-    anim_time = 0f;
   }
 
   private void ResetView() {
