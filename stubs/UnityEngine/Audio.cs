@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine {
   public sealed class AudioClip : Object {
-    int samples = 44100, frequency_value = 44100, channels_value = 1;
+    int samples = 44100, frequency_value = 44100;
 
     AudioClip() { }
 
@@ -13,7 +13,6 @@ namespace UnityEngine {
       var clip = new AudioClip();
       clip.name = name;
       clip.samples = lengthSamples;
-      clip.channels_value = channels;
       clip.frequency_value = frequency;
       return clip;
     }

@@ -17,7 +17,7 @@ namespace UnityEngine {
     readonly Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
     readonly Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
-    internal static Object Instantiate(Object original, Transform parent, bool world_space, Vector3 position, Quaternion rotation, bool has_pose) {
+    internal static Object Instantiate(Object original, Transform parent, Vector3 position, Quaternion rotation, bool has_pose) {
       if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
       GameObject source = original as GameObject ?? (original as Component)?.gameObject;
       if (source == null) {
@@ -42,11 +42,6 @@ namespace UnityEngine {
         tr.localPosition = src.position;
         tr.localRotation = src.rotation;
         tr.localScale = src.localScale;
-      } else if (world_space) {
-        tr.localPosition = src.position;
-        tr.localRotation = src.rotation;
-        tr.localScale = src.lossyScale;
-        tr.LinkKeepWorld(parent);
       } else {
         tr.localPosition = src.localPosition;
         tr.localRotation = src.localRotation;

@@ -10,8 +10,6 @@ namespace UnityEngine {
     internal enum Wait { None, Frame, Seconds, Custom, Coroutine, EndOfFrame, FixedUpdate }
 
     internal readonly MonoBehaviour owner;
-    internal readonly IEnumerator routine;
-    internal readonly string method_name;
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal bool done;
     internal Wait wait;
@@ -19,10 +17,8 @@ namespace UnityEngine {
     internal float wait_until;
     internal int wait_frame;
 
-    internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method_name) {
+    internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
       this.owner = owner;
-      this.routine = routine;
-      this.method_name = method_name;
       stack.Push(routine);
     }
   }

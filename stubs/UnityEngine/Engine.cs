@@ -9,7 +9,7 @@ namespace UnityEngine {
   public static class Engine {
     sealed class Callbacks {
       public MethodInfo awake, start, update, fixed_update, late_update, on_enable, on_disable, on_destroy;
-      public MethodInfo on_application_pause, on_application_focus, on_application_quit;
+      public MethodInfo on_application_quit;
     }
 
     sealed class InvokeEntry {
@@ -78,25 +78,16 @@ namespace UnityEngine {
         Input.BeginFrame();
         RunPendingStarts();
         while (Time.BeginFixedStep()) {
-          foreach (MonoBehaviour mb in behaviours.ToArray()) {
-            Callbacks cb = CallbacksOf(mb);
-            if (cb.fixed_update != null && mb.started && mb.isActiveAndEnabled) Call(mb, cb.fixed_update, null);
-          }
+          SendToStarted(cb => cb.fixed_update);
           Physics.Simulate(Time.fixedDeltaTime);
           ResumeCoroutines(Coroutine.Wait.FixedUpdate);
           Time.EndFixedStep();
         }
         RunPendingStarts();
-        foreach (MonoBehaviour mb in behaviours.ToArray()) {
-          Callbacks cb = CallbacksOf(mb);
-          if (cb.update != null && mb.started && mb.isActiveAndEnabled) Call(mb, cb.update, null);
-        }
+        SendToStarted(cb => cb.update);
         ResumeCoroutines(Coroutine.Wait.Frame);
         RunInvokes();
-        foreach (MonoBehaviour mb in behaviours.ToArray()) {
-          Callbacks cb = CallbacksOf(mb);
-          if (cb.late_update != null && mb.started && mb.isActiveAndEnabled) Call(mb, cb.late_update, null);
-        }
+        SendToStarted(cb => cb.late_update);
         ResumeCoroutines(Coroutine.Wait.EndOfFrame);
         RunDestroys();
         SceneManager.RunPendingLoad();
@@ -120,7 +111,7 @@ namespace UnityEngine {
       return received;
     }
 
-    internal static void SendApplicationQuit() { SendToAll(cb => cb.on_application_quit, null); }
+    internal static void SendApplicationQuit() { SendToAll(cb => cb.on_application_quit); }
 
     internal static bool InFrame { get { return in_frame; } }
     #endregion
@@ -199,26 +190,26 @@ namespace UnityEngine {
     internal static void BehaviourEnabledChanged(Behaviour b) {
       var mb = b as MonoBehaviour;
       if (mb == null || mb.isAsset || !mb.awoken || !mb.gameObject.activeInHierarchy) return;
-      Callbacks cb = CallbacksOf(mb);
-      if (mb.enabled_value && !mb.enable_called) {
-        mb.enable_called = true;
-        Call(mb, cb.on_enable, null);
-      } else if (!mb.enabled_value && mb.enable_called) {
-        mb.enable_called = false;
-        Call(mb, cb.on_disable, null);
-      }
+      if (mb.enabled_value && !mb.enable_called) Enable(mb);
+      else if (!mb.enabled_value && mb.enable_called) Disable(mb);
+    }
+
+    static void Enable(MonoBehaviour mb) {
+      mb.enable_called = true;
+      Call(mb, CallbacksOf(mb).on_enable, null);
+    }
+
+    static void Disable(MonoBehaviour mb) {
+      mb.enable_called = false;
+      Call(mb, CallbacksOf(mb).on_disable, null);
     }
 
     static void Activate(MonoBehaviour mb) {
-      Callbacks cb = CallbacksOf(mb);
       if (!mb.awoken) {
         mb.awoken = true;
-        Call(mb, cb.awake, null);
+        Call(mb, CallbacksOf(mb).awake, null);
       }
-      if (mb && mb.enabled_value && !mb.enable_called && mb.gameObject.activeInHierarchy) {
-        mb.enable_called = true;
-        Call(mb, cb.on_enable, null);
-      }
+      if (mb && mb.enabled_value && !mb.enable_called && mb.gameObject.activeInHierarchy) Enable(mb);
     }
 
     static void ActivateSubtree(GameObject root) {
@@ -234,10 +225,7 @@ namespace UnityEngine {
         foreach (Component c in go.components.ToArray()) {
           if (!(c is MonoBehaviour mb) || !mb) continue;
           StopCoroutines(mb, co => true);
-          if (mb.enable_called) {
-            mb.enable_called = false;
-            Call(mb, CallbacksOf(mb).on_disable, null);
-          }
+          if (mb.enable_called) Disable(mb);
         }
       }
     }
@@ -266,10 +254,7 @@ namespace UnityEngine {
       }
       foreach (GameObject go in list) {
         foreach (Component c in go.components.ToArray()) {
-          if (c is MonoBehaviour mb && mb && mb.awoken && mb.enabled_value && !mb.enable_called && go.activeInHierarchy) {
-            mb.enable_called = true;
-            Call(mb, CallbacksOf(mb).on_enable, null);
-          }
+          if (c is MonoBehaviour mb && mb && mb.awoken && mb.enabled_value && !mb.enable_called && go.activeInHierarchy) Enable(mb);
         }
       }
     }
@@ -281,15 +266,22 @@ namespace UnityEngine {
         Callbacks cb = CallbacksOf(mb);
         if (cb.start == null) continue;
         object result = Call(mb, cb.start, null);
-        if (result is IEnumerator routine && mb) StartCoroutine(mb, routine, null);
+        if (result is IEnumerator routine && mb) StartCoroutine(mb, routine);
       }
     }
 
-    static void SendToAll(Func<Callbacks, MethodInfo> pick, object arg) {
+    static void SendToStarted(Func<Callbacks, MethodInfo> pick) {
+      foreach (MonoBehaviour mb in behaviours.ToArray()) {
+        MethodInfo m = pick(CallbacksOf(mb));
+        if (m != null && mb.started && mb.isActiveAndEnabled) Call(mb, m, null);
+      }
+    }
+
+    static void SendToAll(Func<Callbacks, MethodInfo> pick) {
       foreach (MonoBehaviour mb in behaviours.ToArray()) {
         if (!mb || !mb.awoken || !mb.gameObject.activeInHierarchy) continue;
         MethodInfo m = pick(CallbacksOf(mb));
-        if (m != null) Call(mb, m, m.GetParameters().Length == 1 ? new object[] { arg } : null);
+        if (m != null) Call(mb, m, null);
       }
     }
     #endregion
@@ -322,10 +314,7 @@ namespace UnityEngine {
       var list = new List<GameObject>(root.Subtree(true));
       foreach (GameObject go in list) {
         foreach (Component c in go.components.ToArray()) {
-          if (c is MonoBehaviour mb && !mb.destroyed && mb.enable_called) {
-            mb.enable_called = false;
-            Call(mb, CallbacksOf(mb).on_disable, null);
-          }
+          if (c is MonoBehaviour mb && !mb.destroyed && mb.enable_called) Disable(mb);
         }
       }
       foreach (GameObject go in list) {
@@ -347,12 +336,8 @@ namespace UnityEngine {
 
     static void DestroyComponent(Component c) {
       if (c is MonoBehaviour mb) {
-        Callbacks cb = CallbacksOf(mb);
-        if (mb.enable_called) {
-          mb.enable_called = false;
-          Call(mb, cb.on_disable, null);
-        }
-        if (mb.awoken && !mb.destroyed) Call(mb, cb.on_destroy, null);
+        if (mb.enable_called) Disable(mb);
+        if (mb.awoken && !mb.destroyed) Call(mb, CallbacksOf(mb).on_destroy, null);
         Forget(mb);
       }
       c.destroyed = true;
@@ -360,9 +345,7 @@ namespace UnityEngine {
     }
 
     static void Forget(MonoBehaviour mb) {
-      foreach (Coroutine co in coroutines) {
-        if (co.owner == mb) co.done = true;
-      }
+      StopCoroutines(mb, co => true);
       foreach (InvokeEntry e in invokes) {
         if (e.owner == (object)mb) e.cancelled = true;
       }
@@ -370,7 +353,7 @@ namespace UnityEngine {
     #endregion
 
     #region Coroutines
-    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method_name) {
+    internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
       if (routine == null) {
         Debug.LogError("StartCoroutine: the routine is null");
         return null;
@@ -379,7 +362,7 @@ namespace UnityEngine {
         Debug.LogError("Coroutine couldn't be started because the game object '" + (owner ? owner.name : "null") + "' is inactive!");
         return null;
       }
-      var co = new Coroutine(owner, routine, method_name);
+      var co = new Coroutine(owner, routine);
       coroutines.Add(co);
       Step(co);
       return co;
@@ -474,19 +457,20 @@ namespace UnityEngine {
           co.done = true;
           continue;
         }
+        bool next_frame = phase == Coroutine.Wait.Frame && Time.frameCount > co.wait_frame;
         bool ready;
         switch (co.wait) {
           case Coroutine.Wait.Frame:
-            ready = phase == Coroutine.Wait.Frame && Time.frameCount > co.wait_frame;
+            ready = next_frame;
             break;
           case Coroutine.Wait.Seconds:
-            ready = phase == Coroutine.Wait.Frame && Time.frameCount > co.wait_frame && Time.time >= co.wait_until;
+            ready = next_frame && Time.time >= co.wait_until;
             break;
           case Coroutine.Wait.Custom:
-            ready = phase == Coroutine.Wait.Frame && Time.frameCount > co.wait_frame && !KeepWaiting(co, (CustomYieldInstruction)co.wait_object);
+            ready = next_frame && !KeepWaiting(co, (CustomYieldInstruction)co.wait_object);
             break;
           case Coroutine.Wait.Coroutine:
-            ready = phase == Coroutine.Wait.Frame && Time.frameCount > co.wait_frame && ((Coroutine)co.wait_object).done;
+            ready = next_frame && ((Coroutine)co.wait_object).done;
             break;
           default:
             ready = co.wait == phase;
@@ -528,26 +512,23 @@ namespace UnityEngine {
       Type type = mb.GetType();
       if (callbacks_cache.TryGetValue(type, out Callbacks cb)) return cb;
       cb = new Callbacks {
-        awake = FindCallback(type, "Awake", null),
-        start = FindCallback(type, "Start", null),
-        update = FindCallback(type, "Update", null),
-        fixed_update = FindCallback(type, "FixedUpdate", null),
-        late_update = FindCallback(type, "LateUpdate", null),
-        on_enable = FindCallback(type, "OnEnable", null),
-        on_disable = FindCallback(type, "OnDisable", null),
-        on_destroy = FindCallback(type, "OnDestroy", null),
-        on_application_pause = FindCallback(type, "OnApplicationPause", typeof(bool)),
-        on_application_focus = FindCallback(type, "OnApplicationFocus", typeof(bool)),
-        on_application_quit = FindCallback(type, "OnApplicationQuit", null),
+        awake = FindCallback(type, "Awake"),
+        start = FindCallback(type, "Start"),
+        update = FindCallback(type, "Update"),
+        fixed_update = FindCallback(type, "FixedUpdate"),
+        late_update = FindCallback(type, "LateUpdate"),
+        on_enable = FindCallback(type, "OnEnable"),
+        on_disable = FindCallback(type, "OnDisable"),
+        on_destroy = FindCallback(type, "OnDestroy"),
+        on_application_quit = FindCallback(type, "OnApplicationQuit"),
       };
       callbacks_cache[type] = cb;
       return cb;
     }
 
-    static MethodInfo FindCallback(Type type, string name, Type arg) {
+    static MethodInfo FindCallback(Type type, string name) {
       foreach (MethodInfo m in MethodsNamed(type, name)) {
-        ParameterInfo[] ps = m.GetParameters();
-        if (ps.Length == 0 || (arg != null && ps.Length == 1 && ps[0].ParameterType == arg)) return m;
+        if (m.GetParameters().Length == 0) return m;
       }
       return null;
     }

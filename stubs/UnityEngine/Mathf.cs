@@ -26,11 +26,7 @@ namespace UnityEngine {
     public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
     public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
     public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-    public static float LerpAngle(float a, float b, float t) {
-      float delta = Repeat(b - a, 360f);
-      if (delta > 180f) delta -= 360f;
-      return a + delta * Clamp01(t);
-    }
+    public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
     public static float MoveTowards(float current, float target, float maxDelta) {
       if (Abs(target - current) <= maxDelta) return target;
       return current + Sign(target - current) * maxDelta;

@@ -11,7 +11,7 @@ namespace UnityEngine {
 
     #region Coroutines
     public Coroutine StartCoroutine(IEnumerator routine) {
-      return Engine.StartCoroutine(this, routine, null);
+      return Engine.StartCoroutine(this, routine);
     }
 
     public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -23,7 +23,7 @@ namespace UnityEngine {
         return null;
       }
       if (!(result is IEnumerator routine)) return null;
-      return Engine.StartCoroutine(this, routine, methodName);
+      return Engine.StartCoroutine(this, routine);
     }
 
     public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }

@@ -66,15 +66,15 @@ namespace UnityEngine {
 
     #region Instantiate
     public static Object Instantiate(Object original) {
-      return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity, false);
+      return Cloner.Instantiate(original, null, Vector3.zero, Quaternion.identity, false);
     }
 
     public static Object Instantiate(Object original, Transform parent) {
-      return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity, false);
+      return Cloner.Instantiate(original, parent, Vector3.zero, Quaternion.identity, false);
     }
 
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-      return Cloner.Instantiate(original, null, true, position, rotation, true);
+      return Cloner.Instantiate(original, null, position, rotation, true);
     }
 
     public static T Instantiate<T>(T original) where T : Object {

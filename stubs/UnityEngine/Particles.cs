@@ -16,10 +16,9 @@ namespace UnityEngine {
       public bool enabled { get { return ps.emission_enabled; } set { ps.emission_enabled = value; } }
     }
 
-    bool playing, paused, emission_enabled = true;
-    float played_at, paused_time, duration_value = 5f;
+    bool playing, emission_enabled = true;
+    float played_at, duration_value = 5f;
     MinMaxGradient start_color = new MinMaxGradient(Color.white);
-    int emitted;
 
     public EmissionModule emission { get { return new EmissionModule(this); } }
 
@@ -30,19 +29,17 @@ namespace UnityEngine {
     public float playbackSpeed { get; set; } = 1f;
 
     bool Finished() {
-      return !loop && !paused && (Time.time - played_at) * playbackSpeed >= duration_value + startLifetime;
+      return !loop && (Time.time - played_at) * playbackSpeed >= duration_value + startLifetime;
     }
-    public bool isPlaying { get { if (playing && Finished()) playing = false; return playing && !paused; } }
+    public bool isPlaying { get { if (playing && Finished()) playing = false; return playing; } }
 
     public void Play() { Play(true); }
     public void Play(bool withChildren) {
       if (!playing || Finished()) played_at = Time.time;
-      if (paused) played_at = Time.time - paused_time;
       playing = true;
-      paused = false;
       if (withChildren) foreach (ParticleSystem ps in Children()) ps.Play(false);
     }
-    public bool IsAlive(bool withChildren) { return isPlaying || emitted > 0; }
+    public bool IsAlive(bool withChildren) { return isPlaying; }
 
     ParticleSystem[] Children() {
       var all = GetComponentsInChildren<ParticleSystem>(true);

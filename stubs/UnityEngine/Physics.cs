@@ -101,13 +101,8 @@ namespace UnityEngine {
       WheelCollider.wheels.RemoveAll(w => w.IsDestroyed());
       List<Collider> live = LiveColliders();
       var bodies = new List<Rigidbody>();
-      var body_by_collider = new Dictionary<Collider, Rigidbody>(ReferenceEqualityComparer.Instance);
       foreach (Rigidbody b in Rigidbody.all) {
-        if (!IsLiveBody(b)) continue;
-        bodies.Add(b);
-        foreach (Collider c in b.GetComponentsInChildren<Collider>()) {
-          if (ReferenceEquals(c.attachedRigidbody, b)) body_by_collider[c] = b;
-        }
+        if (IsLiveBody(b)) bodies.Add(b);
       }
       var body_of = new Rigidbody[live.Count];
       var colliders_of = new Dictionary<Rigidbody, List<int>>(ReferenceEqualityComparer.Instance);
@@ -115,7 +110,8 @@ namespace UnityEngine {
       for (int i = 0; i < live.Count; i++) {
         Collider c = live[i];
         if (c.gameObject.layer == GroundLayer && !c.isTrigger) ground.Add(c);
-        if (!body_by_collider.TryGetValue(c, out Rigidbody b)) continue;
+        Rigidbody b = c.attachedRigidbody;
+        if (b == null || !IsLiveBody(b)) continue;
         body_of[i] = b;
         if (!colliders_of.TryGetValue(b, out List<int> own)) colliders_of[b] = own = new List<int>();
         own.Add(i);
@@ -147,7 +143,7 @@ namespace UnityEngine {
         w.Probe(body);
         if (w.grounded) count++;
       }
-      if (count == 0 || body.isKinematic || body.IsSleeping()) return;
+      if (count == 0 || body.isKinematic) return;
       float weight = body.mass * gravity.magnitude / count;
       Vector3 v = body.velocity;
       float side_grip = 0f;
@@ -188,7 +184,7 @@ namespace UnityEngine {
         w.Probe(body);
         if (w.grounded) { count++; normal += w.hit.normal; }
       }
-      if (count == 0 || body.isKinematic || body.IsSleeping()) return count > 0;
+      if (count == 0 || body.isKinematic) return count > 0;
       normal.Normalize();
       Transform t = body.transform;
       if (count >= 2) {

@@ -19,11 +19,9 @@ namespace UnityEngine {
     Vector3 center_of_mass;
     bool inertia_set;
     Vector3 inertia;
-    bool sleeping;
     internal Vector3 force_accel, force_change, torque_accel, torque_change;
-    internal bool has_move_position, has_move_rotation;
+    internal bool has_move_position;
     internal Vector3 move_position;
-    internal Quaternion move_rotation;
 
     public Rigidbody() { all.Add(this); }
 
@@ -73,10 +71,7 @@ namespace UnityEngine {
 
     public void MovePosition(Vector3 position) { move_position = position; has_move_position = true; }
 
-    public bool IsSleeping() { return sleeping; }
-
     public void AddForce(Vector3 force, ForceMode mode) {
-      sleeping = false;
       switch (mode) {
         case ForceMode.Force: force_accel += force / mass_value; break;
         case ForceMode.Acceleration: force_accel += force; break;
@@ -86,7 +81,6 @@ namespace UnityEngine {
     }
 
     public void AddTorque(Vector3 torque, ForceMode mode) {
-      sleeping = false;
       switch (mode) {
         case ForceMode.Force: torque_accel += InverseInertia(torque); break;
         case ForceMode.Acceleration: torque_accel += torque; break;
@@ -128,14 +122,11 @@ namespace UnityEngine {
       Transform t = transform;
       if (isKinematic) {
         if (has_move_position) t.position = move_position;
-        if (has_move_rotation) t.rotation = move_rotation;
         ClearAccumulated();
         return;
       }
       if (has_move_position) t.position = move_position;
-      if (has_move_rotation) t.rotation = move_rotation;
       Vector3 v = velocity, w = angularVelocity;
-      if (sleeping) { ClearAccumulated(); return; }
       if (useGravity) v += gravity * dt;
       v += force_accel * dt + force_change;
       w += torque_accel * dt + torque_change;
@@ -155,7 +146,7 @@ namespace UnityEngine {
     }
 
     internal void Move(float dt) {
-      if (isKinematic || sleeping) return;
+      if (isKinematic) return;
       Transform t = transform;
       Vector3 com_local = centerOfMass;
       Vector3 com = t.TransformPoint(com_local) + velocity * dt;
@@ -168,7 +159,7 @@ namespace UnityEngine {
 
     void ClearAccumulated() {
       force_accel = force_change = torque_accel = torque_change = Vector3.zero;
-      has_move_position = has_move_rotation = false;
+      has_move_position = false;
     }
   }
 }

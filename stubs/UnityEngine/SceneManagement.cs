@@ -95,10 +95,7 @@ namespace UnityEngine.SceneManagement {
         }
         loaded.Add(scene);
         Scene old = active;
-        if (load.mode == LoadSceneMode.Single || !active.IsValid()) {
-          active = scene;
-          Time.LevelLoaded();
-        }
+        if (load.mode == LoadSceneMode.Single || !active.IsValid()) active = scene;
         building = scene;
         Engine.BuildDeferred(builds[load.index]);
         building = default(Scene);

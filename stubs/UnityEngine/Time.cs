@@ -4,7 +4,6 @@ namespace UnityEngine {
     static double game_time;
     static double fixed_time;
     static double real_time;
-    static double level_load_time;
     static float delta;
     static float unscaled_delta;
     static bool in_fixed_step;
@@ -37,10 +36,8 @@ namespace UnityEngine {
 
     internal static void EndFixedStep() { in_fixed_step = false; }
 
-    internal static void LevelLoaded() { level_load_time = game_time; }
-
     internal static void ResetAll() {
-      game_time = fixed_time = real_time = level_load_time = 0;
+      game_time = fixed_time = real_time = 0;
       delta = unscaled_delta = 0f;
       in_fixed_step = false;
       frameCount = 0;
