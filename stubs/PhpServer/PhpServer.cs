@@ -16,31 +16,26 @@ public static class PhpServer {
   private static HttpListener listener;
   private static Thread listener_thread;
   private static ServerData data = new ServerData();
-  private static string data_file;
   private static readonly JsonSerializerOptions json_options = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
   public static bool is_running { get { return listener != null && listener.IsListening; } }
   public static int port { get; private set; }
   public static string url { get { return "http://127.0.0.1:" + port + "/"; } }
 
-  // Listens on http://127.0.0.1:port/. With a data file the server's data is loaded from it and written back after every change.
-  public static void Start(int port, string data_file = null) {
+  // Listens on http://127.0.0.1:port/, with no players yet.
+  public static void Start(int port) {
     Stop();
     lock (state_lock) {
-      PhpServer.data_file = data_file;
       data = new ServerData();
-      if (!string.IsNullOrEmpty(data_file) && File.Exists(data_file)) {
-        data = JsonSerializer.Deserialize<ServerData>(File.ReadAllText(data_file), json_options) ?? new ServerData();
-      }
     }
     PhpServer.port = port;
     listener = new HttpListener();
-    listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+    listener.Prefixes.Add(url);
     listener.Start();
     HttpListener current = listener;
     listener_thread = new Thread(() => Listen(current)) { IsBackground = true, Name = "PhpServer" };
     listener_thread.Start();
-    Console.WriteLine("[PhpServer] listening on " + url + (string.IsNullOrEmpty(data_file) ? string.Empty : " (data: " + data_file + ")"));
+    Console.WriteLine("[PhpServer] listening on " + url);
   }
 
   public static void Stop() {
@@ -150,7 +145,6 @@ public static class PhpServer {
       data.players.Add(player);
     }
     UpdatePlayer(player, form);
-    Save();
     Dictionary<string, object> answer = Ok();
     answer["player"] = PlayerInfo(player);
     answer["save"] = new Dictionary<string, object> {
@@ -165,7 +159,6 @@ public static class PhpServer {
     Player player = FindPlayer(form);
     if (player == null) return Error("unknown player");
     UpdatePlayer(player, form);
-    Save();
     Dictionary<string, object> answer = Ok();
     answer["player"] = PlayerInfo(player);
     return answer;
@@ -219,7 +212,6 @@ public static class PhpServer {
       }
     }
     answer["save_stored"] = is_save_stored ? 1 : 0;
-    Save();
     return answer;
   }
 
@@ -361,11 +353,6 @@ public static class PhpServer {
 
   private static Dictionary<string, object> Error(string message) {
     return new Dictionary<string, object> { { "status", "error" }, { "error", message } };
-  }
-
-  private static void Save() {
-    if (string.IsNullOrEmpty(data_file)) return;
-    File.WriteAllText(data_file, JsonSerializer.Serialize(data, json_options));
   }
   #endregion
 

@@ -46,8 +46,7 @@ namespace UnityEngine.Purchasing {
 
   public class Product {
     public ProductDefinition definition { get; private set; }
-    public bool availableToPurchase { get; internal set; }
-    public string transactionID { get; internal set; }
+    public bool availableToPurchase { get; private set; }
 
     internal Product(ProductDefinition definition) {
       this.definition = definition;
@@ -81,8 +80,6 @@ namespace UnityEngine.Purchasing {
   public interface IStoreController {
     ProductCollection products { get; }
     void InitiatePurchase(Product product);
-    void InitiatePurchase(string productId);
-    void ConfirmPendingPurchase(Product product);
   }
 
   public interface IStoreExtension {
@@ -132,7 +129,6 @@ namespace UnityEngine.Purchasing {
   public static class BillingStore {
     private static bool is_paid;
     private static readonly HashSet<string> owned = new HashSet<string>();
-    private static int last_transaction;
 
     // Test hook: makes the store answer paid (purchases go through, non-consumables are remembered for restores).
     public static void AnswerPaid(bool paid) {
@@ -168,16 +164,6 @@ namespace UnityEngine.Purchasing {
 
       public ProductCollection products { get { return collection; } }
 
-      public void InitiatePurchase(string productId) {
-        Product product = collection.WithID(productId);
-        if (product == null) {
-          Console.WriteLine("[Billing] purchase of unknown product " + productId);
-          listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)) { availableToPurchase = false }, PurchaseFailureReason.ProductUnavailable);
-          return;
-        }
-        InitiatePurchase(product);
-      }
-
       public void InitiatePurchase(Product product) {
         if (!is_paid) {
           Console.WriteLine("[Billing] purchase of " + product.definition.id + ": payment declined");
@@ -186,10 +172,6 @@ namespace UnityEngine.Purchasing {
         }
         Console.WriteLine("[Billing] purchase of " + product.definition.id + ": paid");
         Deliver(product);
-      }
-
-      public void ConfirmPendingPurchase(Product product) {
-        Console.WriteLine("[Billing] confirmed " + product.definition.id);
       }
 
       public T GetExtension<T>() where T : IStoreExtension {
@@ -206,7 +188,6 @@ namespace UnityEngine.Purchasing {
       }
 
       private void Deliver(Product product) {
-        product.transactionID = "stand-in-" + (++last_transaction);
         if (product.definition.type != ProductType.Consumable) owned.Add(product.definition.id);
         listener.ProcessPurchase(new PurchaseEventArgs(product));
       }

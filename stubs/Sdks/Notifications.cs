@@ -15,10 +15,7 @@ namespace DeviceServices {
   public static class LocalNotifications {
     private static readonly List<LocalNotification> scheduled = new List<LocalNotification>();
 
-    public static bool is_permission_granted { get; private set; }
-
     public static void RequestPermission() {
-      is_permission_granted = true;
       Console.WriteLine("[Notifications] permission granted");
     }
 
@@ -49,10 +46,9 @@ namespace DeviceServices {
       return scheduled.OrderBy(n => n.fire_date).ToList();
     }
 
-    // Test hook: an empty service, permission not asked.
+    // Test hook: an empty service.
     public static void Reset() {
       scheduled.Clear();
-      is_permission_granted = false;
     }
   }
 }

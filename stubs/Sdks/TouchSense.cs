@@ -1,4 +1,4 @@
-// Stand-in of the TouchSense haptics SDK: remembers the effect playing, no device.
+// Stand-in of the TouchSense haptics SDK: no device, so an effect plays nowhere.
 public class TouchSense {
   public static bool is_vibro_enabled;
   public static bool is_vibro_init_failed;
@@ -13,13 +13,9 @@ public class TouchSense {
     }
   }
 
-  private int playing_effect = -1;
-
   public void playBuiltinEffect(int effectId) {
-    playing_effect = effectId;
   }
 
   public void stopPlayingBuiltinEffect() {
-    playing_effect = -1;
   }
 }
