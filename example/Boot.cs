@@ -232,8 +232,8 @@ public static class Boot {
       lvl.is_transport = l.modes == "transport";
       lvl.is_random_lvl = l.modes == "random";
       lvl.is_extreme = l.modes == "extreme";
-      lvl.need_level_id = l.id >= 1 && l.id <= 8 ? l.id - 1 : -1;
       bool is_main = l.id >= 1 && l.id <= 8;
+      lvl.need_level_id = is_main ? l.id - 1 : -1;
       lvl.tasks = is_main ? new[] { new Level.Task { type = TaskType.ZombiesKill, count = 2 },
         new Level.Task { type = TaskType.BirdsKill, count = 1 }, new Level.Task { type = TaskType.Flips, count = 1 } }
         : lvl.is_halloween ? new[] { new Level.Task { type = TaskType.PumpkinsKill, count = 3 } } : new Level.Task[0];

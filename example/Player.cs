@@ -27,7 +27,6 @@ public static class Player {
   // A button by name or by path ("level_2/lvl_1"), visible on the screen now.
   public static Collider Find(string path) {
     var parts = path.Split('/');
-    Camera cam = Menu.I != null ? Menu.I.cam_menu : Camera.main;
     foreach (var col in UnityEngine.Object.FindObjectsOfType<Collider>()) {
       if (!col.enabled || col.gameObject.name != parts[parts.Length - 1]) {
         continue;
@@ -37,15 +36,21 @@ public static class Player {
       for (int i = parts.Length - 2; i >= 0 && match; i--, tr = tr != null ? tr.parent : null) {
         match = tr != null && tr.name == parts[i];
       }
-      if (match && OnScreen(cam, col)) {
+      if (match && OnScreen(col)) {
         return col;
       }
     }
     return null;
   }
 
-  static bool OnScreen(Camera cam, Collider col) {
-    Vector3 p = cam.WorldToScreenPoint(col.bounds.center);
+  // Where the player sees the collider, through the menu camera.
+  static Vector3 ScreenPoint(Collider col) {
+    Camera cam = Menu.I != null ? Menu.I.cam_menu : Camera.main;
+    return cam.WorldToScreenPoint(col.bounds.center);
+  }
+
+  static bool OnScreen(Collider col) {
+    Vector3 p = ScreenPoint(col);
     return p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height;
   }
 
@@ -59,8 +64,7 @@ public static class Player {
       Console.WriteLine("[host] " + path + " is not on screen");
       return false;
     }
-    Camera cam = Menu.I != null ? Menu.I.cam_menu : Camera.main;
-    Vector3 p = cam.WorldToScreenPoint(col.bounds.center);
+    Vector3 p = ScreenPoint(col);
     Input.TouchBegin(new Vector2(p.x, p.y));
     Frame();
     Wait(seconds);
@@ -90,7 +94,7 @@ public static class Player {
           lines.Add("  " + tm.name + ": " + tm.text.Replace("\n", " "));
         }
       }
-      var buttons = w.GetComponentsInChildren<Collider>().Where(c => c.gameObject.layer == 8).Select(c => c.name).Distinct();
+      var buttons = w.GetComponentsInChildren<Collider>().Where(c => c.gameObject.layer == Boot.button_layer).Select(c => c.name).Distinct();
       lines.Add("  buttons: " + string.Join(" ", buttons));
     }
     return string.Join("\n", lines);

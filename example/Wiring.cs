@@ -109,21 +109,10 @@ public static class Wiring {
 
   static object Placeholder(Type type, string name, GameObject owner) {
     if (type == typeof(GameObject)) {
-      GameObject go;
-      if (!named.TryGetValue(name, out go)) {
-        go = Add(name, owner.transform, false);
-        go.AddComponent<MeshRenderer>();
-      }
-      return go;
+      return Named(name, owner, true);
     }
     if (typeof(Component).IsAssignableFrom(type)) {
-      GameObject go;
-      if (!named.TryGetValue(name, out go)) {
-        go = Add(name, owner.transform, false);
-        if (!typeof(Renderer).IsAssignableFrom(type)) {
-          go.AddComponent<MeshRenderer>();
-        }
-      }
+      GameObject go = Named(name, owner, !typeof(Renderer).IsAssignableFrom(type));
       var c = go.GetComponent(type);
       if (c == null) {
         c = go.AddComponent(Concrete(type));
@@ -147,6 +136,18 @@ public static class Wiring {
     var o = (UnityEngine.Object)Activator.CreateInstance(type, true);
     o.name = name;
     return o;
+  }
+
+  // An object already named so, else a new child of the owner, with a renderer on request.
+  static GameObject Named(string name, GameObject owner, bool with_renderer) {
+    GameObject go;
+    if (!named.TryGetValue(name, out go)) {
+      go = Add(name, owner.transform, false);
+      if (with_renderer) {
+        go.AddComponent<MeshRenderer>();
+      }
+    }
+    return go;
   }
 
   static Type Concrete(Type t) {

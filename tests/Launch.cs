@@ -63,17 +63,24 @@ public static class Launch {
     }
   }
 
-  // A launch of a profile that already saved these values (GDPR agreed), e.g. ("l0", 100): the tutorial done; ("co", 5000): coins.
-  public static void Saved(params (string key, int value)[] saved) {
+  // A launch of a profile this device saved, on a new game server.
+  public static void Installed(SN_PLATFORM sn, Action save) {
     prefs = NewPrefs();
     PlayerPrefs.UseFile(prefs);
-    Main.SET_SecurePlayersPrefs("gdpr", 1);
-    foreach (var (key, value) in saved) {
-      Main.SET_SecurePlayersPrefs(key, value);
-    }
+    save();
     PlayerPrefs.Save();
     PhpServer.Stop();
-    Start(SN_PLATFORM.GOOGLE_PLAY, true);
+    Start(sn, true);
+  }
+
+  // A launch of a profile that already saved these values (GDPR agreed), e.g. ("l0", 100): the tutorial done; ("co", 5000): coins.
+  public static void Saved(params (string key, int value)[] saved) {
+    Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
+      Main.SET_SecurePlayersPrefs("gdpr", 1);
+      foreach (var (key, value) in saved) {
+        Main.SET_SecurePlayersPrefs(key, value);
+      }
+    });
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
     ServerAnswered();
   }

@@ -7,16 +7,6 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServiceJobs {
-  // A launch of a profile this device saved, on a new game server.
-  static void Installed(SN_PLATFORM sn, Action save) {
-    Launch.prefs = Launch.NewPrefs();
-    PlayerPrefs.UseFile(Launch.prefs);
-    save();
-    PlayerPrefs.Save();
-    PhpServer.Stop();
-    Launch.Start(sn, true);
-  }
-
   // A fresh install on another device, same game server.
   static void NewDevice() {
     Launch.prefs = Launch.NewPrefs();
@@ -101,7 +91,7 @@ public class ServiceJobs {
   [Fact]
   public void Rewarded_cooldowns_hold_the_offers_back() {
     string later = DateTime.Now.AddHours(1).ToString();
-    Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
+    Launch.Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
       foreach (var key in new[] { "gdpr", "c0", "lcb" }) {
         Main.SET_SecurePlayersPrefs(key, key == "lcb" ? 0 : 1);
       }
@@ -393,7 +383,7 @@ public class ServiceJobs {
   [Fact]
   public void Notifications_asked_on_first_launch_scheduled_and_cleared() {
     LocalNotifications.Reset();
-    Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
+    Launch.Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
       Main.SET_SecurePlayersPrefs("gdpr", 1);
       Main.SET_SecurePlayersPrefs("is_notifications", -1);
     });
@@ -402,7 +392,7 @@ public class ServiceJobs {
     Assert.Equal(Menu.I.w_main_menu, WindowGUI.current);
     Player.Tap("main_play");
     Assert.Empty(LocalNotifications.List());
-    Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
+    Launch.Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
       Main.SET_SecurePlayersPrefs("gdpr", 1);
       Main.SET_SecurePlayersPrefs("is_notifications", -1);
     });
@@ -420,7 +410,7 @@ public class ServiceJobs {
   [Fact]
   public void Cheats_window_after_fps_logs_and_donate_taps() {
     LocalNotifications.Reset();
-    Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
+    Launch.Installed(SN_PLATFORM.GOOGLE_PLAY, () => {
       foreach (var key in new[] { "gdpr", "c0", "promoPack2" }) {
         Main.SET_SecurePlayersPrefs(key, 1);
       }
@@ -482,7 +472,7 @@ public class ServiceJobs {
 
   [Fact]
   public void Gdpr_then_the_ifree_bonus_and_the_full_game_unlock() {
-    Installed(SN_PLATFORM.IFREE, () => {
+    Launch.Installed(SN_PLATFORM.IFREE, () => {
       for (int i = 0; i <= 2; i++) {
         Main.SET_SecurePlayersPrefs("l" + i, 100);
       }
