@@ -74,6 +74,11 @@ public static class Player {
     return true;
   }
 
+  // The player leaves the game for another app (true) or comes back to it (false).
+  public static void Background(bool is_background) {
+    Engine.SendApplicationPause(is_background);
+  }
+
   public static void Key(KeyCode key) {
     Input.PressKey(key);
     Frame();

@@ -343,6 +343,10 @@ public class MenuJobs {
     Fuel.I.DecreaseGlobalFuel();
     Assert.Equal(11, Fuel.GetGlobalFuel());
     Assert.True(PlayerPrefs.HasKey("gf_time"));
+    PlayerPrefs.SetString("gf_time", System.DateTime.Now.AddSeconds(-400).Ticks.ToString());
+    Player.Background(true);
+    Player.Background(false);
+    Assert.Equal(12, Fuel.GetGlobalFuel());
   }
 
   [Fact]

@@ -186,7 +186,7 @@ public class RaceJobs {
   }
 
   [Fact]
-  public void Pause_by_button_or_escape_resumes_or_goes_to_the_garage() {
+  public void Pause_by_button_escape_or_leaving_the_game_resumes_or_goes_to_the_garage() {
     Race(1);
     Player.Hold("butt_accel", 1f);
     Player.Tap("butt_pause");
@@ -202,6 +202,10 @@ public class RaceJobs {
     Player.Tap("pause_cancel");
     Assert.Equal(Menu.I.w_gameplay, WindowGUI.current);
     Assert.Equal(1f, Time.timeScale);
+    Player.Background(true);
+    Player.Background(false);
+    Assert.Equal(Menu.I.w_pause, WindowGUI.current);
+    Player.Tap("pause_cancel");
     Player.Tap("butt_pause");
     Player.Tap("pause_to_garage");
     Player.Wait(1f);

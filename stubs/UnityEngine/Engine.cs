@@ -9,7 +9,6 @@ namespace UnityEngine {
   public static class Engine {
     sealed class Callbacks {
       public MethodInfo awake, start, update, fixed_update, late_update, on_enable, on_disable, on_destroy;
-      public MethodInfo on_application_quit;
     }
 
     sealed class InvokeEntry {
@@ -111,7 +110,14 @@ namespace UnityEngine {
       return received;
     }
 
-    internal static void SendApplicationQuit() { SendToAll(cb => cb.on_application_quit); }
+    internal static void SendApplicationQuit() { SendToAll("OnApplicationQuit", null); }
+
+    // The host: the device sends the game to the background (focus lost, then paused) or brings it back (resumed, then focused).
+    public static void SendApplicationPause(bool paused) {
+      if (paused) SendToAll("OnApplicationFocus", false);
+      SendToAll("OnApplicationPause", paused);
+      if (!paused) SendToAll("OnApplicationFocus", true);
+    }
 
     internal static bool InFrame { get { return in_frame; } }
     #endregion
@@ -277,11 +283,10 @@ namespace UnityEngine {
       }
     }
 
-    static void SendToAll(Func<Callbacks, MethodInfo> pick) {
+    static void SendToAll(string method, object arg) {
       foreach (MonoBehaviour mb in behaviours.ToArray()) {
         if (!mb || !mb.awoken || !mb.gameObject.activeInHierarchy) continue;
-        MethodInfo m = pick(CallbacksOf(mb));
-        if (m != null) Call(mb, m, null);
+        CallMethod(mb, method, arg, out bool found);
       }
     }
     #endregion
@@ -520,7 +525,6 @@ namespace UnityEngine {
         on_enable = FindCallback(type, "OnEnable"),
         on_disable = FindCallback(type, "OnDisable"),
         on_destroy = FindCallback(type, "OnDestroy"),
-        on_application_quit = FindCallback(type, "OnApplicationQuit"),
       };
       callbacks_cache[type] = cb;
       return cb;
