@@ -85,6 +85,22 @@ public class MenuJobs {
   }
 
   [Fact]
+  public void A_car_not_owned_or_barred_by_the_level_mode_cannot_start() {
+    Launch.Saved(("l0", 100), ("c0", 1), ("c1", 1), ("lc", 2));
+    Launch.ToGarage(1);
+    Assert.Equal("Car 3", Menu.I.car_label.text);
+    Assert.Null(Player.Find("butt_go"));
+    Player.Tap("butt_back");
+    Player.Tap("level_13/lvl_1");
+    Player.Tap("map_go");
+    Player.Tap("car_prev");
+    Assert.Equal("Car 2", Menu.I.car_label.text);
+    Assert.Null(Player.Find("butt_go"));
+    Player.Tap("car_prev");
+    Assert.NotNull(Player.Find("butt_go"));
+  }
+
+  [Fact]
   public void Garage_upgrades_and_decals_are_bought_and_selected() {
     Launch.Saved(("l0", 100), ("c0", 1), ("co", 1000));
     Launch.ToGarage(1);

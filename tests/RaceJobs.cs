@@ -4,9 +4,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RaceJobs {
-  // A profile past the levels before this one, with these saved values, at the start of that level's race.
+  // A profile past the levels before this one (with the first car past the tutorial), with these saved values, at the start of that level's race.
   static CarController Race(int level, params (string key, int value)[] saved) {
-    Launch.Saved(Enumerable.Range(0, level).Select(i => ("l" + i, 50)).Concat(saved).ToArray());
+    var owned = level > 0 ? new[] { ("c0", 1) } : new (string, int)[0];
+    Launch.Saved(Enumerable.Range(0, level).Select(i => ("l" + i, 50)).Concat(owned).Concat(saved).ToArray());
     Player.Tap("main_play");
     Assert.True(Player.Tap("level_" + level + "/lvl_1"));
     Player.Tap("map_go");
@@ -271,6 +272,13 @@ public class RaceJobs {
     Player.Wait(1f);
     Player.Tap("level_1/lvl_1");
     Player.Tap("map_go");
+    Assert.Equal("Car 1", Menu.I.car_label.text);
+    Assert.True(Menu.I.car_buy.activeSelf);
+    Assert.Equal("0", Menu.I.car_create_price.text);
+    Assert.NotEmpty(Menu.I.car_hp_value.text);
+    Assert.Null(Player.Find("butt_go"));
+    Player.Tap("car_buy");
+    Assert.NotNull(Player.Find("butt_go"));
     Player.Tap("help");
     Assert.Equal(Menu.I.w_help, WindowGUI.current);
     foreach (var (button, page) in new[] { ("help_page_next", 1), ("help_page_next", 2), ("help_page_prev", 1) }) {

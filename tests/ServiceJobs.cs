@@ -319,6 +319,10 @@ public class ServiceJobs {
     Assert.True(SplineController.I.transform.position.z > 1f);
     Cruise(6);
     Assert.StartsWith("(-", Menu.I.complete_delta_time_label.text);
+    string back = Launch.Output(() => Player.Tap("complete_to_garage"));
+    Assert.DoesNotContain("Exception", back);
+    Assert.False(CarController.is_play_with_ghost);
+    Assert.Equal(Menu.I.w_map, WindowGUI.current);
   }
 
   [Fact]

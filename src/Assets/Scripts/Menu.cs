@@ -2120,7 +2120,7 @@ public class Menu : MonoBehaviour
 				}
 			}
         }
-        else if ((CarController.is_play_with_ghost && Main.current_car_id != (Main.current_level.id - 1))
+        else if ((CarController.is_play_with_ghost && Main.current_level != null && Main.current_car_id != (Main.current_level.id - 1))
         			|| (Main.current_level != null && Main.current_level.is_random_lvl && (!Main.current_level.is_random_lvl_test) && Main.current_car_id != Main.current_level.GetRandomCar())
         			|| (Main.current_level != null && Main.current_level.is_extreme && Main.current_car_id != Main.current_level.id - 13)
         			|| (Main.current_level != null && Main.current_level.is_halloween && Main.current_car_id != Main.current_level.id - 21)
@@ -3100,6 +3100,7 @@ public class Menu : MonoBehaviour
 		}
 		else
 		{
+			RefreshGarage();
 			if(BridgePHP.sn == SN_PLATFORM.IFREE || BridgePHP.sn == SN_PLATFORM.PC_INTEL)
 			{
 				if (!is_unlock_full_game && !Main.current_level.is_random_lvl && Main.current_level.id == 3)
