@@ -194,7 +194,6 @@ public static class PhpServer {
           replay.time = time;
           replay.points = Int(form, "replay_points", Int(form, "points"));
           replay.path = path;
-          answer["replay_id"] = replay.id;
         }
       }
       answer["rating"] = RatingRows(player, lvl, form["sort"], 0);
@@ -227,7 +226,6 @@ public static class PhpServer {
 
   // The fastest replays of a level; with "friends" (a comma list of social ids) only those players' replays.
   private static Dictionary<string, object> Replays(NameValueCollection form) {
-    Player player = FindPlayer(form);
     int lvl = Int(form, "lvl", -1);
     if (lvl < 0) return Error("no lvl");
     IEnumerable<ReplayData> replays = data.replays.Where(r => r.lvl == lvl);
@@ -245,10 +243,8 @@ public static class PhpServer {
       rows.Add(new Dictionary<string, object> {
         { "id", r.id },
         { "name", owner != null ? owner.name : string.Empty },
-        { "country_id", owner != null ? owner.country_id : 0 },
         { "time", r.time },
-        { "points", r.points },
-        { "me", player != null && r.player_id == player.id ? 1 : 0 }
+        { "points", r.points }
       });
     }
     Dictionary<string, object> answer = Ok();
@@ -292,7 +288,6 @@ public static class PhpServer {
         rows.Add(new Dictionary<string, object> {
           { "pos", i + 1 },
           { "name", p != null ? p.name : string.Empty },
-          { "country_id", p != null ? p.country_id : 0 },
           { "points", ordered[i].points },
           { "distance", ordered[i].distance },
           { "pumpkins", ordered[i].pumpkins },
@@ -319,8 +314,6 @@ public static class PhpServer {
     if (!string.IsNullOrEmpty(name)) player.name = name;
     string fb_id = form["fb_id"];
     if (!string.IsNullOrEmpty(fb_id)) player.fb_id = fb_id;
-    string auth_key = form["auth_key"];
-    if (!string.IsNullOrEmpty(auth_key)) player.auth_key = auth_key;
     if (!string.IsNullOrEmpty(form["lang"])) player.country_id = Int(form, "lang") + 1;
   }
 
@@ -369,7 +362,6 @@ public static class PhpServer {
     public int id;
     public int sn;
     public string sid = string.Empty;
-    public string auth_key = string.Empty;
     public string fb_id = string.Empty;
     public string name = string.Empty;
     public int country_id;
