@@ -138,7 +138,7 @@ public static class Boot {
     PlayerPrefs.UseFile(prefs_file);
     Application.persistentDataPath = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(prefs_file));
     if (!PhpServer.is_running) {
-      PhpServer.Start(FreePort());
+      PhpServer.Start(FreePort(), System.IO.Path.Combine(Application.persistentDataPath, "game_server.json"));
     }
     Environment.SetEnvironmentVariable("GAME_SERVER_URL", PhpServer.url);
     BridgePHP.sn = platform;

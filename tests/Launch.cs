@@ -5,12 +5,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A new launch of the game through the example's boot, with its own save file (and a new game server unless the prefs are kept).
+// A new launch of the game through the example's boot, with its own folder for the saves and the server's data (and a new
+// server unless the prefs are kept).
 public static class Launch {
   public static string prefs;
 
   public static string NewPrefs() {
-    return Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N") + ".prefs");
+    return Path.Combine(Directory.CreateTempSubdirectory("game_test_").FullName, "player.prefs");
   }
 
   // A saved value, -1 when there is none.

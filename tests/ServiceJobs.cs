@@ -7,9 +7,10 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServiceJobs {
-  // A fresh install on another device, same game server.
+  // A fresh install on another device, after the game server restarted.
   static void NewDevice() {
-    Launch.prefs = Launch.NewPrefs();
+    Launch.prefs = Path.Combine(Path.GetDirectoryName(Launch.prefs), "other.prefs");
+    PhpServer.Stop();
     Launch.Start(SN_PLATFORM.GOOGLE_PLAY, true);
   }
 

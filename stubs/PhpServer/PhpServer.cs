@@ -1,4 +1,4 @@
-// Stand-in of the game's PHP server: a plain HTTP server on 127.0.0.1 that keeps players, results, replays and saves and answers the game's form posts in JSON.
+// Stand-in of the game's PHP server: a plain HTTP server on 127.0.0.1 that keeps players, results, replays and saves in a JSON file and answers the game's form posts in JSON.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,17 +16,19 @@ public static class PhpServer {
   private static HttpListener listener;
   private static Thread listener_thread;
   private static ServerData data = new ServerData();
+  private static string data_file;
   private static readonly JsonSerializerOptions json_options = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
   public static bool is_running { get { return listener != null && listener.IsListening; } }
   public static int port { get; private set; }
   public static string url { get { return "http://127.0.0.1:" + port + "/"; } }
 
-  // Listens on http://127.0.0.1:port/, with no players yet.
-  public static void Start(int port) {
+  // Listens on http://127.0.0.1:port/, with the data kept in data_file (no players yet when there is none).
+  public static void Start(int port, string data_file) {
     Stop();
     lock (state_lock) {
-      data = new ServerData();
+      PhpServer.data_file = data_file;
+      data = File.Exists(data_file) ? JsonSerializer.Deserialize<ServerData>(File.ReadAllText(data_file), json_options) : new ServerData();
     }
     PhpServer.port = port;
     listener = new HttpListener();
@@ -152,6 +154,7 @@ public static class PhpServer {
       { "time", player.save_time },
       { "progress", player.save_progress }
     };
+    Write();
     return answer;
   }
 
@@ -159,6 +162,7 @@ public static class PhpServer {
     Player player = FindPlayer(form);
     if (player == null) return Error("unknown player");
     UpdatePlayer(player, form);
+    Write();
     Dictionary<string, object> answer = Ok();
     answer["player"] = PlayerInfo(player);
     return answer;
@@ -211,6 +215,7 @@ public static class PhpServer {
       }
     }
     answer["save_stored"] = is_save_stored ? 1 : 0;
+    Write();
     return answer;
   }
 
@@ -323,6 +328,10 @@ public static class PhpServer {
       { "name", player.name },
       { "country_id", player.country_id }
     };
+  }
+
+  private static void Write() {
+    File.WriteAllText(data_file, JsonSerializer.Serialize(data, json_options));
   }
 
   private static Player FindPlayer(NameValueCollection form) {
