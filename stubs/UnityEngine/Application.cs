@@ -3,15 +3,9 @@ using System;
 using System.IO;
 
 namespace UnityEngine {
-  public enum RuntimePlatform {
-    Android = 11
-  }
-
   public enum SystemLanguage {
     Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English
   }
-
-  public enum NetworkReachability { ReachableViaLocalAreaNetwork = 2 }
 
   public static class Application {
     static string persistent_path;
@@ -19,12 +13,8 @@ namespace UnityEngine {
     public static bool quit_requested;
 
     public static bool isEditor { get { return false; } }
-    public static bool isFocused { get; internal set; } = true;
-    public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
     public static int targetFrameRate { get; set; } = -1;
-    public static bool runInBackground { get; set; }
     public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-    public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
     public static string persistentDataPath {
       get {
@@ -62,11 +52,7 @@ namespace UnityEngine {
     internal static void ResetAll() {
       quit_requested = false;
       targetFrameRate = -1;
-      runInBackground = false;
-      isFocused = true;
-      platform = RuntimePlatform.Android;
       systemLanguage = SystemLanguage.English;
-      internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
     }
   }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine {
       public MonoBehaviour owner;
       public string method;
       public float due;
-      public float rate;
       public bool cancelled;
     }
 
@@ -41,9 +40,6 @@ namespace UnityEngine {
     static readonly HashSet<GameObject> deferred_set = new HashSet<GameObject>();
     static bool in_frame;
 
-    public static int exception_count { get; private set; }
-    public static Exception last_exception { get; private set; }
-
     #region Host API
     public static void Reset() {
       coroutines.Clear();
@@ -57,8 +53,6 @@ namespace UnityEngine {
       asset_mode = 0;
       deferring = false;
       in_frame = false;
-      exception_count = 0;
-      last_exception = null;
       Resources.ResetAll();
       SceneManager.ResetAll();
       Time.ResetAll();
@@ -492,19 +486,15 @@ namespace UnityEngine {
     #endregion
 
     #region Invoke
-    internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) {
-      invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, rate = rate });
+    internal static void AddInvoke(MonoBehaviour owner, string method, float time) {
+      invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
     }
 
     static void RunInvokes() {
       foreach (InvokeEntry e in invokes.ToArray()) {
         if (e.cancelled || Time.time < e.due) continue;
-        if (!e.owner) {
-          e.cancelled = true;
-          continue;
-        }
-        if (e.rate > 0f) e.due += e.rate;
-        else e.cancelled = true;
+        e.cancelled = true;
+        if (!e.owner) continue;
         CallMethod(e.owner, e.method, null, out bool found);
         if (!found) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
       }
@@ -591,8 +581,6 @@ namespace UnityEngine {
     }
 
     internal static void Report(Exception e) {
-      exception_count++;
-      last_exception = e;
       Debug.LogException(e);
     }
     #endregion

@@ -5,19 +5,10 @@ using System.Collections.Generic;
 namespace UnityEngine {
   public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
-  public enum TouchType { Direct = 0 }
-
   public struct Touch {
-    public int fingerId { get; set; }
     public Vector2 position { get; set; }
-    public Vector2 rawPosition { get; set; }
-    public Vector2 deltaPosition { get; set; }
     public float deltaTime { get; set; }
-    public int tapCount { get; set; }
     public TouchPhase phase { get; set; }
-    public float pressure { get; set; }
-    public float maximumPossiblePressure { get; set; }
-    public TouchType type { get; set; }
   }
 
   public static class Input {
@@ -30,7 +21,6 @@ namespace UnityEngine {
     static Touch touch;
 
     public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
-    public static bool multiTouchEnabled { get; set; } = true;
 
     #region Host API
     public static void TouchBegin(Vector2 screen_pos) { touch_events.Add((TouchEvent.Begin, screen_pos)); }
@@ -67,22 +57,15 @@ namespace UnityEngine {
 
       if (touching && touch.phase == TouchPhase.Ended) touching = false;
       if (touch_events.Count == 0) {
-        if (touching) {
-          touch.phase = TouchPhase.Stationary;
-          touch.deltaPosition = Vector2.zero;
-        }
+        if (touching) touch.phase = TouchPhase.Stationary;
         return;
       }
       var ev = touch_events[0];
       touch_events.RemoveAt(0);
       if (ev.kind == TouchEvent.Begin) {
         touching = true;
-        touch = new Touch {
-          fingerId = 0, position = ev.pos, rawPosition = ev.pos, deltaPosition = Vector2.zero, tapCount = 1,
-          phase = TouchPhase.Began, pressure = 1f, maximumPossiblePressure = 1f, type = TouchType.Direct
-        };
+        touch = new Touch { position = ev.pos, phase = TouchPhase.Began };
       } else if (touching) {
-        touch.deltaPosition = Vector2.zero;
         touch.phase = TouchPhase.Ended;
       }
       touch.deltaTime = Time.unscaledDeltaTime;
@@ -95,7 +78,6 @@ namespace UnityEngine {
       touching = false;
       touch = new Touch();
       acceleration = new Vector3(0f, 0f, -1f);
-      multiTouchEnabled = true;
     }
   }
 }

@@ -30,7 +30,7 @@ namespace UnityEngine {
     #endregion
 
     #region Invoke
-    public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+    public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
     #endregion
   }
 }

@@ -3,13 +3,6 @@ using System;
 
 namespace UnityEngine {
   public sealed class ParticleSystem : Component {
-    public struct MinMaxGradient {
-      public Color colorMin, colorMax;
-      public MinMaxGradient(Color color) { colorMin = colorMax = color; }
-      public Color color { get { return colorMax; } set { colorMin = colorMax = value; } }
-      public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-    }
-
     public struct EmissionModule {
       readonly ParticleSystem ps;
       internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
@@ -18,18 +11,16 @@ namespace UnityEngine {
 
     bool playing, emission_enabled = true;
     float played_at, duration_value = 5f;
-    MinMaxGradient start_color = new MinMaxGradient(Color.white);
 
     public EmissionModule emission { get { return new EmissionModule(this); } }
 
     public float startLifetime { get; set; } = 5f;
     public float startSize { get; set; } = 1f;
-    public Color startColor { get { return start_color.color; } set { start_color = value; } }
+    public Color startColor { get; set; } = Color.white;
     public bool loop { get; set; } = true;
-    public float playbackSpeed { get; set; } = 1f;
 
     bool Finished() {
-      return !loop && (Time.time - played_at) * playbackSpeed >= duration_value + startLifetime;
+      return !loop && Time.time - played_at >= duration_value + startLifetime;
     }
     public bool isPlaying { get { if (playing && Finished()) playing = false; return playing; } }
 

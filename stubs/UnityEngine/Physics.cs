@@ -22,16 +22,12 @@ namespace UnityEngine {
   public struct ContactPoint {
     public Vector3 point { get; internal set; }
     public Vector3 normal { get; internal set; }
-    public Collider thisCollider { get; internal set; }
-    public Collider otherCollider { get; internal set; }
-    public float separation { get; internal set; }
   }
 
   public class Collision {
     public Collider collider { get; internal set; }
     public Rigidbody rigidbody { get; internal set; }
     public ContactPoint[] contacts { get; internal set; }
-    public Vector3 relativeVelocity { get; internal set; }
     public Vector3 impulse { get; internal set; }
     public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
     public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
@@ -43,7 +39,6 @@ namespace UnityEngine {
     const float RollingResistance = 0.02f;
 
     public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-    public static bool queriesHitTriggers { get; set; } = true;
 
     internal static readonly List<Collider> ground = new List<Collider>();
     static Dictionary<long, (Collider, Collider)> trigger_pairs = new Dictionary<long, (Collider, Collider)>();
@@ -51,7 +46,6 @@ namespace UnityEngine {
 
     internal static void ResetAll() {
       gravity = new Vector3(0f, -9.81f, 0f);
-      queriesHitTriggers = true;
       trigger_pairs.Clear();
       collision_pairs.Clear();
       ground.Clear();
@@ -74,7 +68,7 @@ namespace UnityEngine {
       var hits = new List<RaycastHit>();
       if (ray.direction == Vector3.zero) return hits.ToArray();
       foreach (Collider c in LiveColliders()) {
-        if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+        if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
         float d;
         Vector3 n;
         if (c.Intersect(ray, out d, out n) && d <= maxDistance) hits.Add(new RaycastHit(c, ray.GetPoint(d), n, d));
@@ -311,12 +305,11 @@ namespace UnityEngine {
       Rigidbody self_body = self.attachedRigidbody, other_body = other.attachedRigidbody;
       Vector3 v_self = self_body != null ? self_body.velocity : Vector3.zero;
       Vector3 v_other = other_body != null ? other_body.velocity : Vector3.zero;
-      var contact = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other, separation = -overlap[axis] };
+      var contact = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal };
       return new Collision {
         collider = other,
         rigidbody = other_body,
         contacts = new[] { contact },
-        relativeVelocity = v_other - v_self,
         impulse = normal * Math.Abs(Vector3.Dot(v_other - v_self, normal)) * (self_body != null ? self_body.mass : 1f)
       };
     }

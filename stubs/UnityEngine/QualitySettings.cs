@@ -6,13 +6,8 @@ namespace UnityEngine {
 
     public static int GetQualityLevel() { return level; }
 
-    public static int vSyncCount { get; set; }
-    public static int antiAliasing { get; set; }
-
     internal static void ResetAll() {
       level = DefaultLevel;
-      vSyncCount = 0;
-      antiAliasing = 0;
     }
   }
 }

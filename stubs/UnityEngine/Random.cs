@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Random, one generator re-seeded by InitState.
+// Stand-in of the Unity engine: Random, one unseeded generator.
 
 namespace UnityEngine {
   public static class Random {

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: renderers, materials, shaders, meshes, text meshes, projectors and lights, as state only (nothing is drawn).
+// Stand-in of the Unity engine: renderers, materials, shaders, meshes, text meshes and projectors, as state only (nothing is drawn).
 using System;
 using System.Collections.Generic;
 

@@ -5,11 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
   public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
   public enum RigidbodyInterpolation { Interpolate = 1 }
-  [Flags]
-  public enum RigidbodyConstraints {
-    FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-    FreezeRotationZ = 64
-  }
 
   public class Rigidbody : Component {
     internal static readonly List<Rigidbody> all = new List<Rigidbody>();
@@ -29,11 +24,8 @@ namespace UnityEngine {
     public Vector3 angularVelocity { get; set; }
     public float mass { get { return mass_value; } set { mass_value = Math.Max(1E-07f, value); } }
     public float drag { get; set; }
-    public float angularDrag { get; set; } = 0.05f;
-    public bool useGravity { get; set; } = true;
     public bool isKinematic { get; set; }
     public RigidbodyInterpolation interpolation { get; set; }
-    public RigidbodyConstraints constraints { get; set; }
     public bool detectCollisions { get; set; } = true;
     public float maxAngularVelocity { get; set; } = 7f;
 
@@ -65,7 +57,6 @@ namespace UnityEngine {
       }
       set { inertia = value; inertia_set = true; }
     }
-    public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
 
     public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
@@ -104,7 +95,7 @@ namespace UnityEngine {
     }
 
     Vector3 InverseInertia(Vector3 torque) {
-      Quaternion q = transform.rotation * inertiaTensorRotation;
+      Quaternion q = transform.rotation;
       Vector3 local = Quaternion.Inverse(q) * torque, i = inertiaTensor;
       local = new Vector3(local.x / Math.Max(i.x, 1E-07f), local.y / Math.Max(i.y, 1E-07f), local.z / Math.Max(i.z, 1E-07f));
       return q * local;
@@ -127,19 +118,12 @@ namespace UnityEngine {
       }
       if (has_move_position) t.position = move_position;
       Vector3 v = velocity, w = angularVelocity;
-      if (useGravity) v += gravity * dt;
+      v += gravity * dt;
       v += force_accel * dt + force_change;
       w += torque_accel * dt + torque_change;
       v *= Mathf.Clamp01(1f - drag * dt);
-      w *= Mathf.Clamp01(1f - angularDrag * dt);
+      w *= Mathf.Clamp01(1f - 0.05f * dt);
       if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
-      RigidbodyConstraints k = constraints;
-      if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-      if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-      if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-      if ((k & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
-      if ((k & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
-      if ((k & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
       velocity = v;
       angularVelocity = w;
       ClearAccumulated();

@@ -44,8 +44,6 @@ namespace UnityEngine.SceneManagement {
     static int next_handle = 1;
 
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-    public static event UnityAction<Scene> sceneUnloaded;
-    public static event UnityAction<Scene, Scene> activeSceneChanged;
 
     public static void RegisterScene(string name, Action build) {
       names.Add(name);
@@ -89,17 +87,13 @@ namespace UnityEngine.SceneManagement {
           foreach (GameObject go in new List<GameObject>(Engine.SceneObjects())) {
             if (go && go.transform.parent == null && !go.dont_destroy_on_load) Engine.DestroyNow(go);
           }
-          var unloaded = new List<Scene>(loaded);
           loaded.Clear();
-          foreach (Scene s in unloaded) sceneUnloaded?.Invoke(s);
         }
         loaded.Add(scene);
-        Scene old = active;
         if (load.mode == LoadSceneMode.Single || !active.IsValid()) active = scene;
         building = scene;
         Engine.BuildDeferred(builds[load.index]);
         building = default(Scene);
-        if (active != old) activeSceneChanged?.Invoke(old, active);
         load.operation.Complete();
         if (sceneLoaded == null) continue;
         foreach (Delegate handler in sceneLoaded.GetInvocationList()) {
@@ -120,8 +114,6 @@ namespace UnityEngine.SceneManagement {
       active = default(Scene);
       building = default(Scene);
       sceneLoaded = null;
-      sceneUnloaded = null;
-      activeSceneChanged = null;
     }
   }
 }

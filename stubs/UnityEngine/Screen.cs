@@ -3,15 +3,8 @@ namespace UnityEngine {
   public struct Resolution {
     public int width { get; set; }
     public int height { get; set; }
-    public int refreshRate { get; set; }
 
-    public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
-  }
-
-  public enum ScreenOrientation { LandscapeLeft = 3 }
-
-  public static class SleepTimeout {
-    public const int SystemSetting = -2;
+    public override string ToString() { return width + " x " + height; }
   }
 
   public static class Screen {
@@ -22,14 +15,10 @@ namespace UnityEngine {
     public static int height { get; private set; } = DefaultHeight;
     public static float dpi { get; set; } = 160f;
     public static bool fullScreen { get; set; } = true;
-    public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-    public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
-    public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+    public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 
-    public static void SetResolution(int w, int h, bool full) { SetResolution(w, h, full, 0); }
-
-    public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) {
+    public static void SetResolution(int w, int h, bool full) {
       width = w;
       height = h;
       fullScreen = full;
@@ -40,8 +29,6 @@ namespace UnityEngine {
       height = DefaultHeight;
       dpi = 160f;
       fullScreen = true;
-      orientation = ScreenOrientation.LandscapeLeft;
-      sleepTimeout = SleepTimeout.SystemSetting;
     }
   }
 }

@@ -17,13 +17,8 @@ namespace UnityEngine {
     public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
       m_width = Math.Max(1, width);
       m_height = Math.Max(1, height);
-      this.format = format;
-      mipmapCount = mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(m_width, m_height), 2)) : 1;
       pixels = new Color32[m_width * m_height];
     }
-
-    public TextureFormat format { get; private set; }
-    public int mipmapCount { get; private set; }
 
     public void Apply() { }
     public void ReadPixels(Rect source, int destX, int destY) { }

@@ -11,7 +11,6 @@ namespace UnityEngine {
     public static float timeScale { get; set; } = 1f;
     public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float maximumDeltaTime { get; set; } = 0.3333333f;
-    public static int captureFramerate { get; set; }
     public static int frameCount { get; private set; }
 
     public static float time { get { return (float)(in_fixed_step ? fixed_time : game_time); } }
@@ -44,7 +43,6 @@ namespace UnityEngine {
       timeScale = 1f;
       fixedDeltaTime = 0.02f;
       maximumDeltaTime = 0.3333333f;
-      captureFramerate = 0;
     }
   }
 }

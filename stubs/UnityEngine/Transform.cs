@@ -14,8 +14,6 @@ namespace UnityEngine {
 
     internal Transform() { }
 
-    public bool hasChanged { get; set; } = true;
-
     #region Hierarchy
     public Transform parent {
       get { return parent_transform; }
@@ -35,7 +33,6 @@ namespace UnityEngine {
       bool was_active = gameObject.activeInHierarchy;
       if (worldPositionStays) LinkKeepWorld(p);
       else Link(p);
-      hasChanged = true;
       bool now_active = gameObject.activeInHierarchy;
       if (was_active != now_active) Engine.HierarchyActiveChanged(gameObject, now_active);
     }
@@ -89,17 +86,17 @@ namespace UnityEngine {
     #region Local and world values
     public Vector3 localPosition {
       get { return local_position; }
-      set { local_position = value; hasChanged = true; }
+      set { local_position = value; }
     }
 
     public Quaternion localRotation {
       get { return local_rotation; }
-      set { local_rotation = value; hasChanged = true; }
+      set { local_rotation = value; }
     }
 
     public Vector3 localScale {
       get { return local_scale; }
-      set { local_scale = value; hasChanged = true; }
+      set { local_scale = value; }
     }
 
     public Vector3 position {

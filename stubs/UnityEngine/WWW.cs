@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -39,64 +38,46 @@ namespace UnityEngine {
     }
   }
 
-  public class WWW : CustomYieldInstruction, IDisposable {
+  public class WWW : CustomYieldInstruction {
     private static readonly HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
 
     private readonly string request_url;
     private volatile bool is_done;
     private byte[] response_bytes;
     private string response_error;
-    private Dictionary<string, string> response_headers = new Dictionary<string, string>();
-    private readonly CancellationTokenSource cancel = new CancellationTokenSource();
 
-    public WWW(string url) : this(url, (byte[])null, null) {
-    }
-
-    public WWW(string url, WWWForm form) : this(url, form.data, form.headers) {
-    }
-
-    private WWW(string url, byte[] postData, Dictionary<string, string> headers) {
+    public WWW(string url, WWWForm form) {
       request_url = url;
       HttpRequestMessage request;
       try {
-        request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+        request = new HttpRequestMessage(HttpMethod.Post, url);
       } catch (Exception e) {
         response_error = e.Message;
         is_done = true;
         return;
       }
-      if (postData != null) {
-        ByteArrayContent content = new ByteArrayContent(postData);
-        if (headers != null) {
-          foreach (KeyValuePair<string, string> header in headers) {
-            if (string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) {
-              content.Headers.TryAddWithoutValidation(header.Key, header.Value);
-            } else {
-              request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-            }
-          }
+      ByteArrayContent content = new ByteArrayContent(form.data);
+      foreach (KeyValuePair<string, string> header in form.headers) {
+        if (string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) {
+          content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+        } else {
+          request.Headers.TryAddWithoutValidation(header.Key, header.Value);
         }
-        request.Content = content;
       }
+      request.Content = content;
       Task.Run(() => Send(request));
     }
 
     private async Task Send(HttpRequestMessage request) {
       try {
-        using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token).ConfigureAwait(false)) {
-          byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-          Dictionary<string, string> headers = new Dictionary<string, string>();
-          headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-          foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-          foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-          response_headers = headers;
-          response_bytes = body;
+        using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false)) {
+          response_bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
           if (!response.IsSuccessStatusCode) {
             response_error = (int)response.StatusCode + " " + response.ReasonPhrase;
           }
         }
       } catch (OperationCanceledException) {
-        response_error = cancel.IsCancellationRequested ? "Request aborted" : "Request timeout";
+        response_error = "Request timeout";
       } catch (HttpRequestException e) {
         response_error = e.InnerException != null ? e.InnerException.Message : e.Message;
       } catch (Exception e) {
@@ -109,23 +90,11 @@ namespace UnityEngine {
 
     public override bool keepWaiting { get { return !is_done; } }
 
-    public bool isDone { get { return is_done; } }
-
-    public float progress { get { return is_done ? 1f : 0f; } }
-
     public string url { get { return request_url; } }
 
     public string error { get { return is_done ? response_error : null; } }
 
-    public byte[] bytes { get { return is_done && response_bytes != null ? response_bytes : new byte[0]; } }
-
     public string text { get { return is_done && response_bytes != null ? Encoding.UTF8.GetString(response_bytes) : string.Empty; } }
-
-    public Dictionary<string, string> responseHeaders { get { return is_done ? response_headers : new Dictionary<string, string>(); } }
-
-    public void Dispose() {
-      if (!is_done) cancel.Cancel();
-    }
 
     public static string EscapeURL(string s) {
       return WebUtility.UrlEncode(s ?? string.Empty);

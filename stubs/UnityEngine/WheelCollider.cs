@@ -21,7 +21,7 @@ namespace UnityEngine {
     internal bool grounded;
     internal WheelHit hit;
     internal float ground_distance;
-    float spin;
+    float spin, rpm;
 
     public WheelCollider() {
       wheels.Add(this);
@@ -35,13 +35,10 @@ namespace UnityEngine {
     public float suspensionDistance { get; set; } = 0.3f;
     public JointSpring suspensionSpring { get; set; }
     public float mass { get; set; } = 20f;
-    public float wheelDampingRate { get; set; } = 0.25f;
     public WheelFrictionCurve forwardFriction { get; set; }
     public WheelFrictionCurve sidewaysFriction { get; set; }
     public float motorTorque { get; set; }
     public float brakeTorque { get; set; }
-    public float steerAngle { get; set; }
-    public float rpm { get; internal set; }
     public float sprungMass { get; internal set; }
 
     public bool GetGroundHit(out WheelHit hit) {
@@ -53,7 +50,7 @@ namespace UnityEngine {
       Vector3 origin = transform.TransformPoint(center);
       float travel = grounded ? Mathf.Clamp(ground_distance - radius, 0f, suspensionDistance) : suspensionDistance;
       pos = origin - transform.up * travel;
-      quat = transform.rotation * Quaternion.Euler(spin, steerAngle, 0f);
+      quat = transform.rotation * Quaternion.Euler(spin, 0f, 0f);
     }
 
     internal override void LocalBox(out Vector3 c, out Vector3 s) {
@@ -94,8 +91,7 @@ namespace UnityEngine {
       }
       if (!grounded) return;
       ground_distance = best - radius;
-      Vector3 fwd = Quaternion.AngleAxis(steerAngle, up) * transform.forward;
-      hit.forwardDir = Vector3.ProjectOnPlane(fwd, hit.normal).normalized;
+      hit.forwardDir = Vector3.ProjectOnPlane(transform.forward, hit.normal).normalized;
       hit.sidewaysDir = Vector3.Cross(hit.normal, hit.forwardDir);
     }
 
@@ -104,7 +100,7 @@ namespace UnityEngine {
         float speed = Vector3.Dot(body.velocity, hit.forwardDir);
         rpm = speed / (2f * Mathf.PI * radius) * 60f;
       } else {
-        rpm *= Mathf.Clamp01(1f - wheelDampingRate * dt);
+        rpm *= Mathf.Clamp01(1f - 0.25f * dt);
       }
       spin = Mathf.Repeat(spin + rpm / 60f * 360f * dt, 360f);
     }
