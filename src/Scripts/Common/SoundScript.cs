@@ -48,60 +48,45 @@ public class SoundScript : MonoBehaviour {
   private static AudioSource[] Zombies;
   private static AudioSource last_voice;
 
-  private static int blank_clip_frequency = 1000;
-  private static float music_length = 120f, final_scene_length = 5f, voice_length = 1.5f, sound_length = 0.5f;
-
   void Awake() {
-    MenuMusic = SetBlankClip(menu_music, music_length, true);
-    RaceMusic = SetBlankClip(race_music, music_length, true);
-    FinalScene = SetBlankClip(final_scene, final_scene_length, false);
+    MenuMusic = menu_music;
+    RaceMusic = race_music;
+    FinalScene = final_scene;
 
-    Beep = SetBlankClip(beep, sound_length, false);
-    Bird = SetBlankClip(bird, sound_length, false);
-    Button = SetBlankClip(button, sound_length, false);
-    Buy = SetBlankClip(buy, sound_length, false);
-    Explosion = SetBlankClip(explosion, sound_length, false);
-    ForestShip = SetBlankClip(forest_ship, sound_length, false);
-    GO = SetBlankClip(go_sound, sound_length, false);
-    Gun = SetBlankClip(gun, sound_length, false);
-    GunElectro = SetBlankClip(gun_electro, sound_length, false);
-    GunFire = SetBlankClip(gun_fire, sound_length, false);
-    IceCrystal = SetBlankClip(ice_crystal, sound_length, false);
-    Nitro1 = SetBlankClip(nitro_1, sound_length, true);
-    Nitro2 = SetBlankClip(nitro_2, sound_length, true);
-    SignCrush = SetBlankClip(sign_crush, sound_length, false);
-    SnowMan = SetBlankClip(snow_man, sound_length, false);
-    WaterSplash = SetBlankClip(water_splash, sound_length, false);
-    WoodBox = SetBlankClip(wood_box, sound_length, false);
-    ZombieBloodSfx = SetBlankClip(zombie_blood_sfx, sound_length, false);
+    Beep = beep;
+    Bird = bird;
+    Button = button;
+    Buy = buy;
+    Explosion = explosion;
+    ForestShip = forest_ship;
+    GO = go_sound;
+    Gun = gun;
+    GunElectro = gun_electro;
+    GunFire = gun_fire;
+    IceCrystal = ice_crystal;
+    Nitro1 = nitro_1;
+    Nitro2 = nitro_2;
+    SignCrush = sign_crush;
+    SnowMan = snow_man;
+    WaterSplash = water_splash;
+    WoodBox = wood_box;
+    ZombieBloodSfx = zombie_blood_sfx;
     Zombies = zombie_sounds;
-    foreach (AudioSource zombie in Zombies) {
-      SetBlankClip(zombie, sound_length, false);
-    }
 
-    BirdVoice = SetBlankClip(bird_voice, voice_length, false);
-    CheckpointVoice = SetBlankClip(checkpoint_voice, voice_length, false);
-    ComboVoice = SetBlankClip(combo_voice, voice_length, false);
-    Crush1Voice = SetBlankClip(crush_1_voice, voice_length, false);
-    Crush2Voice = SetBlankClip(crush_2_voice, voice_length, false);
-    ExtraStyleVoice = SetBlankClip(extra_style_voice, voice_length, false);
-    FlipVoice = SetBlankClip(flip_voice, voice_length, false);
-    SplatterBonusVoice = SetBlankClip(splatter_bonus_voice, voice_length, false);
-    TooSlowVoice = SetBlankClip(too_slow_voice, voice_length, false);
+    BirdVoice = bird_voice;
+    CheckpointVoice = checkpoint_voice;
+    ComboVoice = combo_voice;
+    Crush1Voice = crush_1_voice;
+    Crush2Voice = crush_2_voice;
+    ExtraStyleVoice = extra_style_voice;
+    FlipVoice = flip_voice;
+    SplatterBonusVoice = splatter_bonus_voice;
+    TooSlowVoice = too_slow_voice;
 
     //the nitro sound fades out from its own volume and gets it back on the next nitro
     Nitro1Volume = Nitro1.volume;
     Nitro2Volume = Nitro2.volume;
     last_voice = null;
-  }
-
-  //the game ships without audio: a source with no clip gets a silent one of the sound's length
-  private static AudioSource SetBlankClip(AudioSource source, float length, bool is_loop) {
-    if (source.clip == null) {
-      source.clip = AudioClip.Create(source.name, Mathf.RoundToInt(length * blank_clip_frequency), 1, blank_clip_frequency, false);
-      source.loop = is_loop;
-    }
-    return source;
   }
 
   public static void PlaySound(AudioSource sound) {

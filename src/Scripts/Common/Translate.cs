@@ -14,7 +14,6 @@ public class Translate : MonoBehaviour {
   private List<string> lang_codes = new List<string>();
   private List<string> lang_names = new List<string>();
   private Dictionary<string, Dictionary<string, string>> texts = new Dictionary<string, Dictionary<string, string>>();
-  private Dictionary<TextMesh, string> text_mesh_keys = new Dictionary<TextMesh, string>();
 
   void Awake() {
     I = this;
@@ -28,7 +27,6 @@ public class Translate : MonoBehaviour {
   }
 
   void Start() {
-    TranslateTexts();
     UpdateLangElements();
   }
 
@@ -65,26 +63,8 @@ public class Translate : MonoBehaviour {
     Main.SET_SecurePlayersPrefs("lang", lang_id);
     Main.DebugLog("SwitchLang: " + lang_codes[lang_id]);
 
-    TranslateTexts();
     UpdateLangElements();
     Menu.I.ShowSettings(false);
-  }
-
-  //static labels of the interface hold a key as their text: they are shown in the current language
-  private void TranslateTexts() {
-    foreach (TextMesh tm in transform.root.GetComponentsInChildren<TextMesh>(true)) {
-      string key;
-      if (!text_mesh_keys.TryGetValue(tm, out key)) {
-        if (string.IsNullOrEmpty(tm.text) || !texts.ContainsKey(tm.text)) {
-          continue;
-        }
-        key = tm.text;
-        text_mesh_keys[tm] = key;
-      } else if (tm.text != key && !texts[key].ContainsValue(tm.text)) {
-        continue; //the label shows a text set by the game since
-      }
-      tm.text = DoTranslate(key);
-    }
   }
 
   private void UpdateLangElements() {
