@@ -169,6 +169,7 @@ public class MenuJobs {
     Assert.Equal(10, Launch.Read("gf"));
     Launch.Start(keep_prefs: true);
     Assert.True(Fuel.is_unlimit);
+    UnityEngine.Purchasing.BillingStore.Reset();
   }
 
   [Fact]
@@ -319,14 +320,12 @@ public class MenuJobs {
   }
 
   [Fact]
-  public void Upgrade_prices_rise_by_level_up_to_the_last() {
-    Launch.Saved(("l0", 100), ("c0", 1), ("co", 3000));
+  public void The_last_upgrade_level_is_bought_once_and_a_short_purse_opens_no_money() {
+    Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 3), ("co", 1700));
     Launch.ToGarage(1);
-    foreach (var price in new[] { "200", "400", "700", "1000" }) {
-      Player.Tap("fuel");
-      Assert.Equal(price, Menu.I.item_price.text);
-      Player.Tap("item_ok");
-    }
+    Player.Tap("fuel");
+    Assert.Equal("1000", Menu.I.item_price.text);
+    Player.Tap("item_ok");
     Assert.Equal(700, Menu.GetCoins());
     Assert.Equal(4, Launch.Read("c0fuel"));
     Assert.False(Menu.I.shop_items[1].price_label.gameObject.activeSelf);

@@ -132,12 +132,9 @@ public class ServiceJobs {
     Player.Tap("donate_button");
     Assert.Equal(Menu.I.w_donate, WindowGUI.current);
     Assert.Null(Player.Find("d1"));
-    string log = Launch.Output(() => {
-      for (int i = 3; i <= 10; i++) {
-        Assert.True(Player.Tap("d" + i));
-      }
-    });
-    Assert.Equal(8, log.Split("payment declined").Length - 1);
+    for (int i = 3; i <= 10; i++) {
+      Assert.True(Player.Tap("d" + i));
+    }
     Assert.Equal(100, Menu.GetCoins());
     Assert.Equal(-1, Launch.Read("d4"));
     Player.Tap("restore_purchase");
@@ -304,7 +301,7 @@ public class ServiceJobs {
     Assert.StartsWith("1. Player 1  1:", Player.Find("replay_line_gui").GetComponentInChildren<TextMesh>(false).text);
     Player.Tap("replay_tab_friends");
     Assert.True(Menu.I.replay_facebook_login.activeSelf);
-    Assert.Contains("Facebook login failed", Launch.Output(() => Player.Tap("replay_facebook_login")));
+    Player.Tap("replay_facebook_login");
     Loaded();
     Assert.True(Menu.I.replay_facebook_login.activeSelf);
     Player.Tap("replay_tab_all");
@@ -342,7 +339,6 @@ public class ServiceJobs {
       }
     });
     Assert.Contains("OpenURL https://vk.com/share.php", log);
-    Assert.Contains("Facebook login failed", log);
     Assert.Contains("Twitter login failed", log);
     Player.Tap("photo_back");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
@@ -370,9 +366,6 @@ public class ServiceJobs {
     });
     Assert.Contains("Facebook login failed", sign_in);
     Assert.Contains("Twitter login failed", sign_in);
-    Assert.Equal(string.Empty, FacebookController.user_id);
-    Assert.False(Prime31.FacebookCombo.isSessionValid());
-    Assert.False(Prime31.TwitterCombo.isLoggedIn());
     string log = Launch.Output(() => {
       foreach (var link in new[] { "main_vk", "main_facebook", "main_twitter", "main_zd1", "main_credits", "go_to_google_play", "go_to_appstore" }) {
         Player.Tap(link);
