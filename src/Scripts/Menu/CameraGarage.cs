@@ -4,7 +4,7 @@ public class CameraGarage : MonoBehaviour {
   public static CameraGarage I;
   public static float field_of_view = 55f;
 
-  // views[0] is the main garage view; the others show a bought part.
+  //views[0] is the main garage view; the others show a bought part
   public Transform[] views;
   public float move_speed = 3f;
   public float view_hold_time = 3f;

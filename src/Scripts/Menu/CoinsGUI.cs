@@ -27,12 +27,12 @@ public class CoinsGUI : MonoBehaviour {
     anim_time = 0f;
   }
 
-  // Pop of the label after its value changed.
+  //pop of the label after its value changed
   public void Anim() {
     Begin(false);
   }
 
-  // The spent amount floats up from the label and fades out.
+  //the spent amount floats up from the label and fades out
   public void Anim(int value) {
     Begin(true);
     tm.text = "-" + value;

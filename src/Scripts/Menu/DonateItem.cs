@@ -3,7 +3,7 @@ using UnityEngine;
 public class DonateItem : MonoBehaviour {
   public string id;
 
-  // A bought one-time pack: no longer clickable, greyed out.
+  //a bought one-time pack: no longer clickable, greyed out
   public void DisableItem() {
     GetComponent<Collider>().enabled = false;
     Renderer ren = GetComponent<Renderer>();

@@ -5,7 +5,7 @@ public class MapController : MonoBehaviour {
   private static float border_half_width;
   private static float border_half_height;
 
-  // World size of the map picture at the map's start scale.
+  //world size of the map picture at the map's start scale
   public Vector2 map_size = new Vector2(16f, 10f);
 
   private Transform trans;
@@ -21,7 +21,7 @@ public class MapController : MonoBehaviour {
     GetCameraBorder();
   }
 
-  // Reads the half extents seen by the menu camera and scales the map so it covers them.
+  //reads the half extents seen by the menu camera and scales the map so it covers them
   public static void GetCameraBorder() {
     Camera cam = Menu.I.cam_menu;
     border_half_height = cam.orthographicSize;

@@ -16,7 +16,7 @@ public class ScreenPoser : MonoBehaviour {
     Menu.screen_posers_list.Remove(this);
   }
 
-  // Places the element at the chosen screen edges of the menu camera (margins in world units, inward is negative for right/top).
+  //places the element at the chosen screen edges of the menu camera (margins in world units, inward is negative for right/top)
   public void updatePosition() {
     Camera cam = Menu.I.cam_menu;
     Transform cam_trans = cam.transform;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ScreenScaler : MonoBehaviour {
   public bool is_width = true;
   public bool is_height;
-  // World size of the element at scale 1.
+  //world size of the element at scale 1
   public Vector2 size = Vector2.one;
 
   void Awake() {
@@ -18,7 +18,7 @@ public class ScreenScaler : MonoBehaviour {
     Menu.screen_scalers_list.Remove(this);
   }
 
-  // Stretches the element over the width and/or height seen by the menu camera.
+  //stretches the element over the width and/or height seen by the menu camera
   public void updateScale() {
     Camera cam = Menu.I.cam_menu;
     float view_height = cam.orthographicSize * 2f;

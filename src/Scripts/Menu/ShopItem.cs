@@ -1,14 +1,14 @@
 using UnityEngine;
 
 public class ShopItem : MonoBehaviour {
-  // Its name is the upgrade key: fuel, gun, nit, arm, wh, or d_0..d_3 for decals.
+  //its name is the upgrade key: fuel, gun, nit, arm, wh, or d_0..d_3 for decals
   public GameObject buy_button;
   public Renderer ren;
   public string translate_name_key;
   public string translate_desc_key;
   public string analytics_item_type;
 
-  // prices[lvl] is the price of going from lvl to lvl + 1; their count is the max level.
+  //prices[lvl] is the price of going from lvl to lvl + 1; their count is the max level
   public int[] prices;
 
   public bool is_decal;
@@ -81,7 +81,7 @@ public class ShopItem : MonoBehaviour {
     }
   }
 
-  // Brings the item in front of the garage block background (tutorial), or back to its place.
+  //brings the item in front of the garage block background (tutorial), or back to its place
   public void SetActiveByPosition(bool is_active) {
     if (is_active == is_active_by_position) {
       return;

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 public class TextCentering : MonoBehaviour {
-  // The icon drawn left of the text (coin); the text mesh is anchored at its left.
+  //the icon drawn left of the text (coin); the text mesh is anchored at its left
   public Renderer icon;
   public float spacing = 0.1f;
 
-  // Centers icon + text as one group on the parent's origin.
+  //centers icon + text as one group on the parent's origin
   public void Centering() {
     Transform trans = transform;
     float text_width = GetComponent<Renderer>().bounds.size.x;

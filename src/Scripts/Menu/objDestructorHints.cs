@@ -30,7 +30,7 @@ public class objDestructorHints : MonoBehaviour {
     start_color = tm.color;
   }
 
-  // Shows the hint from the start of its animation; it hides itself at the end.
+  //shows the hint from the start of its animation; it hides itself at the end
   public void Animate() {
     Init();
     is_animating = true;
