@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// On the about window, disabled until the logo is tapped 25 times.
+//on the about window, disabled until the logo is tapped 25 times
 public class AboutEasterEgg : MonoBehaviour {
   public GameObject egg;
 
