@@ -25,9 +25,9 @@ public static class Boot {
     new[] { "w_about", "about_back", "about_main_logo", "go_to_google_play", "go_to_appstore" },
     new[] { "w_reset_profile", "reset_ok", "reset_cancel" },
     new[] { "w_exit", "exit_ok", "exit_cancel" },
-    new[] { "w_map", "map_back", "map_go", "map_go_with_ghost", "panel_hide", "replay_tab_all", "replay_tab_friends", "replay_facebook_login" },
+    new[] { "w_map", "map_back" },
     new[] { "w_garage", "butt_back", "car_next", "car_prev", "car_buy", "wh", "fuel", "gun", "nit", "arm", "d_empty", "d_0", "d_1", "d_2", "d_3",
-      "butt_paint_or_upgrades", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button", "halloween_pack_button" },
+      "butt_paint_or_upgrades", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button" },
     new[] { "w_garage_no_money", "no_money_ok", "no_money_cancel" },
     new[] { "w_item_buy", "item_ok", "item_cancel", "item_ok_rewarded" },
     new[] { "w_donate", "donate_cancel", "d1", "d2", "d3", "d4", "d5", "d6", "d7", "d8", "d9", "d10", "donate_coins_rewarded", "donate_button",
@@ -77,6 +77,16 @@ public static class Boot {
   static readonly string[][] aliases = {
     new[] { "help_next", "help_page_next" }, new[] { "help_prev", "help_page_prev" }, new[] { "restore_purchase_butt", "restore_purchase" },
     new[] { "buy_button_item_ok", "item_ok" }, new[] { "buy_button_item_ok_rewarded", "item_ok_rewarded" },
+  };
+
+  // The map's level panel (Menu.lvl_panel_tr) by block (parent, block, its buttons). It starts where Menu hides it, off screen; as it
+  // slides in, Menu sets the top block (the replays) at the top of the screen and the start block and halloween pack at the bottom.
+  static readonly string[][] panel = {
+    new[] { "lvl_panel_tr", "lvl_panel_main_content" },
+    new[] { "lvl_panel_main_content", "replay_title", "replay_tab_all", "replay_tab_friends", "replay_facebook_login" },
+    new[] { "lvl_panel_main_content", "replay_panel" },
+    new[] { "lvl_panel_tr", "lvl_panel_map_go_block", "map_go", "map_go_with_ghost", "panel_hide" },
+    new[] { "lvl_panel_tr", "lvl_panel_halloween_pack", "halloween_pack_button" },
   };
 
   public struct LevelData {
@@ -176,6 +186,24 @@ public static class Boot {
     return go;
   }
 
+  static void BuildMapPanel() {
+    var tr = Wiring.Add("lvl_panel_tr", Wiring.named["w_map"].transform).transform;
+    tr.localPosition = new Vector3(-20f, 0f, -9f);
+    Wiring.Add("lvl_panel_border_point", tr).transform.localPosition = new Vector3(-4f, 0f, 0f);
+    int k = 0;
+    foreach (var p in panel) {
+      var block = Wiring.Add(p[1], Wiring.named[p[0]].transform).transform;
+      for (int i = 2; i < p.Length; i++) {
+        Button(p[i], block).transform.localPosition = new Vector3(0.5f + 0.8f * (k++ % 4), p[0] == "lvl_panel_tr" ? 0.5f : -0.5f, 0f);
+      }
+    }
+    Wiring.named["lvl_panel_halloween_pack"].SetActive(false);
+    var line = Button("replay_line_gui", Wiring.Add("replay_lines_container", Wiring.named["replay_panel"].transform).transform);
+    line.transform.localPosition = new Vector3(2f, -1.5f, 0f);
+    Wiring.Add("replay_line_text", line.transform).AddComponent<TextMesh>();
+    line.SetActive(false);
+  }
+
   static void BuildBoot() {
     var cam = new GameObject("cam_menu");
     var camera = cam.AddComponent<Camera>();
@@ -194,6 +222,7 @@ public static class Boot {
       }
       win.SetActive(false);
     }
+    BuildMapPanel();
     foreach (var b in blocks) {
       var block = Wiring.Add(b[1], Wiring.named[b[0]].transform);
       for (int i = 2; i < b.Length; i++) {
@@ -244,10 +273,6 @@ public static class Boot {
       lvl.point_ren = Button("lvl_1", go.transform).GetComponent<Renderer>();
       menu.levels[l.id] = lvl;
     }
-    var replay_lines = Wiring.Add("replay_lines_container", Wiring.Add("replay_panel", Wiring.named["w_map"].transform).transform);
-    var replay_line = Button("replay_line_gui", replay_lines.transform);
-    Wiring.Add("replay_line_text", replay_line.transform).AddComponent<TextMesh>();
-    replay_line.SetActive(false);
     menu.levels_JOYSTICK = menu.levels;
     menu.hints_instance = new objDestructorHints[Enum.GetValues(typeof(HintType)).Length];
     for (int i = 0; i < menu.hints_instance.Length; i++) {

@@ -32,10 +32,16 @@ public static class Launch {
     return w.ToString();
   }
 
+  // The player picks a level on the map and waits for its panel to slide in.
+  public static void Pick(int level) {
+    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
+    Player.Wait(0.5f);
+  }
+
   // From the main menu through the map to the garage, for a level on the map.
   public static void ToGarage(int level) {
     Player.Tap("main_play");
-    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
+    Pick(level);
     Player.Tap("map_go");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
   }

@@ -33,11 +33,12 @@ public class MenuJobs {
     Player.Tap("main_play");
     Assert.NotNull(Player.Find("level_2/lvl_1"));
     Assert.Null(Player.Find("level_3/lvl_1"));
-    Player.Tap("level_0/lvl_1");
+    Assert.Null(Player.Find("map_go"));
+    Launch.Pick(0);
     Assert.Equal("Training", Menu.I.lvl_name.text);
     Assert.True(Menu.I.tutorial_or_extreme_lvl_block.activeSelf);
     Assert.False(Menu.I.map_panel_stars_block.activeSelf);
-    Player.Tap("level_1/lvl_1");
+    Launch.Pick(1);
     Assert.Equal("Level 1", Menu.I.lvl_name.text);
     Assert.Equal("340", Menu.I.lvl_points.text);
     Assert.Equal("1:05.12", Menu.I.lvl_time.text);
@@ -47,7 +48,8 @@ public class MenuJobs {
     Assert.Equal(Menu.I.inactive_color, Menu.I.lvl_stars[1].material.color);
     Player.Tap("panel_hide");
     Assert.Null(Main.current_level);
-    Player.Tap("level_1/lvl_1");
+    Assert.Null(Player.Find("map_go"));
+    Launch.Pick(1);
     Player.Tap("map_go");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
   }

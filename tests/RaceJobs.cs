@@ -9,7 +9,7 @@ public class RaceJobs {
     var owned = level > 0 ? new[] { ("c0", 1) } : new (string, int)[0];
     Launch.Saved(Enumerable.Range(0, level).Select(i => ("l" + i, 50)).Concat(owned).Concat(saved).ToArray());
     Player.Tap("main_play");
-    Assert.True(Player.Tap("level_" + level + "/lvl_1"));
+    Launch.Pick(level);
     Player.Tap("map_go");
     if (level > 0) {
       Player.Tap("butt_go");
@@ -270,7 +270,7 @@ public class RaceJobs {
     Player.Tap("complete_to_garage");
     Player.Tap("intro_1_go");
     Player.Wait(1f);
-    Player.Tap("level_1/lvl_1");
+    Launch.Pick(1);
     Player.Tap("map_go");
     Assert.Equal("Car 1", Menu.I.car_label.text);
     Assert.True(Menu.I.car_buy.activeSelf);

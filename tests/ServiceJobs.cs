@@ -53,7 +53,7 @@ public class ServiceJobs {
     Player.Tap("complete_to_garage");
     Player.Wait(1);
     Player.Tap("rate_me_later");
-    Player.Tap("level_1/lvl_1");
+    Launch.Pick(1);
     Player.Tap("map_go");
     Assert.Equal(Menu.I.w_garage, WindowGUI.current);
   }
@@ -147,10 +147,13 @@ public class ServiceJobs {
     Assert.Contains("donate_pack_6: payment declined", Launch.Output(() => Player.Tap("d6")));
     Assert.Equal(-1, Launch.Read("d6"));
     Player.Tap("starter_pack_close");
+    Assert.Equal(Menu.I.w_garage, WindowGUI.current);
+    Player.Tap("butt_back");
+    Launch.Pick(21);
     Player.Tap("halloween_pack_button");
     Assert.Equal(Menu.I.w_halloween_pack, WindowGUI.current);
     Player.Tap("halloween_pack_close");
-    Assert.Equal(Menu.I.w_garage, WindowGUI.current);
+    Assert.Equal(Menu.I.w_map, WindowGUI.current);
   }
 
   [Fact]
@@ -199,7 +202,7 @@ public class ServiceJobs {
     });
     Assert.Contains("Bottom hidden", log);
     Assert.Matches("Chartboost: interstitial|Unity Ads: video ", log);
-    Player.Tap("level_1/lvl_1");
+    Launch.Pick(1);
     Player.Tap("map_go");
     Race();
     Assert.Contains("Unity Ads: promoPack1", Launch.Output(() => {
@@ -252,7 +255,7 @@ public class ServiceJobs {
     Assert.Equal("3", Menu.I.rating_surv_points.text);
     Player.Tap("complete_to_garage");
     Loaded();
-    Player.Tap("level_21/lvl_1");
+    Launch.Pick(21);
     Loaded();
     Assert.True(Menu.I.rating_halloween_block.activeSelf);
     Assert.Contains("Player 1", Menu.I.rating_halloween_name.text);
@@ -296,7 +299,7 @@ public class ServiceJobs {
     Player.Tap("complete_to_garage");
     Loaded();
     Player.Tap("rate_me_later");
-    Player.Tap("level_1/lvl_1");
+    Launch.Pick(1);
     Loaded();
     Assert.StartsWith("1. Player 1  1:", Player.Find("replay_line_gui").GetComponentInChildren<TextMesh>(false).text);
     Player.Tap("replay_tab_friends");
@@ -485,7 +488,7 @@ public class ServiceJobs {
     Assert.Equal(1000, Menu.GetCoins());
     Player.Tap("bonus_1000_close");
     Player.Tap("main_play");
-    Player.Tap("level_3/lvl_1");
+    Launch.Pick(3);
     Player.Tap("map_go");
     Assert.Equal(Menu.I.w_unlock_full_game, WindowGUI.current_child);
     Player.Tap("unlock_cancel");
