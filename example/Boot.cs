@@ -26,16 +26,15 @@ public static class Boot {
     new[] { "w_reset_profile", "reset_ok", "reset_cancel" },
     new[] { "w_exit", "exit_ok", "exit_cancel" },
     new[] { "w_map", "map_back" },
-    new[] { "w_garage", "butt_back", "car_next", "car_prev", "car_buy", "wh", "fuel", "gun", "nit", "arm", "d_empty", "d_0", "d_1", "d_2", "d_3",
-      "butt_paint_or_upgrades", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button" },
-    new[] { "w_garage_no_money", "no_money_ok", "no_money_cancel" },
+    new[] { "w_garage", "butt_back", "car_next", "car_prev", "butt_go", "help", "take_photo", "donate_button", "hp_info_button", "starter_pack_button" },
+    new[] { "w_garage_no_money", "no_money_cancel" },
     new[] { "w_item_buy", "item_ok", "item_cancel", "item_ok_rewarded" },
     new[] { "w_donate", "donate_cancel", "d1", "d2", "d3", "d4", "d5", "d6", "d7", "d8", "d9", "d10", "donate_coins_rewarded", "donate_button",
       "restore_purchase" },
     new[] { "w_take_photo", "photo_back", "take_photo_action" },
     new[] { "w_gameplay", "butt_accel", "butt_fire", "butt_nitro", "butt_pause", "butt_tilt_left", "butt_tilt_right" },
     new[] { "w_pause", "pause_cancel", "pause_to_garage" },
-    new[] { "w_complete", "complete_to_garage", "restart_with_fuel", "restart_without_fuel", "coins_rewarded_button", "complete_screenshot_preview" },
+    new[] { "w_complete", "complete_screenshot_preview" },
     new[] { "w_intro_1", "intro_1_go" },
     new[] { "w_intro_2", "intro_2_go" },
     new[] { "w_help", "help_close", "help_page_next", "help_page_prev", "checkpoint_tutorial_cancel" },
@@ -66,8 +65,16 @@ public static class Boot {
     new[] { "w_y8_window" },
   };
 
-  // Blocks of a window shown and hidden as a whole (window, block, its buttons).
+  // Blocks of a window shown and hidden as a whole (window or block, block, its buttons).
   static readonly string[][] blocks = {
+    new[] { "w_garage", "upgrades_panel_main", "butt_paint_or_upgrades" },
+    new[] { "upgrades_panel_main", "upgrades_panel", "fuel", "wh", "gun", "nit", "arm" },
+    new[] { "upgrades_panel_main", "decals_panel", "d_empty", "d_0", "d_1", "d_2", "d_3" },
+    new[] { "w_garage", "car_locked_block", "car_buy" },
+    new[] { "w_garage_no_money", "no_money_window_buttons_for_buy", "no_money_ok" },
+    new[] { "w_complete", "complete_main_block", "complete_to_garage" },
+    new[] { "complete_main_block", "restart_button", "restart_with_fuel", "restart_without_fuel" },
+    new[] { "complete_main_block", "coins_rewarded_label", "coins_rewarded_button" },
     new[] { "w_take_photo", "garage_share_block", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook", "screenshot_to_twitter" },
     new[] { "w_complete", "complete_screenshot_block", "complete_photo_back", "screenshot_to_disk", "screenshot_to_vk", "screenshot_to_facebook",
       "screenshot_to_twitter" },
@@ -77,6 +84,8 @@ public static class Boot {
   static readonly string[][] aliases = {
     new[] { "help_next", "help_page_next" }, new[] { "help_prev", "help_page_prev" }, new[] { "restore_purchase_butt", "restore_purchase" },
     new[] { "buy_button_item_ok", "item_ok" }, new[] { "buy_button_item_ok_rewarded", "item_ok_rewarded" },
+    new[] { "tilt_toggle_butt", "tilt_toggle" }, new[] { "vibration_butt", "vibration_toggle" }, new[] { "notification_toggle_go", "notification_toggle" },
+    new[] { "google_play_achievements_butt", "google_play_achievements" }, new[] { "car_take_photo_garage", "take_photo" },
   };
 
   // The map's level panel (Menu.lvl_panel_tr) by block (parent, block, its buttons). It starts where Menu hides it, off screen; as it
@@ -230,9 +239,19 @@ public static class Boot {
       }
       block.SetActive(false);
     }
+    // The garage's upgrades are on show until Menu hides them for a car the player has not got.
+    Wiring.named["upgrades_panel_main"].SetActive(true);
     foreach (var a in aliases) {
       Wiring.named[a[0]] = Wiring.named[a[1]];
     }
+    // In front of the garage's buttons, behind its pop-ups: Menu shows it under each pop-up.
+    var block_bg = Wiring.Add("garage_block_bg", root.transform);
+    block_bg.layer = button_layer;
+    block_bg.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+    block_bg.AddComponent<BoxCollider>().size = new Vector3(20f, 12f, 0.1f);
+    block_bg.AddComponent<MeshRenderer>();
+    block_bg.SetActive(false);
+    Wiring.named["w_garage"].transform.localPosition = Vector3.forward;
     var about_egg = Wiring.named["w_about"].AddComponent<AboutEasterEgg>();
     about_egg.enabled = false;
     about_egg.egg = Wiring.Add("egg", about_egg.transform);

@@ -72,6 +72,8 @@ public class MenuJobs {
     Player.Tap("car_buy");
     Assert.Equal(Menu.I.w_garage_no_money, WindowGUI.current_child);
     Assert.Contains("1800", Menu.I.no_money_1_tm.text);
+    Player.Tap("car_prev");
+    Assert.Equal("Car 3", Menu.I.car_label.text);
     Player.Tap("no_money_ok");
     Assert.Equal(Menu.I.w_donate, WindowGUI.current);
     Player.Tap("donate_cancel");

@@ -267,6 +267,7 @@ public class RaceJobs {
     Assert.True(GameObject.Find("water_splash").activeSelf);
     Assert.Equal(10f, CarController.I.rig.drag);
     Assert.False(Menu.I.restart_button.activeSelf);
+    Assert.Null(Player.Find("coins_rewarded_button"));
     Player.Tap("complete_to_garage");
     Player.Tap("intro_1_go");
     Player.Wait(1f);
@@ -371,8 +372,8 @@ public class RaceJobs {
   }
 
   [Fact]
-  public void Fuel_burning_out_ends_the_run() {
-    Race(2);
+  public void Fuel_burning_out_ends_the_run_and_the_last_global_fuel_leaves_no_restart() {
+    Race(2, ("gf", 1));
     Player.Hold("butt_accel", 9f);
     Assert.Equal(Menu.I.w_gameplay, WindowGUI.current);
     Assert.Equal("FUEL IS OUT!", Hint(HintType.big));
@@ -384,5 +385,7 @@ public class RaceJobs {
     ToResults();
     Assert.Equal(-1, Launch.Read("l2"));
     Assert.NotEqual("100.00 %", Menu.I.complete_distance_label.text);
+    Assert.Null(Player.Find("restart_with_fuel"));
+    Assert.Null(Player.Find("restart_without_fuel"));
   }
 }
