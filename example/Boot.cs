@@ -98,6 +98,37 @@ public static class Boot {
     new[] { "lvl_panel_tr", "lvl_panel_halloween_pack", "halloween_pack_button" },
   };
 
+  // The labels each window (or block) shows: the texts of Menu that the game writes.
+  static readonly string[][] labels = {
+    new[] { "w_map", "grand_total_points_label", "user_name_label" },
+    new[] { "lvl_panel_tr", "lvl_name", "lvl_points", "lvl_points_small", "lvl_time", "random_lvl_car_label", "random_lvl_setting_label",
+      "random_lvl_mode_desc", "endless_lvl_distance_label", "endless_lvl_mode_desc", "tutorial_or_extreme_lvl_label", "halloween_pumpkin_label",
+      "halloween_mode_desc", "transport_fuel_canisters_label", "transport_mode_desc", "replay_error_label_1", "halloween_error_label_1",
+      "replay_error_label_2", "rating_halloween_pos", "rating_halloween_name", "rating_halloween_pumpkins", "rating_halloween_points",
+      "rating_halloween_name_check" },
+    new[] { "w_achiements", "achievements_count_label" },
+    new[] { "w_gameplay", "speed_label", "gun_ammo_label", "coins_label_gameplay" },
+    new[] { "w_complete", "complete_title_label", "complete_points_label", "complete_coins_label", "complete_distance_label",
+      "complete_kill_zombies_label", "complete_time_label", "complete_delta_time_label", "complete_hp_value", "complete_surv_distance_label",
+      "pumpkin_label", "fuel_canister_label", "recommended_car_name", "ghost_players_nicknames", "rating_surv_pos", "rating_surv_name",
+      "rating_surv_points", "rating_surv_error_label" },
+    new[] { "w_garage", "car_label", "car_hp_value", "coins_label" },
+    new[] { "car_locked_block", "car_locked_label", "car_create_price" },
+    new[] { "w_garage_no_money", "no_money_1_tm", "no_money_2_tm" },
+    new[] { "w_item_buy", "buy_window_title", "item_title", "item_desc", "item_price" },
+    new[] { "w_bad_car", "recommended_car_name_garage" },
+    new[] { "w_help", "help_timer" },
+    new[] { "w_settings", "graphics_quality_label", "google_play_toggle_label", "facebook_toggle_label", "twitter_toggle_label", "sync_hint_label",
+      "setting_lang_text_mesh" },
+    new[] { "w_restore_purchases", "w_restore_purchases_label" },
+    new[] { "w_saves", "local_zombies_kill", "local_coins", "local_grand_total", "server_zombies_kill", "server_coins", "server_grand_total",
+      "server_save_time" },
+    new[] { "w_saves_confirm", "save_confirm_label" },
+    new[] { "w_revive", "revive_timer" },
+    new[] { "w_donate", "donate_coins_rewarded_timer" },
+    new[] { "w_multiplayer", "multiplayer_logs" },
+  };
+
   public struct LevelData {
     public int id;
     public string scene;
@@ -244,6 +275,14 @@ public static class Boot {
     foreach (var a in aliases) {
       Wiring.named[a[0]] = Wiring.named[a[1]];
     }
+    foreach (var l in labels) {
+      for (int i = 1; i < l.Length; i++) {
+        Wiring.Add(l[i], Wiring.named[l[0]].transform).AddComponent<MeshRenderer>();
+      }
+    }
+    foreach (var name in new[] { "coins_label", "coins_label_gameplay" }) {
+      Wiring.named[name].AddComponent<CoinsGUI>().tm = Wiring.named[name].AddComponent<TextMesh>();
+    }
     // In front of the garage's buttons, behind its pop-ups: Menu shows it under each pop-up.
     var block_bg = Wiring.Add("garage_block_bg", root.transform);
     block_bg.layer = button_layer;
@@ -364,7 +403,7 @@ public static class Boot {
       item.prices = Array.ConvertAll(shop[i][2].Split(' '), int.Parse);
       item.is_need_respawn_car = !item.is_decal && go.name != "fuel";
       item.progress_bar = Wiring.Add("progress_bar", go.transform).transform;
-      item.price_label = Wiring.Add("price_label", go.transform).AddComponent<TextMesh>();
+      item.price_label = Wiring.Add(go.name + "_price", go.transform).AddComponent<TextMesh>();
       items[i] = item;
     }
     return items;

@@ -39,9 +39,7 @@ public class MenuJobs {
     Assert.True(Menu.I.tutorial_or_extreme_lvl_block.activeSelf);
     Assert.False(Menu.I.map_panel_stars_block.activeSelf);
     Launch.Pick(1);
-    Assert.Equal("Level 1", Menu.I.lvl_name.text);
-    Assert.Equal("340", Menu.I.lvl_points.text);
-    Assert.Equal("1:05.12", Menu.I.lvl_time.text);
+    Assert.Matches(@"== w_map \(current\)(\n  .*)*\n  lvl_name: Level 1\n  lvl_points: 340\n  lvl_time: 1:05.12\n", Player.Show());
     Assert.False(Menu.I.tutorial_or_extreme_lvl_block.activeSelf);
     Assert.True(Menu.I.map_panel_tasks_block.activeSelf);
     Assert.Equal(Color.white, Menu.I.lvl_stars[0].material.color);

@@ -84,8 +84,8 @@ public class RaceJobs {
     Assert.Empty(GameObject.FindGameObjectsWithTag("barrel"));
     Assert.Empty(GameObject.FindGameObjectsWithTag("wood_box_pack"));
     Assert.Empty(GameObject.FindGameObjectsWithTag("bird"));
+    Assert.Matches(@"== w_complete \(current\)(\n  .*)*\n  complete_points_label: 90\n", Player.Show());
     Assert.Equal("4/2", Menu.I.complete_kill_zombies_label.text);
-    Assert.Equal("90", Menu.I.complete_points_label.text);
   }
 
   [Fact]
