@@ -381,9 +381,10 @@ public static class Boot {
     new GameObject("NetworkManager").AddComponent<MyNetworkManager>();
   }
 
-  // The garage's shop: upgrades by level and the decals, with their prices, names and the parts the car shows.
+  // The garage's shop: upgrades by level and the decals, with their prices, names and the parts the car shows. The first item is one that
+  // a rewarded video never offers: Menu reads a saved offer of 0 as none.
   static readonly string[][] shop = {
-    new[] { "wh", "WHEELS", "300 800" }, new[] { "fuel", "FUEL", "200 400 700 1000" }, new[] { "gun", "GUN", "500 900 1500" },
+    new[] { "fuel", "FUEL", "200 400 700 1000" }, new[] { "wh", "WHEELS", "300 800" }, new[] { "gun", "GUN", "500 900 1500" },
     new[] { "nit", "NITRO", "400 800 1200" }, new[] { "arm", "ARMOR", "1000" },
     new[] { "d_0", "DECAL_LOGO", "150" }, new[] { "d_1", "DECAL_SKULL", "200" }, new[] { "d_2", "DECAL_TEXT", "250" }, new[] { "d_3", "DECAL_ZD", "300" },
   };

@@ -114,7 +114,7 @@ public class MenuJobs {
     Assert.Null(WindowGUI.current_child);
     Assert.Equal(800, Menu.GetCoins());
     Assert.Equal(1, Launch.Read("c0fuel"));
-    ShopItem fuel = Menu.I.shop_items[1];
+    ShopItem fuel = Menu.I.shop_items[0];
     Assert.Equal("400", fuel.price_label.text);
     Assert.Equal(0.25f, fuel.progress_bar.localScale.x, 3);
     Player.Tap("gun");
@@ -330,7 +330,7 @@ public class MenuJobs {
     Player.Tap("item_ok");
     Assert.Equal(700, Menu.GetCoins());
     Assert.Equal(4, Launch.Read("c0fuel"));
-    Assert.False(Menu.I.shop_items[1].price_label.gameObject.activeSelf);
+    Assert.False(Menu.I.shop_items[0].price_label.gameObject.activeSelf);
     Player.Tap("fuel");
     Assert.Equal("Bought", Menu.I.buy_window_title.text);
     Assert.False(Menu.I.buy_button_item_ok.gameObject.activeSelf);

@@ -59,20 +59,24 @@ public class ServiceJobs {
   }
 
   [Fact]
-  public void Rewarded_videos_give_an_upgrade_coins_and_fuel() {
-    Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4), ("lcb", 0), ("co", 100), ("gf", 0));
+  public void Rewarded_videos_give_the_upgrade_offered_at_the_last_launch_coins_and_fuel() {
+    Launch.Saved(("l0", 100), ("c0", 1), ("c0fuel", 4), ("c0gun", 1), ("c0nit", 1), ("lcb", 0), ("co", 100), ("gf", 0));
     Launch.ToGarage(1);
     Player.Wait(8);
-    string upgrade = null;
+    Player.Tap("wh");
+    Assert.NotNull(Player.Find("item_ok_rewarded"));
+    // The next launch keeps the wheels offer, though the gun and the nitro, back at level 0, could be offered again.
+    Main.SET_SecurePlayersPrefs("c0gun", 0);
+    Main.SET_SecurePlayersPrefs("c0nit", 0);
+    Launch.Start(keep_prefs: true);
+    Launch.ToGarage(1);
+    Player.Wait(8);
     foreach (var item in new[] { "gun", "nit", "wh" }) {
       Player.Tap(item);
-      if (Player.Tap("item_ok_rewarded")) {
-        upgrade = item;
-        break;
-      }
+      Assert.Equal(item == "wh", Player.Tap("item_ok_rewarded"));
       Player.Tap("item_cancel");
     }
-    Assert.Equal(1, Launch.Read("c0" + upgrade));
+    Assert.Equal(1, Launch.Read("c0wh"));
     Assert.Equal(100, Menu.GetCoins());
     Player.Tap("donate_button");
     Assert.True(Player.Tap("donate_coins_rewarded"));
