@@ -500,6 +500,24 @@ public static class Boot {
     car.lamps_objects = new GameObject[0];
     car.decals_textures = new Texture2D[4];
     car.colliders_normal = car.colliders_transport = new GameObject[0];
+    if (id == 2) {
+      // the transport mode's cargo bed and the three fuel canisters on it, shown only in that mode
+      var bed = Wiring.Add("collider_transport", go.transform, false);
+      bed.layer = ground_layer;
+      bed.transform.localPosition = new Vector3(0f, 0.45f, -1.1f);
+      bed.AddComponent<BoxCollider>().size = new Vector3(1.8f, 0.1f, 1.6f);
+      bed.SetActive(false);
+      car.colliders_transport = new[] { bed };
+      for (int i = 0; i < CarController.fuel_canister_count_max; i++) {
+        var canister = Wiring.Add("fuel_canister", go.transform, false);
+        canister.transform.localPosition = new Vector3(-0.5f + 0.5f * i, 0.8f, -1.1f);
+        canister.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.5f, 0.3f);
+        canister.AddComponent<Rigidbody>().mass = 5f;
+        canister.AddComponent<MeshRenderer>();
+        canister.SetActive(false);
+        car.fuel_canisters.Add(canister.transform);
+      }
+    }
     Wiring.Fill(go);
     return go;
   }

@@ -388,4 +388,14 @@ public class RaceJobs {
     Assert.Null(Player.Find("restart_with_fuel"));
     Assert.Null(Player.Find("restart_without_fuel"));
   }
+
+  [Fact]
+  public void Transport_level_with_car_3_carries_its_three_canisters_to_the_finish() {
+    Race(10, ("c2", 1), ("lc", 2));
+    ToResults();
+    Assert.Equal("3/3", Menu.I.fuel_canister_label.text);
+    Assert.True(Menu.I.mission_complete_stamp.gameObject.activeSelf);
+    Assert.False(Menu.I.mission_failed_stamp.activeSelf);
+    Assert.Equal(3, Launch.Read("l10c"));
+  }
 }

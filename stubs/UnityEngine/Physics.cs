@@ -225,6 +225,14 @@ namespace UnityEngine {
           b.center += Vector3.up * (surface - b.min.y);
           Vector3 v = body.velocity;
           if (v.y < 0f) v.y = 0f;
+          // on a moving body's ground (a truck's bed) the body goes along with it
+          Rigidbody carrier = g.attachedRigidbody;
+          if (carrier != null && !carrier.isKinematic) {
+            Vector3 slip = new Vector3(carrier.velocity.x - v.x, 0f, carrier.velocity.z - v.z);
+            body.transform.position += slip * dt;
+            body.velocity = v + slip;
+            continue;
+          }
           float keep = Mathf.Clamp01(1f - 5f * dt);
           body.velocity = new Vector3(v.x * keep, v.y, v.z * keep);
           body.angularVelocity *= keep;
