@@ -550,9 +550,19 @@ public static class Boot {
     Ground(20);
   }
 
-  // Where each level's finish animation comes from.
+  // Where each level's finish animation comes from, by level id.
   static readonly FinishType[] finish_types = { FinishType.tutorial, FinishType.bunker_standart, FinishType.air_balloon, FinishType.tank,
-    FinishType.barge, FinishType.forest_camp, FinishType.mi6, FinishType.tunnel, FinishType.space_rocket };
+    FinishType.barge, FinishType.forest_camp, FinishType.mi6, FinishType.tunnel, FinishType.space_rocket, FinishType.tutorial,
+    FinishType.transport_mode, FinishType.air_balloon, FinishType.tank, FinishType.forest_water, FinishType.forest_camp, FinishType.mi6,
+    FinishType.plane_an_72, FinishType.space_rocket, FinishType.tutorial, FinishType.bunker_standart, FinishType.air_balloon, FinishType.tank };
+
+  // The road elements each level holds besides its zombies, barrel, boxes and birds: level id, kind, where on the road.
+  static readonly (int level, string kind, float z)[] elements = {
+    (3, "wood_box", 55.1f), (3, "metal_box", 56.6f), (4, "tank", 110f), (4, "barrel_big", 120f), (4, "tramplin_circle", 130f),
+    (7, "snow_man", 50f), (7, "ice_crystal", 82f), (7, "bat", 130f), (13, "wood_barier", 50f), (13, "tramplin_barrel", 66f),
+    (14, "barrel_with_corpses", 50f), (14, "finish_stop", 153f), (16, "tramplin_crush", 40f), (16, "tramplin_jumper", 49.5f),
+    (18, "with_barrel", 50f), (18, "bus", 65f), (18, "barrel_throw", 120f),
+  };
 
   static GameObject Thing(string name, string tag, int layer, Vector3 pos, bool is_trigger, Transform parent = null) {
     var go = new GameObject(name);
@@ -582,6 +592,7 @@ public static class Boot {
     parts.parts_type = type == ZombieType.crawl ? ZombieTypeParts.zombie_crawl_parts : type == ZombieType.tank ? ZombieTypeParts.zombie_tank_parts
       : ZombieTypeParts.zombie_run_parts;
     Wiring.Fill(root);
+    parts.barrel_fire.SetActive(false);
   }
 
   static DynamicAccessor Dynamic(string name, string tag, float z) {
@@ -593,8 +604,79 @@ public static class Boot {
     return dyn;
   }
 
+  // A ramp of the road (layer 15) rising from z at the angle, on a pivot at its foot.
+  static GameObject Ramp(float z, float length, float angle) {
+    var pivot = new GameObject("tramplin").transform;
+    pivot.position = new Vector3(0f, 0f, z);
+    pivot.rotation = Quaternion.Euler(-angle, 0f, 0f);
+    var ramp = Wiring.Add("ramp", pivot, false);
+    ramp.layer = ground_layer;
+    ramp.transform.localPosition = new Vector3(0f, -0.5f, length / 2f);
+    ramp.AddComponent<BoxCollider>().size = new Vector3(6f, 1f, length);
+    return ramp;
+  }
+
+  // One road element as its class and CarController read it: triggers the car drives through, crates and ice it collides with.
+  static void Element(string kind, float z) {
+    if (Enum.TryParse(kind, out ZombieType type)) {
+      Zombie(z, type);
+      return;
+    }
+    if (kind.StartsWith("barrel") || kind == "bus" || kind == "wood_barier") {
+      var dyn = Dynamic(kind, kind, z);
+      dyn.obj.SetActive(false);
+      if (kind == "barrel_with_corpses") {
+        dyn.gameObject.AddComponent<ZombieParts>();
+      }
+      return;
+    }
+    bool is_box = kind.EndsWith("_box"), is_ice = kind == "ice_crystal";
+    int layer = is_ice ? 14 : kind == "snow_man" || kind == "bat" || kind == "tramplin_barrel" ? zombie_layer : 0;
+    var go = Thing(kind, kind, layer, new Vector3(0f, 1f, z), !is_box && !is_ice);
+    switch (kind) {
+    case "snow_man":
+      go.AddComponent<SnowMan>().enabled = false;
+      break;
+    case "bat":
+      go.AddComponent<TheBat>().enabled = false;
+      break;
+    case "ice_crystal":
+      go.transform.SetParent(new GameObject("ice_crystals").transform, true);
+      go.AddComponent<IceCrystal>().pieces = new Rigidbody[0];
+      break;
+    case "tramplin_circle":
+      go.AddComponent<TramplinCircle>();
+      break;
+    case "tramplin_barrel":
+      go.AddComponent<TramplinBarrel>().tramplin = Ramp(z + 1f, 6f, 20f).transform.parent;
+      break;
+    case "tramplin_crush":
+      var ramp = Ramp(z, 8f, 20f).AddComponent<Rigidbody>();
+      ramp.isKinematic = true;
+      go.AddComponent<Tramplin>().parts = new[] { ramp };
+      go.transform.position = new Vector3(0f, 4f, z + 12.5f);
+      break;
+    case "tramplin_jumper":
+      go.AddComponent<TramplinJumper>();
+      break;
+    }
+    if (kind.StartsWith("tramplin_") || kind == "finish_stop") {
+      go.GetComponent<BoxCollider>().size = new Vector3(6f, 20f, 1f);
+    } else if (is_box) {
+      // stacked up to the top of level 3's ramp, where the car flies into them
+      go.transform.position = new Vector3(0f, 2.8f, z);
+      go.GetComponent<BoxCollider>().size = new Vector3(2f, 5.6f, 1f);
+    }
+    Wiring.Fill(go);
+    if (kind == "snow_man") {
+      go.GetComponent<SnowMan>().smoke.SetActive(false);
+    } else if (kind == "tramplin_circle") {
+      go.GetComponent<TramplinCircle>().objects_on[0].SetActive(false);
+    }
+  }
+
   // A level as its scene holds it: the road (ground, layer 15, with a ramp on level 3), zombies, a barrel, boxes, a bomb, birds,
-  // the background parts, and the finish at the level's length (water past the tutorial finish).
+  // the level's road elements, the background parts, and the finish at the level's length (water past the tutorial finish).
   static void BuildLevel(LevelData l) {
     Wiring.named.Clear();
     var cam = new GameObject("level_camera");
@@ -614,11 +696,12 @@ public static class Boot {
     birds.obj.SetActive(false);
     Thing("bird", "bird", zombie_layer, new Vector3(0f, 2f, 110f), true);
     if (l.id == 3) {
-      var ramp = new GameObject("tramplin");
-      ramp.layer = ground_layer;
-      ramp.transform.rotation = Quaternion.Euler(-20f, 0f, 0f);
-      ramp.transform.position = new Vector3(0f, 7.5f * Mathf.Sin(20f * Mathf.Deg2Rad), 40f + 7.5f * Mathf.Cos(20f * Mathf.Deg2Rad)) - ramp.transform.up * 0.5f;
-      ramp.AddComponent<BoxCollider>().size = new Vector3(6f, 1f, 15f);
+      Ramp(40f, 15f, 20f);
+    }
+    foreach (var e in elements) {
+      if (e.level == l.id) {
+        Element(e.kind, e.z);
+      }
     }
     if (l.id == 5) {
       Thing("yama", "yama", 0, new Vector3(0f, 0.5f, 70f), true);
@@ -661,7 +744,7 @@ public static class Boot {
     fcol.isTrigger = true;
     fcol.size = new Vector3(20f, 10f, 2f);
     var fin = finish.AddComponent<Finish>();
-    fin.type = l.modes == "transport" ? FinishType.transport_mode : finish_types[l.id % finish_types.Length];
+    fin.type = finish_types[l.id];
     if (l.modes == "random" || l.modes == "extreme" || l.modes == "halloween") {
       finish.AddComponent<Checkpoint>();
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -387,6 +388,59 @@ public class RaceJobs {
     Assert.NotEqual("100.00 %", Menu.I.complete_distance_label.text);
     Assert.Null(Player.Find("restart_with_fuel"));
     Assert.Null(Player.Find("restart_without_fuel"));
+  }
+
+  // The element of the level with this tag, as the car left it.
+  static T Met<T>(string tag) where T : Component {
+    return GameObject.FindGameObjectsWithTag(tag)[0].GetComponent<T>();
+  }
+
+  [Fact]
+  public void Road_elements_break_push_pay_throw_the_car_up_and_end_the_race_as_their_code_says() {
+    var tags = new[] { "wood_box", "metal_box", "barrel_big", "bat", "barrel_with_corpses", "barrel_throw" };
+    Func<int> left = () => tags.Sum(tag => GameObject.FindGameObjectsWithTag(tag).Length)
+      + UnityEngine.Object.FindObjectsOfType<Zombie>().Count(z => z.type == ZombieType.tank || z.type == ZombieType.with_barrel);
+    int met = 0;
+    foreach (int level in new[] { 3, 4, 7, 13, 14, 16, 18 }) {
+      int car = level > 12 ? level - 13 : 0;
+      Race(level, ("c" + car, 1), ("lc", car));
+      met += left();
+      float top = 0f;
+      for (int i = 0; i < 200 && !CarController.is_finished; i++) {
+        Player.Hold("butt_accel", 0.2f);
+        top = Mathf.Max(top, CarController.I.transform.position.y);
+      }
+      float finish_accel = CarController.accel;
+      ToResults();
+      Assert.Equal(0, left());
+      switch (level) {
+      case 4:
+        var circle = Met<TramplinCircle>("tramplin_circle");
+        Assert.True(circle.objects_on[0].activeSelf && !circle.objects_off[0].activeSelf);
+        break;
+      case 7:
+        Assert.True(Met<SnowMan>("snow_man").smoke.activeSelf);
+        Assert.Equal(GameObject.Find("ice_crystals").transform, IceCrystal.last_crystal);
+        break;
+      case 13:
+        Assert.True(Met<DynamicAccessor>("wood_barier").obj.activeSelf);
+        Assert.True(Vector3.Angle(Vector3.up, Met<TramplinBarrel>("tramplin_barrel").tramplin.up) < 1f);
+        Assert.Equal(1.01f, finish_accel);
+        break;
+      case 14:
+        Assert.Equal(-1f, CarController.accel);
+        break;
+      case 16:
+        Assert.True(top > 8f);
+        Assert.False(GameObject.Find("ramp").GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(0.5f, finish_accel);
+        break;
+      case 18:
+        Assert.True(Met<DynamicAccessor>("bus").obj.activeSelf);
+        break;
+      }
+    }
+    Assert.Equal(8, met);
   }
 
   [Fact]
