@@ -93,7 +93,7 @@ public class MenuJobs {
     Assert.Equal("Car 3", Menu.I.car_label.text);
     Assert.Null(Player.Find("butt_go"));
     Player.Tap("butt_back");
-    Player.Tap("level_13/lvl_1");
+    Launch.Pick(13);
     Player.Tap("map_go");
     Player.Tap("car_prev");
     Assert.Equal("Car 2", Menu.I.car_label.text);
