@@ -446,7 +446,7 @@ public static class Boot {
       Wiring.Add("part", parts.transform).AddComponent<Rigidbody>();
       parts.SetActive(false);
     }
-    main.fire_layers = 1 << zombie_layer | 1 << ground_layer;
+    main.fire_layers = 1 << zombie_layer | 1 << ground_layer | 1 << 14;
     main.hp_damage_prefab = Effect<objDestructorHints>("hp_damage_prefab").GetComponent<objDestructorHints>();
     Wiring.Fill(root);
     return root;
@@ -492,6 +492,7 @@ public static class Boot {
     car.min_fuel = 600f;
     car.max_fuel = 6000f;
     car.wheelRadius = 0.4f;
+    car.weapon_type = id == 1 ? Weapon.Fire : id == 2 ? Weapon.Electro : Weapon.Shaft;
     var wheels = new[] { new Vector3(0.9f, -0.4f, 1.4f), new Vector3(-0.9f, -0.4f, 1.4f), new Vector3(0.9f, -0.4f, -1.4f), new Vector3(-0.9f, -0.4f, -1.4f) };
     car.wheel_low = Wheels(go, "low", wheels);
     car.wheel_middle = Wheels(go, "middle", wheels);

@@ -444,6 +444,20 @@ public class RaceJobs {
   }
 
   [Fact]
+  public void The_fire_gun_of_car_2_breaks_level_7s_ice_crystal_and_the_race_goes_on() {
+    Race(7, ("c1", 1), ("lc", 1), ("c1gun", 3));
+    var crystal = Met<IceCrystal>("ice_crystal");
+    // past the barrel, a few metres before the crystal
+    for (int i = 0; i < 100 && Z() < crystal.transform.position.z - 6f; i++) {
+      Player.Hold("butt_accel", 0.1f);
+    }
+    Player.Tap("butt_fire");
+    Assert.False(crystal.whole.activeSelf);
+    ToResults();
+    Assert.True(Launch.Read("l7") > 0);
+  }
+
+  [Fact]
   public void Transport_level_with_car_3_carries_its_three_canisters_to_the_finish() {
     Race(10, ("c2", 1), ("lc", 2));
     ToResults();
