@@ -11,6 +11,7 @@ public static class Boot {
   public const int button_layer = 8;
   public const int ground_layer = 15;
   public const int zombie_layer = 12;
+  public const int ice_layer = 14;
 
   // The buttons each window holds: the cases of Menu.ClickButton, by name.
   static readonly string[][] windows = {
@@ -446,7 +447,7 @@ public static class Boot {
       Wiring.Add("part", parts.transform).AddComponent<Rigidbody>();
       parts.SetActive(false);
     }
-    main.fire_layers = 1 << zombie_layer | 1 << ground_layer | 1 << 14;
+    main.fire_layers = 1 << zombie_layer | 1 << ground_layer | 1 << ice_layer;
     main.hp_damage_prefab = Effect<objDestructorHints>("hp_damage_prefab").GetComponent<objDestructorHints>();
     Wiring.Fill(root);
     return root;
@@ -632,7 +633,7 @@ public static class Boot {
       return;
     }
     bool is_box = kind.EndsWith("_box"), is_ice = kind == "ice_crystal";
-    int layer = is_ice ? 14 : kind == "snow_man" || kind == "bat" || kind == "tramplin_barrel" ? zombie_layer : 0;
+    int layer = is_ice ? ice_layer : kind == "snow_man" || kind == "bat" || kind == "tramplin_barrel" ? zombie_layer : 0;
     var go = Thing(kind, kind, layer, new Vector3(0f, 1f, z), !is_box && !is_ice);
     switch (kind) {
     case "snow_man":
