@@ -153,6 +153,7 @@ public class RaceJobs {
     int fuel = Fuel.GetGlobalFuel();
     Restart();
     Assert.False(CarController.is_started);
+    Assert.Equal(Mathf.Cos(10f * Mathf.Deg2Rad), CarController.I.maxShootAng);
     Assert.Equal(fuel, Fuel.GetGlobalFuel());
     ToResults();
     Assert.True(Menu.GetCoins() > int.Parse(points));

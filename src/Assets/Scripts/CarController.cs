@@ -27,7 +27,7 @@ public class CarController : MonoBehaviour {
     public float wheelWeight = 3f;
     public float stiffness = 0.6f;
     public float impulse_decrease = 1f;
-    public static float maxShootAng = 10f;
+    public float maxShootAng = 10f;
 
     public Vector3 shiftCentre = new Vector3(0f, -0.25f, 0f);
     public int health = 1000;
