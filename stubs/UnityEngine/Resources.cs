@@ -1,6 +1,8 @@
-// Stand-in of the Unity engine: Resources (assets registered by the host, built once on first load).
+// Stand-in of the Unity engine: Resources (assets registered by the host, built once on first load) and TextAsset (text files
+// under the game's Resources folder).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine {
   public static class Resources {
@@ -16,7 +18,7 @@ namespace UnityEngine {
     public static Object Load(string path) {
       path = Normalize(path);
       if (built.TryGetValue(path, out Object asset)) return asset;
-      if (!builders.TryGetValue(path, out Func<Object> build)) return null;
+      if (!builders.TryGetValue(path, out Func<Object> build) && (build = TextFile(path)) == null) return null;
       Engine.asset_mode++;
       try {
         asset = build();
@@ -27,11 +29,25 @@ namespace UnityEngine {
       return asset;
     }
 
+    static Func<Object> TextFile(string path) {
+      foreach (string ext in new[] { ".txt", ".json" }) {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+        if (File.Exists(file)) return () => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+      }
+      return null;
+    }
+
     static string Normalize(string path) { return (path ?? string.Empty).Replace('\\', '/').Trim('/'); }
 
     internal static void ResetAll() {
       builders.Clear();
       built.Clear();
     }
+  }
+
+  public class TextAsset : Object {
+    public TextAsset(string text) { this.text = text; }
+
+    public string text { get; }
   }
 }

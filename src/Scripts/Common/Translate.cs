@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -10,7 +8,7 @@ public class Translate : MonoBehaviour {
 
   public Texture2D[] lang_flags; //one per language, in the order of the translations file
 
-  private static string translations_file = "translations.json";
+  private static string translations_file = "translations";
   private List<string> lang_codes = new List<string>();
   private List<string> lang_names = new List<string>();
   private Dictionary<string, Dictionary<string, string>> texts = new Dictionary<string, Dictionary<string, string>>();
@@ -31,8 +29,8 @@ public class Translate : MonoBehaviour {
   }
 
   private void LoadTranslations() {
-    string path = Path.Combine(AppContext.BaseDirectory, "Resources", translations_file);
-    using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path))) {
+    TextAsset asset = Resources.Load(translations_file) as TextAsset;
+    using (JsonDocument doc = JsonDocument.Parse(asset.text)) {
       foreach (JsonElement lang in doc.RootElement.GetProperty("languages").EnumerateArray()) {
         lang_codes.Add(lang.GetProperty("code").GetString());
         lang_names.Add(lang.GetProperty("name").GetString());

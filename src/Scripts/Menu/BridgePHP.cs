@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using JsonFx.Json;
 
@@ -25,7 +24,7 @@ public class BridgePHP : MonoBehaviour {
   public Transform www_global_loading;
   public float halloween_rating_reload_time = 60f;
 
-  private static string settings_file = "server_settings.txt";
+  private static string settings_file = "server_settings";
   private static string server_url_env = "GAME_SERVER_URL";
   private static string leaderboard_total_points = "zd2_total_points";
   private static string leaderboard_survive_distance = "zd2_survive_distance";
@@ -98,9 +97,9 @@ public class BridgePHP : MonoBehaviour {
 
   private void LoadSettings() {
     string url = string.Empty;
-    string path = Path.Combine(AppContext.BaseDirectory, "Resources", settings_file);
-    if (File.Exists(path)) {
-      foreach (string line in File.ReadAllLines(path)) {
+    TextAsset settings = Resources.Load(settings_file) as TextAsset;
+    if (settings != null) {
+      foreach (string line in settings.text.Split('\n')) {
         string l = line.Trim();
         if (l.StartsWith("server_url=")) {
           url = l.Substring("server_url=".Length).Trim();
