@@ -38,7 +38,7 @@ namespace UnityEngine {
     }
   }
 
-  public class WWW : CustomYieldInstruction {
+  public class WWW : CustomYieldInstruction, IDisposable {
     private static readonly HttpClient client = new HttpClient() { Timeout = TimeSpan.FromSeconds(30) };
 
     private readonly string request_url;
@@ -95,6 +95,8 @@ namespace UnityEngine {
     public string error { get { return is_done ? response_error : null; } }
 
     public string text { get { return is_done && response_bytes != null ? Encoding.UTF8.GetString(response_bytes) : string.Empty; } }
+
+    public void Dispose() { response_bytes = null; }
 
     public static string EscapeURL(string s) {
       return WebUtility.UrlEncode(s ?? string.Empty);

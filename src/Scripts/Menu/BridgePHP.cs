@@ -497,6 +497,7 @@ public class BridgePHP : MonoBehaviour {
         on_error(error);
       }
     }
+    www.Dispose();
   }
   #endregion
 }
