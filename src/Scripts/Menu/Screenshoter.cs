@@ -51,6 +51,9 @@ public class Screenshoter : MonoBehaviour {
     Menu.I.cam_menu.enabled = false;
     yield return new WaitForEndOfFrame();
 
+    if (screenshot != null) {
+      Destroy(screenshot);
+    }
     screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
     screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
     screenshot.Apply();
