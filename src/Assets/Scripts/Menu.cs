@@ -2014,7 +2014,7 @@ public class Menu : MonoBehaviour
 
     void CarPrev()
     {
-		if (WindowGUI.current != w_garage && WindowGUI.current_child != null)
+		if (WindowGUI.current != w_garage || WindowGUI.current_child != null)
 		{
 			return;
 		}
@@ -2220,7 +2220,7 @@ public class Menu : MonoBehaviour
 			yield return null;
 		}
 		
-          Main.I.cars[Main.current_car_id].last_hp = current_hp;
+          Main.I.cars[car_id].last_hp = current_hp;
 		is_now_animating_hp = false;
 	}
 
@@ -3315,13 +3315,13 @@ public class Menu : MonoBehaviour
 
 				case "twitter_login":
 				{
-					if (facebook_controller != null)
+					if (twitter_controller != null)
 					twitter_controller.Login();
 				}
 				break;
 				case "twitter_logout":
 				{
-					if (facebook_controller != null)
+					if (twitter_controller != null)
 					twitter_controller.Logout();
 				}
 				break;	
