@@ -2267,7 +2267,7 @@ public class CarController : MonoBehaviour {
             newTorque = 3040f * torque / 5000f * accel / wheels_count;
         }
 		foreach (WheelData data in wheels) {
-            data.col.motorTorque = newTorque * accel;
+            data.col.motorTorque = newTorque;
             data.col.brakeTorque = brake ? brakeTorque : 0f;
         }
     }
@@ -2847,7 +2847,7 @@ public class CarController : MonoBehaviour {
         }
     }
     private void SetDeltaTimeLabel(int _detla_time) {
-        Menu.I.complete_delta_time_label.text = (_detla_time < 0 ? "(-" : "(+") + String.Format("{0}:{1:00.00})", (int)(_detla_time / 100) / 60, (Mathf.Sign(_detla_time) * _detla_time / 100f) % 60);
+        Menu.I.complete_delta_time_label.text = (_detla_time < 0 ? "(-" : "(+") + String.Format("{0}:{1:00.00})", (int)(Mathf.Sign(_detla_time) * _detla_time / 100) / 60, (Mathf.Sign(_detla_time) * _detla_time / 100f) % 60);
         Menu.I.complete_delta_time_label.color = _detla_time < 0 ? Menu.I.color_green_text : Menu.I.color_red_bright_text;
         Menu.I.complete_delta_time_label.gameObject.SetActive(true);
     }
