@@ -169,7 +169,7 @@ public static class Boot {
           }
           foreach (var f in t.GetFields(flags)) {
             if (!f.IsLiteral && !f.IsInitOnly && (!f.Name.Contains("<") || f.Name.EndsWith("k__BackingField"))) {
-              statics.Add((f, f.GetValue(null)));
+              statics.Add((f, Copy(f.GetValue(null))));
             }
           }
         }
@@ -177,8 +177,12 @@ public static class Boot {
       return;
     }
     foreach (var (f, v) in statics) {
-      f.SetValue(null, v is System.Collections.ICollection c && !(v is Array) ? Activator.CreateInstance(v.GetType(), c) : v is Array a ? a.Clone() : v);
+      f.SetValue(null, Copy(v));
     }
+  }
+
+  static object Copy(object v) {
+    return v is System.Collections.ICollection c && !(v is Array) ? Activator.CreateInstance(v.GetType(), c) : v is Array a ? a.Clone() : v;
   }
 
   public static void Start(SN_PLATFORM platform, string prefs_file) {
