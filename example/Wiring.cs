@@ -153,7 +153,8 @@ public static class Wiring {
   static Type Concrete(Type t) {
     if (t == typeof(Renderer)) return typeof(MeshRenderer);
     if (t == typeof(Collider)) return typeof(BoxCollider);
-    if (t == typeof(Behaviour) || t == typeof(Component) || t == typeof(MonoBehaviour)) return typeof(Transform);
+    if (t == typeof(Behaviour)) return typeof(MonoBehaviour);
+    if (t == typeof(Component)) return typeof(Transform);
     return t;
   }
 }
