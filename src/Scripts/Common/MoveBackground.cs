@@ -1,4 +1,4 @@
-using jsonSerializableName;
+using System.Collections;
 using UnityEngine;
 
 public class MoveBackground : MonoBehaviour {

@@ -1,4 +1,4 @@
-using jsonSerializableName;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;

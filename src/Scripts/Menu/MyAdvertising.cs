@@ -1,4 +1,4 @@
-using jsonSerializableName;
+using System.Collections;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
