@@ -473,7 +473,7 @@ public class CarController : MonoBehaviour {
                 myaudio.Play();
             }
             GameObject _finish = GameObject.Find("finish");
-            if ((bool)_finish) {
+            if (_finish) {
                 finish_collider = _finish.GetComponent<Collider>();
                 level_length = (int)_finish.transform.position.z;
             }
@@ -1014,7 +1014,7 @@ public class CarController : MonoBehaviour {
                         foreach (Touch touch in Input.touches) {
                             Ray ray = Menu.I.cam_menu.ScreenPointToRay(touch.position);
                             RaycastHit hit;
-                            if (Physics.Raycast(ray, out hit, 40, (int)Menu.I.raycastLayers)) {
+                            if (Physics.Raycast(ray, out hit, 40, Menu.I.raycastLayers)) {
                                 if (hit.collider == Menu.I.butt_accel.col) {
                                     is_reload_butt_accel = true;
                                     if (!Menu.I.butt_accel.is_tap) {
@@ -2203,7 +2203,7 @@ public class CarController : MonoBehaviour {
         if (is_add_DynamicObstacle) {
             _trans.gameObject.AddComponent<DynamicObstacle>();
         }
-		_trans.gameObject.GetComponent<Rigidbody>().AddExplosionForce((float)UnityEngine.Random.Range(min_force, max_force), mytrans.position - Vector3.up * 1, 1000);
+		_trans.gameObject.GetComponent<Rigidbody>().AddExplosionForce(UnityEngine.Random.Range(min_force, max_force), mytrans.position - Vector3.up * 1, 1000);
 		_trans.gameObject.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Interpolate;
 	}
 	//Физическое моделирование двигателя и колёс
@@ -2287,7 +2287,7 @@ public class CarController : MonoBehaviour {
         SoundScript.PlaySound(SoundScript.SignCrush);
         //включаем лампу на объекте Checkpoint
         Checkpoint tmp_cp = go.GetComponent<Checkpoint>();
-        if ((bool)tmp_cp) {
+        if (tmp_cp) {
             tmp_cp.lamp.SetActive(true);
         }
         if (camera_main != null) {
@@ -2549,7 +2549,7 @@ public class CarController : MonoBehaviour {
         //обработка финиша если он и был там
         if (is_finished) {
             Finish finish_script = finish_collider.GetComponent<Finish>();
-            if ((bool)finish_script) {
+            if (finish_script) {
                 // анимация финиша в зависимости от его типа
                 switch (finish_script.type) {
                 case FinishType.tutorial:
@@ -2604,7 +2604,7 @@ public class CarController : MonoBehaviour {
                     accel = 0;
                     if (finish_script.obj_for_activate) {
                         AirBalloon air_balloon = finish_script.obj_for_activate.GetComponent<AirBalloon>();
-                        if ((bool)air_balloon) {
+                        if (air_balloon) {
                             air_balloon.enabled = true;
                             air_balloon.Activate();
                         }
@@ -2628,7 +2628,7 @@ public class CarController : MonoBehaviour {
                     accel = 0;
                     if (finish_script.obj_for_activate) {
                         Barge barge = finish_script.obj_for_activate.GetComponent<Barge>();
-                        if ((bool)barge) {
+                        if (barge) {
                             barge.enabled = true;
                         }
                         SoundScript.PlaySound(SoundScript.ForestShip);
@@ -2641,7 +2641,7 @@ public class CarController : MonoBehaviour {
                     accel = 0;
                     if (finish_script.obj_for_activate) {
                         Helicopter helicopter = finish_script.obj_for_activate.GetComponent<Helicopter>();
-                        if ((bool)helicopter) {
+                        if (helicopter) {
                             helicopter.enabled = true;
                         }
                     }
@@ -2664,7 +2664,7 @@ public class CarController : MonoBehaviour {
                     if (finish_script.obj_for_activate) {
                         camtrans.gameObject.SetActive(false);
                         SpaceRocket rocket = finish_script.obj_for_activate.GetComponent<SpaceRocket>();
-                        if ((bool)rocket) {
+                        if (rocket) {
                             rocket.enabled = true;
                         }
                     }
@@ -3274,7 +3274,7 @@ public class CarController : MonoBehaviour {
                 _da.obj.SetActive(true);
             }
             foreach (Rigidbody _rig in _da.rigs) {
-                if ((bool)_rig) {
+                if (_rig) {
                     _rig.AddExplosionForce(UnityEngine.Random.Range(10000f * _da.force, 15000f * _da.force), pos, 100f);
                     if (_da.destroy_additional_obj == null) {
                         _rig.transform.parent = null;
@@ -3296,7 +3296,7 @@ public class CarController : MonoBehaviour {
         bool is_barrel_corps = obj.tag == "barrel_with_corpses";
         if (is_barrel_corps) {
             ZombieParts _zp = obj.GetComponent<ZombieParts>();
-            if ((bool)_zp) {
+            if (_zp) {
                 _zp.isTimerDestroy = true;
             }
         }

@@ -2081,7 +2081,7 @@ public class Menu : MonoBehaviour
 				car_create_price.text = Car.Current.price.ToString();
 				upgrades_panel_main.SetActive(false);
 				SetStatusButtonGO(butt_go, false);
-				TextCentering text_centering = ((TextMesh)car_create_price).GetComponent<TextCentering>();
+				TextCentering text_centering = car_create_price.GetComponent<TextCentering>();
 				if(text_centering != null)
 				{
 					text_centering.Centering();
@@ -5412,7 +5412,7 @@ public class Menu : MonoBehaviour
     {
         if (lvl_for_multiplayer > 0)
         {
-            Main.current_level = levels[(int)lvl_for_multiplayer];
+            Main.current_level = levels[lvl_for_multiplayer];
             Main.current_car_id = Main.current_level.id - 1;
         }
         StartCoroutine(StartRace());
