@@ -417,7 +417,7 @@ public class CarController : MonoBehaviour {
         if (Main.current_car_id == 2 && Main.current_level != null) {
             if (Main.current_level.is_transport) {
                 is_transport_mode = true;
-                fuel_canister_count = 3;
+                fuel_canister_count = fuel_canister_count_max;
             }
         }
         if (!Menu.is_garage) {
@@ -2093,15 +2093,15 @@ public class CarController : MonoBehaviour {
             ExplForce(armor_go.transform, 300, 400, true, false);
         }   
         if (is_armor && armor_rotate != null && armor_go.transform != armor_rotate) {
-            ExplForce(armor_rotate, 150, points_for_fuel_canister, true, false);
+            ExplForce(armor_rotate, 150, 200, true, false);
 
         }
         if (is_gun) {
             if (gun_go != null) {
-                ExplForce(gun_go.transform, 100, points_for_fuel_canister, true, false);
+                ExplForce(gun_go.transform, 100, 200, true, false);
             }
             if (gun_go_2 != null) {
-                ExplForce(gun_go_2.transform, 100, points_for_fuel_canister, true, false);
+                ExplForce(gun_go_2.transform, 100, 200, true, false);
             }
         }
         if (is_revive_available && !is_play_with_ghost) { //если мы воскрашиваемся - не умираем, ждем и показываем окно воскрешения

@@ -3009,7 +3009,7 @@ public class Menu : MonoBehaviour
         else if (lvl.is_transport)
         {
         	Main.SetText(transport_mode_desc, Translate.I.DoTranslate("TRANSPORT_DESC"), 5f);
-        	transport_fuel_canisters_label.text = lvl.GetFuelCanisters() + "/" + 3;
+        	transport_fuel_canisters_label.text = lvl.GetFuelCanisters() + "/" + CarController.fuel_canister_count_max;
         }
 
         //stars and tasks
