@@ -868,8 +868,8 @@ public class CarController : MonoBehaviour {
 		HandleMotor(accel);
 		posStabSpring.desValue = 0f;
         rig.MovePosition(rig.position + new Vector3(posStabSpring.Update(rig.position.x), 0f, 0f));
-		float pita0 = Mathf.Sign(Vector3.Dot(mytrans.right, Vector3.right));
-		rotStabSpring.desValue = Vector3.right * pita0;
+		float right_sign = Mathf.Sign(Vector3.Dot(mytrans.right, Vector3.right));
+		rotStabSpring.desValue = Vector3.right * right_sign;
 		rotStabSpring.currentVel = rig.angularVelocity;
 		rig.AddTorque(new Vector3(0f, rotStabSpring.Update(mytrans.right).y, 0f), ForceMode.VelocityChange);
 		if (visShakeTransform != null) {
@@ -1839,7 +1839,7 @@ public class CarController : MonoBehaviour {
         firePressed = true;
         StartingRace();
         GunAmmo --;
-        Transform key = null;
+        Transform target = null;
         Dictionary<Transform, RaycastHit> targets = new Dictionary<Transform, RaycastHit>();
         bool is_hit_successful = false;
         hit_point = Vector3.zero;
@@ -1860,22 +1860,22 @@ public class CarController : MonoBehaviour {
                 }
             }           
         }
-        foreach (KeyValuePair<Transform, RaycastHit> _gun in targets) {
-            if (key == null) {
-                key = _gun.Key;
-            } else if ((key.position - mytrans.position).sqrMagnitude > (_gun.Key.position - mytrans.position).sqrMagnitude) {
-                key = _gun.Key;
+        foreach (KeyValuePair<Transform, RaycastHit> _target in targets) {
+            if (target == null) {
+                target = _target.Key;
+            } else if ((target.position - mytrans.position).sqrMagnitude > (_target.Key.position - mytrans.position).sqrMagnitude) {
+                target = _target.Key;
             }
         }
 
-        if (key != null) {
-            string _tag = key.gameObject.tag;
-            hit_point = key.position;
+        if (target != null) {
+            string _tag = target.gameObject.tag;
+            hit_point = target.position;
             if (_tag == "zombie") {
-                if (key.name.Contains("zombie_crawl")) {
+                if (target.name.Contains("zombie_crawl")) {
                     hit_point += Vector3.up * 0.3f;
-                } else if (!key.name.Contains("HumanPelvis")) {
-                    hit_point += Vector3.up * Mathf.Lerp(0.7f, 1.3f, 1f - (key.position - mytrans.position).sqrMagnitude / 100f);
+                } else if (!target.name.Contains("HumanPelvis")) {
+                    hit_point += Vector3.up * Mathf.Lerp(0.7f, 1.3f, 1f - (target.position - mytrans.position).sqrMagnitude / 100f);
                 }
             } else if (_tag == "bus") {
                 hit_point -= Vector3.forward * 0.5f;
@@ -1889,27 +1889,27 @@ public class CarController : MonoBehaviour {
                     is_hit_successful = true;
                     switch (_tag) {
                     case "zombie":
-                        KillZombie(DamageType.Fire, key.gameObject);
+                        KillZombie(DamageType.Fire, target.gameObject);
                         break;
                     case "barrel":
                     case "barrel_throw":
                     case "barrel_big":
                     case "barrel_with_corpses":
-                        KillBarrel(DamageType.Fire, key.gameObject, key);
+                        KillBarrel(DamageType.Fire, target.gameObject, target);
                         break;
                     case "ice_crystal":
-                        KillIceCrystal(DamageType.Fire, key.gameObject);
+                        KillIceCrystal(DamageType.Fire, target.gameObject);
                         break;
                     case "snow_man":
-                        KillSnowMan(DamageType.Fire, key.gameObject);
+                        KillSnowMan(DamageType.Fire, target.gameObject);
                         break;
                     case "bus":
                         break;
                     case "tramplin_barrel":
-                        KillTramplinBarrel(DamageType.Fire, key.gameObject, key);
+                        KillTramplinBarrel(DamageType.Fire, target.gameObject, target);
                         break;
                     case "bat":
-                        KillBat(DamageType.Fire, key.gameObject, key);
+                        KillBat(DamageType.Fire, target.gameObject, target);
                         break;
                     default:
                         // ничего не делаем при попадании в стену
@@ -1919,13 +1919,13 @@ public class CarController : MonoBehaviour {
             }
         } else {
             //если там нет объекта но есть пол, то делаем эффект как будто попал и отображаем попадение
-            key = null;
+            target = null;
             is_hit_successful = false;
             fire_point = gun_effect_trans.position;
             RaycastHit hit;
             if (Physics.Raycast(fire_point, mytrans.forward, out hit, 20f, (1 << 15))) {
-                key = hit.collider.gameObject.transform;
-                targets.Add(key, hit);
+                target = hit.collider.gameObject.transform;
+                targets.Add(target, hit);
                 hit_point = hit.point;
                 if (weapon_type == Weapon.Shaft && bullet_impact_ground != null) {
                     bullet_impact_ground.transform.position = hit_point;

@@ -18,8 +18,8 @@ public class MoonWitch : MonoBehaviour {
     var scale = trans.localScale;
     timer = 0;
     start_time = Random.Range(3, 7);
-    var pos = Random.Range(0, 100);
-    if(pos < 50) {
+    var side_roll = Random.Range(0, 100);
+    if(side_roll < 50) {
       dir = -1;
       scale.x = Mathf.Abs(scale.x);
       trans.localPosition = spawn_pos_right;
