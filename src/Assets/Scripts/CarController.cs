@@ -789,8 +789,7 @@ public class CarController : MonoBehaviour {
             if (Menu.is_garage && suspensionDistanceGarage != 0) {
                 //опускаем машину на разницу длин подвески
                 Vector3 new_pos = mytrans.position;
-                float delta_1 = suspensionDistance - suspensionDistanceGarage;
-                new_pos.y -= delta_1;
+                new_pos.y -= suspensionDistance - suspensionDistanceGarage;
                 mytrans.position = new_pos;
                 suspensionDistance = suspensionDistanceGarage;
             }

@@ -982,8 +982,7 @@ public class Menu : MonoBehaviour
 
 	void OnApplicationPause(bool pauseStatus)
     {
-        bool isPause = pauseStatus;
-        if (isPause)
+        if (pauseStatus)
         {
             if (!Application.isEditor)
             if (!TouchSense.is_vibro_init_failed && TouchSense.is_vibro_enabled)
@@ -2483,9 +2482,7 @@ public class Menu : MonoBehaviour
 
     public int MaxCoins()
     {
-      int _max_coins = 99999;
-
-      return _max_coins;
+      return 99999;
     }
 
     public static int GetCoins()
