@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class ServiceJobs {
+public class ServiceTests {
   // A fresh install on another device, after the game server restarted.
   static void NewDevice() {
     Launch.prefs = Path.Combine(Path.GetDirectoryName(Launch.prefs), "other.prefs");

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class MenuJobs {
+public class MenuTests {
   [Fact]
   public void Start_shows_gdpr_then_main_menu() {
     string shown = Launch.Output(() => Launch.Start());

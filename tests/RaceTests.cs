@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class RaceJobs {
+public class RaceTests {
   // A profile past the levels before this one (with the first car past the tutorial), with these saved values, at the start of that level's race.
   static CarController Race(int level, params (string key, int value)[] saved) {
     var owned = level > 0 ? new[] { ("c0", 1) } : new (string, int)[0];
